@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ButtonQuit : MonoBehaviour
+{
+    private void LoadMainMenu()
+    {
+        Game.Instance.LoadMainMenu();
+    }
+}

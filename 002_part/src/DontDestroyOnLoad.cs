@@ -1,0 +1,6 @@
+/*
+ * An empty subclass; all of its behaviour comes from PersistentSingleton, applied to its own type.
+ */
+using UnityEngine;
+public class DontDestroyOnLoad : PersistentSingleton<DontDestroyOnLoad> {
+}

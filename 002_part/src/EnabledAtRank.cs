@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class EnabledAtRank : MonoBehaviour
+{
+	public int rank;
+	public GameObject questionMarkObject;
+
+	void OnEnable()
+	{
+		foreach (Transform child in transform)
+		{
+			child.gameObject.SetActive(Singleton<RankManager>.Instance.currentRank >= rank);
+		}
+
+		if (questionMarkObject != null)
+		{
+			questionMarkObject.SetActive(Singleton<RankManager>.Instance.currentRank < rank);
+		}
+	}
+}
