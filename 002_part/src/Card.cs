@@ -63,7 +63,7 @@ public class Card
         return newList;
     }
 
-    public static List<CardType> GetAllPlayerCards(bool mustBeUnlocked, bool shuffle = true, bool overrideIzu = false)
+    public static List<CardType> GetAllPlayerCards(bool mustBeUnlocked = true, bool shuffle = true, bool overrideIzu = false)
     {
         List<CardType> newList = new List<CardType>();
         for (int i = 100; i <= MAX_PLAYER; i++) {

@@ -1193,7 +1193,7 @@ public class Game : Singleton<Game>
   }
 
   // Shown from card mouseover or keyboard shortcut displayer
-  internal void ShowHoveredCard(CardType cardType, RectCell hoveredCell)
+  internal void ShowHoveredCard(CardType cardType, RectCell hoveredCell = null)
   {
     // ignore empty cells, or if player isn't playing
     if (cardType == CardType.None || inputState != InputState.Playing || Card.choosingCardOption == CardType.MirrorAnomaly)

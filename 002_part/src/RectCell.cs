@@ -158,7 +158,7 @@ public partial class RectCell : SpriteCell
         return cardObject;
     }
 
-    public void SpawnColonists(int count, bool ready = true, bool spawnIfFull = false)
+    public void SpawnColonists(int count = 1, bool ready = true, bool spawnIfFull = false)
     {
         if (count + NumColonists() > 3 && !spawnIfFull)
         {
@@ -429,7 +429,7 @@ public partial class RectCell : SpriteCell
     private void DoSettleAbilities()
     {
         if (Singleton<Board>.Instance.HasCardPlayed(CardType.Kuldar))
-            Singleton<Player>.Instance.GainResource(ResourceType.Hydrogen, 2, showText: false);
+            Singleton<Player>.Instance.GainResource(ResourceType.Hydrogen, 2, instant: true);
 
         if (Singleton<Board>.Instance.HasCardPlayed(CardType.NomadicTribe))
             Singleton<Player>.Instance.Gain(Card.GetCurrentScavenge(true));
@@ -439,7 +439,7 @@ public partial class RectCell : SpriteCell
             if (sp.GetCardType() == CardType.GalacticLibrary)
             {
                 Card.DrawCard();
-                Singleton<Player>.Instance.GainResource(ResourceType.Oxygen, 1, originPosition: sp.transform.position);
+                Singleton<Player>.Instance.GainResource(ResourceType.Oxygen, 1, origin: sp.transform.position);
             }
         }
 

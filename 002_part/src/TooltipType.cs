@@ -1,0 +1,8 @@
+/*
+ * What a tooltip shows.
+ */
+public enum TooltipType
+{
+	None,
+	Card,
+}

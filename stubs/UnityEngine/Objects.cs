@@ -1,0 +1,238 @@
+// Stand-in for the Unity engine's object model (UnityEngine): Object, GameObject, Component, Behaviour, MonoBehaviour.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
+
+    public class Object
+    {
+        static int lastId;
+        int id = ++lastId;
+        internal bool destroyed;
+        string objName = "";
+        public virtual string name { get => objName; set => objName = value; }
+        public HideFlags hideFlags { get; set; }
+        public int GetInstanceID() => id;
+        internal Object Clone() { var c = (Object)MemberwiseClone(); c.id = ++lastId; c.destroyed = false; return c; }
+        static bool Dead(Object o) => o is null || o.destroyed;
+        public static bool operator ==(Object a, Object b) => Dead(a) ? Dead(b) : !Dead(b) && ReferenceEquals(a, b);
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => !Dead(o);
+        public override bool Equals(object o) => o is Object ob ? this == ob : o is null && destroyed;
+        public override int GetHashCode() => id;
+        public override string ToString() => $"{name} ({GetType().FullName})";
+
+        public static void Destroy(Object o) => Destroy(o, 0f);
+        public static void Destroy(Object o, float t) { if (!Dead(o)) Engine.QueueDestroy(o, t); }
+        public static void DestroyImmediate(Object o) { if (!Dead(o)) Engine.DestroyNow(o); }
+        public static void DestroyImmediate(Object o, bool allowAssets) => DestroyImmediate(o);
+        public static void DontDestroyOnLoad(Object o) { var g = (o as GameObject) ?? (o as Component)?.gameObject; if (g) g.transform.root.gameObject.keep = true; }
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type t) =>
+            Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => t.IsAssignableFrom(typeof(GameObject)) ? new Object[] { g } : g.comps.Where(t.IsInstanceOfType).ToArray()).ToArray();
+
+        public static Object Instantiate(Object o) => Instantiate(o, null, true);
+        public static Object Instantiate(Object o, Transform parent) => Instantiate(o, parent, false);
+        public static Object Instantiate(Object o, Vector3 pos, Quaternion rot) => Instantiate(o, pos, rot, null);
+        public static Object Instantiate(Object o, Vector3 pos, Quaternion rot, Transform parent)
+        {
+            var r = Instantiate(o, parent, false); var t = (r as GameObject)?.transform ?? (r as Component)?.transform;
+            if (t != null) { t.position = pos; t.rotation = rot; }
+            return r;
+        }
+        public static Object Instantiate(Object o, Transform parent, bool worldPositionStays) => Engine.Instantiate(o, parent, worldPositionStays);
+        public static T Instantiate<T>(T o) where T : Object => (T)Instantiate((Object)o);
+        public static T Instantiate<T>(T o, Transform parent) where T : Object => (T)Instantiate((Object)o, parent);
+        public static T Instantiate<T>(T o, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)o, parent, worldPositionStays);
+        public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot) where T : Object => (T)Instantiate((Object)o, pos, rot);
+        public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot, Transform parent) where T : Object => (T)Instantiate((Object)o, pos, rot, parent);
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> comps = new List<Component>();
+        internal bool selfActive = true, keep, isAsset;
+        internal string prefabName;
+        public Transform transform { get; }
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name; isAsset = Engine.MakingAsset;
+            Engine.Register(this);
+            transform = (Transform)AddComponent(typeof(Transform));
+            foreach (var t in components) AddComponent(t);
+        }
+        public GameObject gameObject => this;
+        public bool activeSelf => selfActive;
+        public bool activeInHierarchy => selfActive && !destroyed && (transform?.par is null || transform.par.gameObject.activeInHierarchy);
+        public bool isStatic { get; set; }
+        public void SetActive(bool value)
+        {
+            if (value == selfActive) return;
+            bool was = activeInHierarchy; selfActive = value;
+            Engine.ActiveChanged(this, was);
+        }
+        public bool CompareTag(string t) => tag == t;
+
+        public Component AddComponent(Type t) => Engine.AddComponent(this, t);
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component GetComponent(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(string type) => comps.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
+        public Component[] GetComponents(Type t) => comps.Where(t.IsInstanceOfType).ToArray();
+        public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(comps.OfType<T>()); }
+        internal IEnumerable<GameObject> Tree(bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) yield break;
+            yield return this;
+            foreach (var c in transform.children.ToArray()) foreach (var g in c.gameObject.Tree(includeInactive)) yield return g;
+        }
+        public Component GetComponentInChildren(Type t, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).FirstOrDefault(t.IsInstanceOfType);
+        public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).Where(t.IsInstanceOfType).ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).OfType<T>().ToArray();
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+        public Component GetComponentInParent(Type t) { for (var p = transform; p != null; p = p.parent) { var c = p.gameObject.GetComponent(t); if (c != null) return c; } return null; }
+        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { var l = new List<T>(); for (var p = transform; p != null; p = p.parent) if (includeInactive || p.gameObject.activeInHierarchy) l.AddRange(p.gameObject.comps.OfType<T>()); return l.ToArray(); }
+
+        public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
+        public void SendMessage(string method, object value, SendMessageOptions options)
+        {
+            if (!Engine.Send(new[] { this }, method, value) && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError($"SendMessage {method} has no receiver!");
+        }
+        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            if (!Engine.Send(Tree(false).ToArray(), method, value) && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError($"BroadcastMessage {method} has no receiver!");
+        }
+        public void BroadcastMessage(string method, SendMessageOptions options) => BroadcastMessage(method, null, options);
+        public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            var l = new List<GameObject>(); for (var p = transform; p != null; p = p.parent) l.Add(p.gameObject);
+            if (!Engine.Send(l.ToArray(), method, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {method} has no receiver!");
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains('/'))
+            {
+                var parts = name.TrimStart('/').Split('/', 2);
+                return Engine.AllObjects.Where(g => g.transform.parent is null && g.name == parts[0] && g.activeInHierarchy)
+                    .Select(g => g.transform.Find(parts[1])).FirstOrDefault(t => t != null && t.gameObject.activeInHierarchy)?.gameObject;
+            }
+            return Engine.AllObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag) => Engine.AllObjects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+    }
+
+    public class Component : Object
+    {
+        internal GameObject go;
+        internal bool awoken, started, onEnabled, pendingAwake;
+        public Component() { go = Engine.Adding; }
+        public GameObject gameObject => go;
+        public Transform transform => go?.transform;
+        public string tag { get => go.tag; set => go.tag = value; }
+        public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
+        public bool CompareTag(string t) => go.tag == t;
+        public Component GetComponent(Type t) => go.GetComponent(t);
+        public T GetComponent<T>() => go.GetComponent<T>();
+        public Component GetComponent(string type) => go.GetComponent(type);
+        public Component[] GetComponents(Type t) => go.GetComponents(t);
+        public T[] GetComponents<T>() => go.GetComponents<T>();
+        public void GetComponents<T>(List<T> results) => go.GetComponents(results);
+        public Component GetComponentInChildren(Type t, bool includeInactive = false) => go.GetComponentInChildren(t, includeInactive);
+        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => go.GetComponentsInChildren(includeInactive, results);
+        public Component GetComponentInParent(Type t) => go.GetComponentInParent(t);
+        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
+        public void SendMessage(string method) => go.SendMessage(method);
+        public void SendMessage(string method, object value) => go.SendMessage(method, value);
+        public void SendMessage(string method, SendMessageOptions options) => go.SendMessage(method, options);
+        public void SendMessage(string method, object value, SendMessageOptions options) => go.SendMessage(method, value, options);
+        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(method, value, options);
+        public void BroadcastMessage(string method, SendMessageOptions options) => go.BroadcastMessage(method, options);
+        public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessageUpwards(method, value, options);
+        internal virtual void EngineEnabled() { }
+    }
+
+    public class Behaviour : Component
+    {
+        bool on = true;
+        public bool enabled
+        {
+            get => on;
+            set { if (on == value) return; on = value; if (go != null && go.activeInHierarchy && !pendingAwake) { if (value) Engine.Activate(this); else Engine.Deactivate(this); } }
+        }
+        public bool isActiveAndEnabled => on && go != null && go.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public bool useGUILayout { get; set; } = true;
+        public static void print(object message) => Debug.Log(message);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Engine.FindMethod(GetType(), methodName, value != null);
+            if (m == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
+            var r = Engine.Invoke(this, m, value);
+            return r is IEnumerator it ? Engine.StartCoroutine(this, it, methodName) : null;
+        }
+        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.owner == this && c.routine == routine);
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
+        public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => c.owner == this && c.method == methodName);
+        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0f);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, Mathf.Max(repeatRate, 0.0001f));
+        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        public bool IsInvoking() => Engine.invokes.Any(i => i.owner == this);
+        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);
+    }
+
+    public class YieldInstruction { }
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal IEnumerator routine; internal MonoBehaviour owner; internal string method;
+        internal object wait; internal float resumeAt; internal int lastFrame; internal bool done;
+    }
+    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
+        public void Reset() { }
+    }
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
+        public override bool keepWaiting => Time.realtimeSinceStartup < until;
+    }
+    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> f; public WaitUntil(Func<bool> f) { this.f = f; } public override bool keepWaiting => !f(); }
+    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> f; public WaitWhile(Func<bool> f) { this.f = f; } public override bool keepWaiting => f(); }
+}

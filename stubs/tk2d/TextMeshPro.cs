@@ -1,0 +1,25 @@
+// Stand-in for TextMesh Pro (TMPro): a text component holding its string, colour and font size; its sorting order
+// lives on the object's MeshRenderer (added when missing). Also DOTween's DOFade/DOColor shortcuts for it.
+using UnityEngine;
+
+namespace TMPro
+{
+	public class TextMeshPro : MonoBehaviour
+	{
+		public string text { get; set; } = "";
+		public Color color { get; set; } = Color.white;
+		public float fontSize { get; set; } = 36;
+		public int sortingOrder { get => Rend.sortingOrder; set => Rend.sortingOrder = value; }
+		MeshRenderer Rend { get { var r = GetComponent<MeshRenderer>(); return r != null ? r : gameObject.AddComponent<MeshRenderer>(); } }
+		void Awake() => _ = Rend;
+	}
+}
+
+namespace DG.Tweening
+{
+	public static class ShortcutExtensionsTMPText
+	{
+		public static Tweener DOColor(this TMPro.TextMeshPro t, Color endValue, float duration) => DOTween.To(() => t.color, c => t.color = c, endValue, duration).SetTarget(t);
+		public static Tweener DOFade(this TMPro.TextMeshPro t, float endValue, float duration) => DOTween.To(() => t.color.a, a => { var c = t.color; c.a = a; t.color = c; }, endValue, duration).SetTarget(t);
+	}
+}
