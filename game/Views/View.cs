@@ -40,7 +40,7 @@ public static class View
 	public static tk2dUIItem Button(string name, Transform parent, float x, float y, Component target, string method, string label = "")
 	{
 		var button = Make<tk2dUIItem>(name, parent, x, y);
-		button.gameObject.AddComponent<BoxCollider>().size = new Vector3(200f, 60f, 1f);
+		button.gameObject.AddComponent<BoxCollider>().size = new Vector3(200f, 40f, 1f);
 		button.sendMessageTarget = target == null ? null : target.gameObject;
 		button.SendMessageOnClickMethodName = method;
 		if (label.Length > 0)
@@ -62,6 +62,7 @@ public static class View
 	// project scripts made so are filled in turn, down to the given depth.
 	public static T Fill<T>(T script, int depth = 2) where T : Component
 	{
+		int row = 0;
 		for (var type = script.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
 		{
 			foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -71,8 +72,11 @@ public static class View
 				if (!typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType) || (field.GetValue(script) as UnityEngine.Object) != null)
 					continue;
 				object value = Part(field.FieldType, field.Name, script.transform, depth);
-				if (value != null)
-					field.SetValue(script, value);
+				if (value == null)
+					continue;
+				field.SetValue(script, value);
+				var part = value is GameObject go ? go.transform : ((Component)value).transform;
+				part.localPosition = new Vector3(0f, -50f * ++row, 0f);
 			}
 		}
 		return script;
@@ -91,6 +95,8 @@ public static class View
 		if (type == typeof(UnityEngine.Camera))
 			return null;
 		var part = Obj(name, parent).AddComponent(type);
+		if (part is tk2dUIItem)
+			part.gameObject.AddComponent<BoxCollider>().size = new Vector3(200f, 40f, 1f);
 		if (part is MonoBehaviour && depth > 0 && type.Assembly == typeof(View).Assembly)
 			Fill(part, depth - 1);
 		return part;

@@ -9,5 +9,8 @@ public static class Views
 	{
 		Engine.RegisterScene("loader", () => View.Make<Loader>("Loader"));
 		Engine.RegisterPrefab("PersistentGameController", () => View.Make<PersistentGameController>("PersistentGameController").gameObject);
+		CommonViews.Register();
+		MenuViews.Register();
+		GameViews.Register();
 	}
 }

@@ -1,0 +1,11 @@
+/*
+ * TODO
+ */
+using UnityEngine;
+
+public static class GameViews
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * TODO
+ */
+using UnityEngine;
+
+public static class MenuViews
+{
+	public static void Register()
+	{
+	}
+}
