@@ -136,13 +136,12 @@ public class PopupManager : Singleton<PopupManager>
             || (popup is PopupThreeButtons three && three.buttonThreeCallback == null);
     }
 
-    // Darkens what is behind the popups (the board at the game's end).
+    // Fades in the (dark, at first hidden or clear) sprite behind the popups: the board at the game's end.
     public void ShowFadeSprite()
     {
-        if (fadeSprite == null || fadeSprite.gameObject.activeSelf)
+        if (fadeSprite == null)
             return;
         fadeSprite.gameObject.SetActive(true);
-        fadeSprite.color = Helpers.AlphaAdjustedColor(fadeSprite.color, 0f);
         fadeSprite.DOFade(0.7f, 0.5f);
     }
 }
