@@ -96,6 +96,6 @@ public class CardGrabber : MonoBehaviour
             byte[] bytes = tex.EncodeToPNG();
             Destroy(tex);
 
-            File.WriteAllBytes("C:/hg/spacemining/cardShots/" + index + ".png", bytes);
+            File.WriteAllBytes(Path.Combine(Application.dataPath, index + ".png"), bytes);
     }
 }
