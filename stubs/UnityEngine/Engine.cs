@@ -24,6 +24,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
         static int buildDepth;
         static string pendingScene;
+        static bool quitAsked;
         internal static GameObject Adding;
         internal static bool MakingAsset;
 
@@ -41,6 +42,7 @@ namespace UnityEngine
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
         public static void Frame()
         {
+            if (Quitting) return;
             Time.Advance(); Input.BeginFrame();
             for (bool again = true; again;)
             {
@@ -69,6 +71,7 @@ namespace UnityEngine
             var due = doomed.Where(d => Time.time >= d.at).ToList();
             doomed.RemoveAll(d => Time.time >= d.at);
             foreach (var d in due) DestroyNow(d.o);
+            if (quitAsked) { DoQuit(); return; }
             if (pendingScene != null) { var n = pendingScene; pendingScene = null; DoLoad(n); }
         }
 
@@ -77,15 +80,17 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (g.transform.parent is null) DestroyNow(g);
             objects.Clear(); scripts.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); deferred.Clear();
             templates.Clear(); placeholders.Clear();
-            buildDepth = 0; pendingScene = null; Quitting = false;
+            buildDepth = 0; pendingScene = null; Quitting = quitAsked = false;
             Application.loadedLevelName = "";
             Time.Reset(); Input.Reset(); GUI.LastBoxes.Clear(); PlayerPrefs.Load(); Random.Reseed(); AudioListener.volume = 1f;
             Resetting?.Invoke();
         }
 
-        internal static void Quit()
+        // As in Unity, the player quits once the current frame ends (the next one, when asked between frames).
+        internal static void Quit() => quitAsked = true;
+        static void DoQuit()
         {
-            if (Quitting) return;
+            quitAsked = false;
             foreach (var s in scripts.ToArray()) if (s.awoken && !s.destroyed) Call(s, "OnApplicationQuit");
             PlayerPrefs.Save();
             Quitting = true;

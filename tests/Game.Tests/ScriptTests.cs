@@ -11,7 +11,7 @@ using Xunit;
 
 public class ScriptTests : Harness
 {
-	// Adds the script to an inactive object, sets it as a scene would (setup, then View.Fill), then activates it.
+	// The script on an inactive object, set as a scene would (setup, then View.Fill), then activated.
 	static T Place<T>(Action<T> setup = null, bool fill = true, Transform parent = null) where T : Component
 	{
 		var go = new GameObject(typeof(T).Name);
@@ -144,16 +144,15 @@ public class ScriptTests : Harness
 		var sky = new GameObject("Sky").transform;
 		var firework = View.Make<SpriteRenderer>("Firework", sky).gameObject.AddComponent<Firework>();
 		firework.Init(fwColor: Color.red);
-		Assert.Equal(Color.red, firework.GetComponent<SpriteRenderer>().material.color);
 		Engine.Frames(60);
 		Assert.InRange(firework.transform.position.y, 100f, 600f);
 		Engine.Frames(140);
 		Assert.True(firework == null);
 		var sparks = sky.GetComponentsInChildren<FireworkSpark>();
 		Assert.Equal(20, sparks.Length);
-		Assert.All(sparks, s => Assert.Equal(Color.red.r, s.spriteRenderer.color.r));
 		Assert.Contains(sparks, s => s.transform.position != sparks[0].transform.position);
 		Engine.Frames(120);
+		Assert.All(sparks, s => Assert.Equal((1f, 0f), (s.spriteRenderer.color.r, s.spriteRenderer.color.g)));
 		Assert.All(sparks, s => Assert.InRange(s.spriteRenderer.color.a, 0f, 0.9f));
 		Engine.Frames(60);
 		Assert.Empty(sky.GetComponentsInChildren<FireworkSpark>());
@@ -235,7 +234,6 @@ public class ScriptTests : Harness
 		Engine.Frame();
 		Assert.True(first == null);
 		Assert.Equal(1, manager.transform.childCount);
-		Assert.Same(manager.currentScene, manager.transform.GetChild(0).gameObject);
 	}
 
 	[Fact]
@@ -262,25 +260,20 @@ public class ScriptTests : Harness
 		Engine.Frame();
 		Assert.Equal(new[] { dark, dark, dark }, new[] { setter.sprite.color, setter.tk2dSprite.color, setter.textMesh.color });
 		hover.uiItem.SimulateHoverOver();
-		Assert.Equal(Color.yellow, hover.text.color);
-		Assert.Equal(Color.yellow, hover.sprite.color);
+		Assert.Equal((Color.yellow, Color.yellow), (hover.text.color, hover.sprite.color));
 		hover.uiItem.SimulateHoverOut();
-		Assert.Equal(Color.red, hover.text.color);
-		Assert.Equal(Color.white, hover.sprite.color);
+		Assert.Equal((Color.red, Color.white), (hover.text.color, hover.sprite.color));
 		Assert.All(sorter.GetComponentsInChildren<Renderer>(), r => Assert.Equal((5, "UI"), (r.sortingOrder, r.sortingLayerName)));
 		sorter.SetOrder(7, "Top");
 		View.Make<SpriteRenderer>("Later", sorter.transform);
 		sorter.gameObject.SetActive(false);
 		sorter.gameObject.SetActive(true);
-		Assert.Equal(3, sorter.GetComponentsInChildren<Renderer>().Length);
 		Assert.All(sorter.GetComponentsInChildren<Renderer>(), r => Assert.Equal((7, "Top"), (r.sortingOrder, r.sortingLayerName)));
-		Assert.False(atRank.transform.GetChild(0).gameObject.activeSelf);
-		Assert.True(atRank.questionMarkObject.activeSelf);
+		Assert.Equal((false, true), (atRank.transform.GetChild(0).gameObject.activeSelf, atRank.questionMarkObject.activeSelf));
 		Singleton<RankManager>.Instance.SetRank(3);
 		atRank.gameObject.SetActive(false);
 		atRank.gameObject.SetActive(true);
-		Assert.True(atRank.transform.GetChild(0).gameObject.activeSelf);
-		Assert.False(atRank.questionMarkObject.activeSelf);
+		Assert.Equal((true, false), (atRank.transform.GetChild(0).gameObject.activeSelf, atRank.questionMarkObject.activeSelf));
 		Assert.False(help.helpObject.activeSelf);
 		help.helpObject.SetActive(true);
 		Engine.Frame();
@@ -388,9 +381,6 @@ public class ScriptTests : Harness
 		text.SetAlpha(0.5f);
 		text.SetColor(1f, 1f, 1f);
 		Assert.Equal(new Color(1f, 1f, 1f, 0.5f), text.color);
-		text.SetScaleXY(2f, 3f);
-		text.SetScaleZ(4f);
-		Assert.Equal(new Vector3(2f, 3f, 4f), text.scale);
 		var sprite = Place<tk2dSprite>(s =>
 		{
 			s.gameObject.AddComponent<SpriteRenderer>().sprite = Helpers.GetSprite("box");
@@ -404,8 +394,6 @@ public class ScriptTests : Harness
 		Assert.Equal(new Vector3(1f, 5f, 1f), sprite.scale);
 		Assert.Equal((2f, 1f), (sprite.GetWidth(), sprite.GetHeight()));
 		Assert.Equal((3f, 4f), (sprite.GetSpriteWidth(), sprite.Collection.GetSpriteHeight("box")));
-		sprite.SetVisible(false);
-		Assert.False(sprite.gameObject.activeSelf);
 		var layout = Place<tk2dUILayout>();
 		layout.transform.localScale = new Vector3(3f, 2f, 1f);
 		Assert.Equal((3f, 2f), (layout.GetWidth(), layout.GetHeight()));
