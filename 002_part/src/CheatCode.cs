@@ -43,7 +43,7 @@ public class CheatCode : MonoBehaviour
 		if (Input.GetKeyDown(inputs[inputIndex]))
 		{
 			inputIndex++;
-			if (inputIndex == inputs.Count - 1)
+			if (inputIndex == inputs.Count)
 			{
 				CodeEntered();
 			}

@@ -334,9 +334,9 @@ public class ScriptTests : Harness
 		void Press(KeyCode key, int times) { for (int i = 0; i < times; i++) { Input.PressKey(key); Engine.Frames(2); } }
 		Press(KeyCode.UpArrow, 9);
 		Press(KeyCode.DownArrow, 1);
-		Press(KeyCode.UpArrow, 9);
+		Press(KeyCode.UpArrow, 10);
 		Assert.Equal(0, fired);
-		Press(KeyCode.UpArrow, 11);
+		Press(KeyCode.UpArrow, 1);
 		Press(KeyCode.UpArrow, 11);
 		Assert.Equal(1, fired);
 	}
