@@ -3,9 +3,12 @@
  * line from standard input, runs it, and prints the screen: every active text with its object's
  * name and screen position, and the active buttons.
  *   frames N | click NAME | key KEYCODE | mouse X Y | left X Y | right X Y | quit
+ * Unless HTTP_PROXY names a server, the web stand-in serves the studio's documents from WEB_ROOT
+ * (default: the shipped www folder) and HTTP_PROXY points the game's web hosts at it.
  */
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -16,6 +19,8 @@ public static class PlayerProgram
 
 	public static void Main()
 	{
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("HTTP_PROXY")))
+			Environment.SetEnvironmentVariable("HTTP_PROXY", WebServer.Start(Environment.GetEnvironmentVariable("WEB_ROOT") ?? Path.Combine(AppContext.BaseDirectory, "www")));
 		Views.Register();
 		Engine.LoadScene("loader");
 		Engine.Frames(SETTLE_FRAMES);
@@ -49,6 +54,8 @@ public static class PlayerProgram
 				var button = Buttons().FirstOrDefault(b => b.name == name);
 				if (button == null)
 					Console.WriteLine("No button " + name);
+				else if (CoveredBy(button) is Collider cover)
+					Console.WriteLine("Button " + name + " is covered by " + cover.name);
 				else
 					button.SimulateClick();
 				break;
@@ -79,9 +86,22 @@ public static class PlayerProgram
 		return Engine.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<tk2dUIItem>()).Where(b => b != null && b.enabled).ToArray();
 	}
 
+	static Camera CameraOf(Component c) => Camera.allCameras.Where(k => (k.cullingMask & (1 << c.gameObject.layer)) != 0).OrderByDescending(k => k.depth).FirstOrDefault() ?? Camera.main;
+
+	// A collider nearer to the camera at the button's point (a blocker, a click shield) takes the mouse's click.
+	static Collider CoveredBy(tk2dUIItem button)
+	{
+		var camera = CameraOf(button);
+		if (camera == null)
+			return null;
+		var hits = Physics.RaycastAll(camera.ScreenPointToRay(camera.WorldToScreenPoint(button.transform.position)), camera.farClipPlane, camera.cullingMask);
+		float own = hits.Where(h => h.collider.gameObject == button.gameObject).Select(h => h.distance).DefaultIfEmpty(float.MaxValue).Min();
+		return hits.Where(h => h.distance < own - 0.01f).Select(h => h.collider).FirstOrDefault();
+	}
+
 	static string At(Component c)
 	{
-		var camera = Camera.allCameras.Where(k => (k.cullingMask & (1 << c.gameObject.layer)) != 0).OrderByDescending(k => k.depth).FirstOrDefault() ?? Camera.main;
+		var camera = CameraOf(c);
 		Vector3 p = camera == null ? c.transform.position : camera.WorldToScreenPoint(c.transform.position);
 		return string.Format(CultureInfo.InvariantCulture, "({0:0},{1:0})", p.x, p.y);
 	}
@@ -89,7 +109,7 @@ public static class PlayerProgram
 	static void PrintScreen()
 	{
 		Console.WriteLine("---- screen: " + Application.loadedLevelName);
-		foreach (var text in Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<TextMeshPro>()).Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+		foreach (var text in Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<TextMeshPro>()).Where(t => t.enabled && t.color.a > 0f && !string.IsNullOrEmpty(t.text)))
 			Console.WriteLine("text {0} {1}: {2}", text.name, At(text), text.text.Replace("\n", " / "));
 		foreach (var text in Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<tk2dTextMesh>()).Where(t => !string.IsNullOrEmpty(t.text)))
 			Console.WriteLine("text {0} {1}: {2}", text.name, At(text), text.text.Replace("\n", " / "));

@@ -14,7 +14,7 @@ public static class CommonViews
 		Prefab<PopupTutorial>("PopupTutorial");
 		Prefab<PopupGoals>("PopupGoals");
 		Prefab<PopupQuests>("PopupQuests");
-		Prefab<CardObject>("Card");
+		Engine.RegisterPrefab("Card", () => { var card = View.Fill(View.Make<CardObject>("Card")); card.uiItem.gameObject.AddComponent<TooltipShower>(); return card.gameObject; });
 		Prefab<TooltipObject>("TooltipObject");
 		Prefab<QuestObject>("QuestObject");
 		Prefab<RaceUnlockProgressObject>("RaceUnlockProgressObject");

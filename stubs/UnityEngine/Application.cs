@@ -22,7 +22,7 @@ namespace UnityEngine
         public static void LoadLevel(string name) => Engine.RequestLoad(name);
         public static string dataPath => Environment.GetEnvironmentVariable("UNITY_DATA_PATH") is string s && s != "" ? s : Path.Combine(AppContext.BaseDirectory, "Data");
         public static string persistentDataPath => dataPath;
-        public static void Quit() => Engine.Quit();
+        public static void Quit() => Engine.RequestQuit();
         public static void OpenURL(string url) => Console.WriteLine("Open URL: " + url);
         public static int targetFrameRate { get; set; } = -1;
         public static bool isEditor => false;

@@ -39,7 +39,13 @@ namespace UnityEngine
         internal static bool LoadPending => pendingScene != null;
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
-        public static void Frame()
+        public static void Frame() => Handle(RunFrame);
+        // Runs a frame or an input event's handlers; a quit asked for meanwhile happens when they are done (as at a frame's end).
+        public static void Handle(Action handlers) { busy++; try { handlers(); } finally { if (--busy == 0 && quitAsked) Quit(); } }
+        internal static void RequestQuit() { if (busy > 0) quitAsked = true; else Quit(); }
+        static int busy;
+        static bool quitAsked;
+        static void RunFrame()
         {
             Time.Advance(); Input.BeginFrame();
             for (bool again = true; again;)
@@ -77,7 +83,7 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (g.transform.parent is null) DestroyNow(g);
             objects.Clear(); scripts.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); deferred.Clear();
             templates.Clear(); placeholders.Clear();
-            buildDepth = 0; pendingScene = null; Quitting = false;
+            buildDepth = 0; pendingScene = null; Quitting = quitAsked = false;
             Application.loadedLevelName = "";
             Time.Reset(); Input.Reset(); GUI.LastBoxes.Clear(); PlayerPrefs.Load(); Random.Reseed(); AudioListener.volume = 1f;
             Resetting?.Invoke();
@@ -85,6 +91,7 @@ namespace UnityEngine
 
         internal static void Quit()
         {
+            quitAsked = false;
             if (Quitting) return;
             foreach (var s in scripts.ToArray()) if (s.awoken && !s.destroyed) Call(s, "OnApplicationQuit");
             PlayerPrefs.Save();

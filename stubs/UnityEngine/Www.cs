@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine's WWW (UnityEngine): a real HTTP GET through HttpClient (system proxy from HTTP_PROXY).
+// The simulated clock stands still while it runs: isDone waits for the download, so it ends within the frame that asks.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -21,7 +22,7 @@ namespace UnityEngine
                 return await r.Content.ReadAsByteArrayAsync();
             });
         }
-        public bool isDone => task.IsCompleted;
+        public bool isDone => ((IAsyncResult)task).AsyncWaitHandle.WaitOne();
         public float progress => isDone ? 1f : 0f;
         public string error => !task.IsCompleted ? null : task.IsFaulted ? (task.Exception.GetBaseException().Message ?? "error") : task.IsCanceled ? "Request timeout" : null;
         public byte[] bytes => task.IsCompletedSuccessfully ? task.Result : new byte[0];

@@ -60,11 +60,11 @@ public class tk2dUIItem : MonoBehaviour
 	public void SimulateHoverOver() => Deliver(OnHoverOver, null);
 	public void SimulateHoverOut() => Deliver(OnHoverOut, null);
 
-	void Deliver(Action evt, string message) => tk2dUIManager.Instance.Delivering(this, () =>
+	void Deliver(Action evt, string message) => Engine.Handle(() => tk2dUIManager.Instance.Delivering(this, () =>
 	{
 		evt?.Invoke();
 		if (sendMessageTarget != null && !string.IsNullOrEmpty(message)) sendMessageTarget.SendMessage(message);
-	});
+	}));
 }
 
 public class tk2dUIScrollbar : MonoBehaviour
