@@ -19,6 +19,11 @@ public abstract class Harness : IDisposable
 			Views.Register();
 		registered = true;
 		Engine.Reset();
+		// A quit in an earlier test left the singletons marked as shutting down.
+		foreach (var type in typeof(Game).Assembly.GetTypes())
+			for (var b = type.BaseType; b != null; b = b.BaseType)
+				if (b.IsConstructedGenericType && !b.ContainsGenericParameters && b.GetGenericTypeDefinition() == typeof(Singleton<>))
+					b.GetField("isShuttingDown").SetValue(null, false);
 		SaveManager.saveDelay = 0;
 		SaveManager.loadDelay = 0;
 		SaveManager.DeleteAll();
