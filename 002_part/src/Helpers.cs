@@ -18,14 +18,16 @@ public static class Helpers
 	const int MAX_WHILE_LOOP_TICKS = 10000;
 	static int whileLoopCounter;
 
-	public static GameObject Create(string prefabName, Transform parent = null, bool worldPositionStays = false)
+	// The new object keeps its prefab's local position under the parent; the callers pass true
+	// where they put it into a container (a card on its cell, a line in a list), which is the same.
+	public static GameObject Create(string prefabName, Transform parent = null, bool inContainer = false)
 	{
-		return Object.Instantiate(Resources.Load<GameObject>(prefabName), parent, worldPositionStays);
+		return Object.Instantiate(Resources.Load<GameObject>(prefabName), parent, false);
 	}
 
-	public static T CreateInstance<T>(string prefabName, Transform parent = null, bool worldPositionStays = false) where T : Component
+	public static T CreateInstance<T>(string prefabName, Transform parent = null, bool inContainer = false) where T : Component
 	{
-		return Create(prefabName, parent, worldPositionStays).GetComponent<T>();
+		return Create(prefabName, parent, inContainer).GetComponent<T>();
 	}
 
 	public static Sprite GetSprite(string spriteName)

@@ -11,10 +11,17 @@ public static class CommonViews
 		Prefab<PopupOneButton>("PopupOneButton");
 		Prefab<PopupTwoButtons>("PopupTwoButtons", "PopupTwoButtonsSmall", "PopupTwoButtonsMoreText");
 		Prefab<PopupThreeButtons>("PopupThreeButtons", "PopupThreeButtonsSmall");
-		Prefab<PopupTutorial>("PopupTutorial");
+		Engine.RegisterPrefab("PopupTutorial", () =>
+		{
+			var popup = View.Fill(UiLayer(View.Make<PopupTutorial>("PopupTutorial")));
+			popup.undoButton.sendMessageTarget = popup.gameObject;
+			popup.undoButton.SendMessageOnClickMethodName = "UndoButton";
+			popup.undoButton.gameObject.SetActive(false);
+			return popup.gameObject;
+		});
 		Prefab<PopupGoals>("PopupGoals");
 		Prefab<PopupQuests>("PopupQuests");
-		Prefab<CardObject>("Card");
+		Engine.RegisterPrefab("Card", Card);
 		Prefab<TooltipObject>("TooltipObject");
 		Prefab<QuestObject>("QuestObject");
 		Prefab<RaceUnlockProgressObject>("RaceUnlockProgressObject");
@@ -23,6 +30,35 @@ public static class CommonViews
 	public static void Prefab<T>(params string[] names) where T : Component
 	{
 		foreach (string name in names)
-			Engine.RegisterPrefab(name, () => View.Fill(View.Make<T>(name)).gameObject);
+			Engine.RegisterPrefab(name, () => View.Fill(UiLayer(View.Make<T>(name))).gameObject);
+	}
+
+	static T UiLayer<T>(T script) where T : Component
+	{
+		script.gameObject.layer = View.UI_LAYER;
+		return script;
+	}
+
+	// The card is picked (hand hover, click) by its root's collider and button; its texts lie
+	// inside its 150x230 face.
+	static GameObject Card()
+	{
+		var card = UiLayer(View.Make<CardObject>("Card"));
+		card.cardCollider = card.gameObject.AddComponent<BoxCollider>();
+		card.cardCollider.size = new Vector3(150f, 230f, 5f);
+		card.uiItem = card.gameObject.AddComponent<tk2dUIItem>();
+		card.gameObject.AddComponent<TooltipShower>();
+		View.Fill(card);
+		card.titleText.transform.localPosition = new Vector3(0f, 90f, 0f);
+		card.costText.transform.localPosition = new Vector3(-55f, 90f, 0f);
+		card.placementText.transform.localPosition = new Vector3(0f, 60f, 0f);
+		card.mainText.transform.localPosition = new Vector3(0f, 20f, 0f);
+		card.afterText.transform.localPosition = new Vector3(0f, -20f, 0f);
+		card.passiveText.transform.localPosition = new Vector3(0f, -60f, 0f);
+		card.housesDisplay.transform.localPosition = new Vector3(50f, -95f, 0f);
+		card.houseDisplayText.transform.SetParent(card.housesDisplay.transform, false);
+		card.houseDisplayText.transform.localPosition = Vector3.zero;
+		card.discardResourceSprite.transform.localPosition = new Vector3(0f, -140f, 0f);
+		return card.gameObject;
 	}
 }
