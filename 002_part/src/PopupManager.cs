@@ -115,9 +115,10 @@ public class PopupManager : Singleton<PopupManager>
         queue.Clear();
     }
 
+    // A tutorial step that the end of a turn hides still counts: the tutorial moves on from it.
     public bool IsShowingPopup()
     {
-        return mCurrentPopup != null && mCurrentPopup.gameObject.activeInHierarchy;
+        return mCurrentPopup != null;
     }
 
     public bool BlockBoardActions()

@@ -74,6 +74,7 @@ public class TutorialManager : Singleton<TutorialManager>
                 tutorialStepText += "\n\n                                    " + currentTutorialStep.ToString();
             Singleton<PopupManager>.Instance.ShowTutorialPopup(tutorialStepText, GetTutorialStepContinueButton(currentTutorialStep),
                 GetTutorialStepPos(currentTutorialStep), "PopupTutorial");
+            TutorialMoveDone();
             tutorialStepDone = false;
             Debug.Log("Showing tutorial step Popup {0}", currentTutorialStep);
             CheckTutorialStepDone();

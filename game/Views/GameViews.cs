@@ -60,7 +60,7 @@ public static class GameViews
 		Engine.RegisterPrefab("TutorialArrow", () =>
 		{
 			var arrow = View.Fill(Ui(View.Make<TutorialArrow>("TutorialArrow")));
-			View.Text("ArrowTip", arrow.arrowRenderer.transform, 0f, 0f, "^");
+			arrow.arrowRenderer.gameObject.AddComponent<TextMeshPro>().text = "^";
 			return arrow.gameObject;
 		});
 		Engine.RegisterPrefab("FireworkSpark", () => View.Fill(Ui(View.Make<FireworkSpark>("FireworkSpark"))).gameObject);
@@ -121,7 +121,7 @@ public static class GameViews
 		board.boardCamera = mainCamera;
 
 		var cards = View.Make<CardManager>("CardManager", ui.transform);
-		cards.handContainer = View.Obj("HandContainer", ui.transform, 1280f, 130f).transform;
+		cards.handContainer = View.Obj("HandContainer", View.Obj("Hand", ui.transform, 1280f, 130f).transform).transform;
 		cards.tk2dCamera = uiCamera;
 		cards.handCardObjects = new List<CardObject>();
 
@@ -153,6 +153,7 @@ public static class GameViews
 		game.raceText.gameObject.AddComponent<tk2dUIItem>();
 		game.raceTooltip = game.raceText.gameObject.AddComponent<TooltipShower>();
 		game.handIsFullText = View.Text("HandIsFullText", hud, -1080f, -300f, "Hand is full!");
+		game.handIsFullText.gameObject.SetActive(false);
 		game.tipText = View.Text("TipText", hud, -1080f, -260f);
 
 		var goal = View.Obj("GoalPanel", hud, -2240f, 280f).transform;

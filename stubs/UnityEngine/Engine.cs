@@ -36,7 +36,8 @@ namespace UnityEngine
         public static void RegisterPrefab(string name, Func<GameObject> build) { prefabs[name] = build; templates.Remove(name); }
         public static void LoadScene(string name) { pendingScene = null; DoLoad(name); }
         internal static void RequestLoad(string name) => pendingScene = name;
-        internal static bool LoadPending => pendingScene != null;
+        internal static bool LoadPending => pendingScene != null || unloading;
+        static bool unloading; // while a load destroys the old scene
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
         public static void Frame()
@@ -101,7 +102,9 @@ namespace UnityEngine
         static void DoLoad(string name)
         {
             if (!scenes.TryGetValue(name, out var build)) { Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been registered."); return; }
-            foreach (var g in objects.ToArray()) if (g.transform.parent is null && !g.keep) DestroyNow(g);
+            unloading = true;
+            try { foreach (var g in objects.ToArray()) if (g.transform.parent is null && !g.keep) DestroyNow(g); }
+            finally { unloading = false; }
             Application.loadedLevelName = name;
             Time.timeSinceLevelLoad = 0f;
             Build(build);
@@ -346,7 +349,8 @@ namespace UnityEngine
         };
         static void RunCoroutines(bool endOfFrame)
         {
-            foreach (var c in coroutines.ToArray())
+            // timed waits that end in the same frame resume in the order of their end times, as Unity's
+            foreach (var c in coroutines.ToArray().OrderBy(c => c.wait is WaitForSeconds ? c.resumeAt : float.MinValue))
             {
                 if (c.done) continue;
                 if (!c.owner || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
