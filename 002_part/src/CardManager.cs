@@ -425,7 +425,7 @@ public class CardManager : Singleton<CardManager>
         Singleton<Player>.Instance.Pay(Card.GetCost(castingCardType));
         Singleton<SoundManager>.Instance.PlaySound("hollow");
 
-        this.CallActionDelayed(() => { cell.SetCardType(castingCardType, castingCardObject); }, 0.3f);
+        this.CallActionDelayed(() => { cell.SetCardType(castingCardType, castingCardObject, true); }, 0.3f);
     }
 
     internal void DiscardTo(int numCards)

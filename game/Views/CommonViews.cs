@@ -10,7 +10,14 @@ public static class CommonViews
 	{
 		Prefab<PopupOneButton>("PopupOneButton");
 		Prefab<PopupTwoButtons>("PopupTwoButtons", "PopupTwoButtonsSmall", "PopupTwoButtonsMoreText");
-		Prefab<PopupThreeButtons>("PopupThreeButtons", "PopupThreeButtonsSmall");
+		foreach (string name in new[] { "PopupThreeButtons", "PopupThreeButtonsSmall" })
+			Engine.RegisterPrefab(name, () =>
+			{
+				var popup = View.Fill(UiLayer(View.Make<PopupThreeButtons>(name)));
+				foreach (var button in new[] { popup.buttonOne, popup.buttonTwo, popup.buttonThree })
+					button.gameObject.AddComponent<TooltipShower>(); // a merchant's buttons show the cards offered
+				return popup.gameObject;
+			});
 		Engine.RegisterPrefab("PopupTutorial", () =>
 		{
 			var popup = View.Fill(UiLayer(View.Make<PopupTutorial>("PopupTutorial")));

@@ -1,0 +1,272 @@
+// The game scene's jobs (G1-G18) played as the player plays them: buttons by name, board cells and
+// hand cards through the mouse at their screen positions, keys and frames.
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class GameTests : Harness
+{
+	static void Play(GameMode mode = GameMode.Ranked, RaceType race = RaceType.Human, int rank = 1)
+	{
+		if (rank > 1)
+			SaveManager.SetInt(RankManager.GetRankPrefix(mode, race) + "currentRank", rank);
+		Game.gameMode = mode;
+		Game.currentRace = race;
+		Random.InitState(7);
+		Engine.LoadScene("game");
+		Engine.Frames(60);
+	}
+
+	static Game Game => Singleton<Game>.Instance;
+	static Board Board => Singleton<Board>.Instance;
+	static Player Player => Singleton<Player>.Instance;
+	static CardManager Hand => Singleton<CardManager>.Instance;
+	static PopupOneButton Popup => Singleton<PopupManager>.Instance.mCurrentPopup as PopupOneButton;
+	static RectCell Cell(int x, int y) => Board.GetCell(x, y);
+	static RectCell Center => Board.GetCenterCell();
+	static RectCell Adjacent(CardType type) => Board.GetAdjacent(Center).First(c => c.GetCardType() == type);
+	static int Res(ResourceType type) => Player.NumResource(type);
+
+	static void Click(string name)
+	{
+		Engine.AllObjects.Where(g => g.activeInHierarchy && g.name == name).Select(g => g.GetComponent<tk2dUIItem>()).First(b => b != null).SimulateClick();
+		Engine.Frames(30);
+	}
+
+	// A mouse click at the object's place on the screen, through the camera that shows its layer.
+	static void Mouse(Component part, int button = 0, int frames = 30)
+	{
+		var camera = Camera.allCameras.OrderByDescending(c => c.depth).First(c => (c.cullingMask & 1 << part.gameObject.layer) != 0);
+		var at = camera.WorldToScreenPoint(part.transform.position);
+		Input.SetMousePosition(at.x, at.y);
+		Engine.Frame();
+		Input.Click(button);
+		Engine.Frames(frames);
+	}
+
+	static void Key(KeyCode key)
+	{
+		Input.PressKey(key);
+		Engine.Frames(30);
+	}
+
+	static string Screen => string.Join("\n", Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<TextMeshPro>()).Select(t => t.text));
+
+	static void DismissTip()
+	{
+		Click("buttonOne");
+		Engine.Frames(240);
+	}
+
+	[Fact]
+	public void NewGameSetsUpTheBoardResourcesHandAndRankGoal()
+	{
+		Play();
+		Assert.Contains(Center.GetCardType(), RaceManager.GetAllHomeworldsForRace(RaceType.Human));
+		var around = Board.GetAdjacent(Center).Select(c => c.GetCardType()).ToList();
+		Assert.Equal(2, around.Count(t => t == CardType.OpenSpace));
+		Assert.All(around.Where(t => t != CardType.OpenSpace), t => Assert.Contains(t, new[] { CardType.WaterWorld, CardType.RockWorld, CardType.JungleWorld, CardType.GasWorld }));
+		Assert.Equal(new[] { 8, 8, 3, 5 }, new[] { Cell(0, 2).militaryBlock, Cell(8, 2).militaryBlock, Cell(2, 1).militaryBlock, Cell(2, 0).militaryBlock });
+		Assert.Equal(0, Cell(3, 0).militaryBlock);
+		Assert.Equal(3, Center.NumColonists());
+		Assert.Equal((5, 2, 4), (Res(ResourceType.Hydrogen), Res(ResourceType.Oxygen), Hand.handCardObjects.Count));
+		Assert.Contains("settle 8 colonists in 12 rounds", Popup.mainText.text);
+		Assert.Contains("Round 1/12", Screen);
+		Assert.NotNull(Singleton<SpaceSceneManager>.Instance.currentScene);
+		Assert.Equal((33, 5), (Board.AllCells().Count, Board.AllCells().Count(c => c.GetCardType() != CardType.None)));
+	}
+
+	[Theory]
+	[InlineData(2, 11, 9, "optional goal")]
+	[InlineData(15, 6, 16, "")]
+	public void RankSetsRoundsGoalAndTip(int rank, int rounds, int goal, string tip)
+	{
+		Play(rank: rank);
+		Assert.Contains($"Round 1/{rounds}", Screen);
+		Assert.Contains($"0/{goal}", Screen);
+		Assert.Contains(tip, Popup?.mainText.text ?? "");
+		Assert.NotEqual(ConditionType.None, Game.GetCurrentConditionType());
+	}
+
+	[Fact]
+	public void ColonistMovesForHydrogenAndExploresALitSector()
+	{
+		Play();
+		DismissTip();
+		var world = Board.GetAdjacent(Center).First(c => c.GetCardType() != CardType.OpenSpace);
+		var temple = Board.GetAdjacent(Center).First(c => c != world);
+		temple.SetCardType(CardType.TempleOfLife);
+		Mouse(Center);
+		Assert.Equal(InputState.UnitSelected, Game.inputState);
+		Mouse(world);
+		Assert.Equal((4, 1, InputState.Exploring), (Res(ResourceType.Hydrogen), world.NumColonists(), Game.inputState));
+		Mouse(Board.AllCells().First(c => c.GetCardType() == CardType.None && !Board.cellVisualCells.Contains(c)));
+		Assert.Contains("Choose a sector to explore!", Screen);
+		var sector = Board.cellVisualCells.First();
+		Mouse(sector);
+		Assert.NotEqual(CardType.None, sector.GetCardType());
+		Assert.Equal((InputState.Playing, 1), (Game.inputState, temple.NumColonists()));
+	}
+
+	[Fact]
+	public void BlockedSectorsNeedMilitaryAndSectorsHoldThreeColonists()
+	{
+		Play();
+		DismissTip();
+		Cell(3, 1).SetCardType(CardType.GasWorld);
+		Cell(4, 1).SetCardType(CardType.DeploymentCenter);
+		Cell(4, 1).SpawnColonists(1);
+		Mouse(Cell(4, 1));
+		Mouse(Center);
+		Assert.Contains("Maximum 3 Colonists per Sector!", Screen);
+		Mouse(Cell(3, 1));
+		Assert.Equal(5, Res(ResourceType.Hydrogen));
+		Assert.Contains(Cell(2, 1), Board.cellVisualCells);
+		Mouse(Cell(2, 1));
+		Assert.Contains("to explore this sector!", Screen);
+		Assert.Equal((CardType.None, 1), (Cell(2, 1).GetCardType(), SaveManager.GetInt("militaryWarningCount")));
+		Cell(3, 1).bonusMilitary = 3;
+		Mouse(Cell(2, 1));
+		Assert.Contains(Cell(2, 1).GetCardType(), new[] { CardType.JungleWorld, CardType.GasWorld, CardType.RockWorld, CardType.WaterWorld, CardType.OpenSpace });
+	}
+
+	[Theory]
+	[InlineData(5, 0)]
+	[InlineData(8, 1)]
+	public void DeepSpaceGivesADeepSpaceCardAndTheOuterSectorsACard(int block, int cards)
+	{
+		Play();
+		DismissTip();
+		Cell(2, 2).SetCardType(CardType.GasWorld);
+		Cell(2, 2).SpawnColonists(1);
+		Cell(2, 2).bonusMilitary = 8;
+		Cell(1, 2).SetCardType(CardType.GasWorld);
+		Cell(0, 2).SetMilitaryBlock(block);
+		int hand = Hand.hand.Count;
+		Mouse(Cell(2, 2));
+		Mouse(Cell(1, 2));
+		Mouse(Cell(0, 2));
+		Assert.InRange((int)Cell(0, 2).GetCardType(), 300, 307);
+		Assert.Equal(hand + cards, Hand.hand.Count);
+	}
+
+	static CardObject Draw(CardType type)
+	{
+		Hand.DrawCard(type);
+		Engine.Frames(30);
+		return Hand.handCardObjects.Last();
+	}
+
+	static RectCell World => Board.GetAdjacent(Center).First(c => c.GetCardType() != CardType.OpenSpace);
+
+	// Moves a colonist from the homeworld onto the sector and explores the first sector lit then.
+	static void MoveFromHomeworld(RectCell to)
+	{
+		Mouse(Center);
+		Mouse(to);
+		if (Game.inputState == InputState.Exploring)
+			Mouse(Board.cellVisualCells.First());
+	}
+
+	[Fact]
+	public void ColonistUsesTheAbilityOrSettlesAndIsThenExhausted()
+	{
+		Play();
+		DismissTip();
+		var colony = World;
+		colony.SetCardType(CardType.MiningColony);
+		MoveFromHomeworld(colony);
+		Mouse(colony);
+		Mouse(colony);
+		Assert.Equal("Use ability or settle", Popup.mainText.text);
+		Click("buttonOne");
+		Engine.Frames(150);
+		Assert.Equal(2, Res(ResourceType.Metal));
+		Mouse(colony);
+		Assert.Equal(InputState.Playing, Game.inputState);
+		MoveFromHomeworld(colony);
+		Mouse(colony);
+		Mouse(colony);
+		Click("buttonTwo");
+		Assert.Equal((1, 1), (colony.numSettled, colony.NumColonists()));
+		Assert.Contains("1/8", Screen);
+	}
+
+	[Fact]
+	public void CardIsPlayedOnALitSectorPaidAndBuiltOrTakenBack()
+	{
+		Play();
+		DismissTip();
+		Mouse(Draw(CardType.Metropolis));
+		Assert.Contains("Can't afford card!", Screen);
+		var terraform = Draw(CardType.TerraformWorld);
+		Mouse(Center);
+		Mouse(terraform);
+		Assert.Contains("Finish your action!", Screen);
+		Mouse(Center, 1);
+		Mouse(terraform);
+		Assert.Equal(InputState.CastingCard, Game.inputState);
+		Assert.DoesNotContain(Center, Board.cellVisualCells);
+		Mouse(Cell(0, 2), 1);
+		Assert.Equal((InputState.Playing, 6), (Game.inputState, Hand.hand.Count));
+		Mouse(terraform);
+		var world = Board.cellVisualCells.First();
+		Mouse(world);
+		Assert.Equal("Choose a world type.", Popup.mainText.text);
+		Click("buttonTwo");
+		Assert.Equal((CardType.WaterWorld, 5), (world.GetCardType(), Hand.hand.Count));
+	}
+
+	[Fact]
+	public void BuildingOnAWorldWithFormicaryBringsAColonistHomeAndTempleOfDiscoveryHidesOpenSpace()
+	{
+		Play();
+		DismissTip();
+		Center.SetCardType(CardType.Formicary);
+		Center.DestroyActor(Center.actors[0]);
+		Player.GainResource(ResourceType.Metal, 1, true);
+		Mouse(Draw(CardType.BubblePods));
+		Mouse(World);
+		Assert.Equal((3, 0), (Center.NumColonists(), Res(ResourceType.Metal)));
+		Cell(4, 3).SetCardType(CardType.JungleWorld);
+		Mouse(Draw(CardType.TempleOfDiscovery));
+		Mouse(Cell(4, 3));
+		Assert.Equal(0, Board.AllCells().Count(c => c.GetCardType() == CardType.OpenSpace));
+	}
+
+	[Fact]
+	public void RightClickDiscardsAHandCardForItsResourceWithinTheGuards()
+	{
+		Play();
+		DismissTip();
+		var card = Hand.handCardObjects.First(c => c.discardResourceType != ResourceType.Colonist && c.discardResourceType != ResourceType.Card);
+		var type = card.discardResourceType;
+		int before = Res(type);
+		Mouse(card, 1, 150);
+		Assert.Equal((before + 1, 3), (Res(type), Hand.hand.Count));
+		card = Hand.handCardObjects.First();
+		card.discardResourceType = ResourceType.Colonist;
+		Mouse(card, 1);
+		Assert.Contains("Can't have more than 3 colonists in a sector.", Screen);
+		Assert.Equal(3, Hand.hand.Count);
+	}
+
+	[Fact]
+	public void TabletModeDiscardsOnALongPressAndShowsTheUndoButton()
+	{
+		SaveManager.SetBool("tabletModeEnabled", true);
+		Play();
+		DismissTip();
+		Assert.True(Game.undoButton.gameObject.activeSelf);
+		var at = Camera.allCameras.First(c => c.depth > 0).WorldToScreenPoint(Hand.handCardObjects[0].transform.position);
+		Input.SetMousePosition(at.x, at.y);
+		Engine.Frames(5);
+		Input.SetKey(KeyCode.Mouse0, true);
+		Engine.Frames(90);
+		Input.SetKey(KeyCode.Mouse0, false);
+		Engine.Frames(10);
+		Assert.Equal(3, Hand.hand.Count);
+	}
+}
