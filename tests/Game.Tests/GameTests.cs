@@ -269,4 +269,155 @@ public class GameTests : Harness
 		Engine.Frames(10);
 		Assert.Equal(3, Hand.hand.Count);
 	}
+
+	[Fact]
+	public void EndTurnPaysOxygenSuffocatesProducesAndTheFinalRoundLoses()
+	{
+		Play();
+		DismissTip();
+		Click("EndTurnButton");
+		Assert.Contains("You have 3 ready colonists", Popup.mainText.text);
+		Click("buttonTwo");
+		Click("EndTurnButton");
+		Click("buttonOne");
+		Assert.Equal((InputState.Suffocating, -1), (Game.inputState, Res(ResourceType.Oxygen)));
+		Mouse(World);
+		Assert.Contains("Choose a colonist to suffocate.", Screen);
+		Mouse(Center);
+		Engine.Frames(600);
+		Assert.Equal((InputState.Playing, 0, 2), (Game.inputState, Res(ResourceType.Oxygen), Game.currentRound));
+		Assert.Contains("Round 2/12", Screen);
+		Game.currentRound = Game.finalRound;
+		Click("EndTurnButton");
+		Click("buttonOne");
+		Assert.Contains("Game over.", Popup.mainText.text);
+		Assert.Equal((1, 0), (RankManager.GetNumGames(GameMode.Ranked), RankManager.GetNumWins(GameMode.Ranked)));
+	}
+
+	[Fact]
+	public void GoalProgressCompletesItAndTwoGoalsAreOfferedNextTurn()
+	{
+		Play(rank: 2);
+		DismissTip();
+		Game.currentGoal.conditionType = ConditionType.Gain4Metal;
+		Game.currentGoal.rewardType = RewardType.Resources;
+		Game.currentGoal.rewardResources = new Cost(0, 5, 0);
+		Game.UpdateGoalDisplay();
+		Assert.Contains("(0/4)", Screen);
+		Player.GainResource(ResourceType.Metal, 4, true);
+		Engine.Frames(150);
+		Assert.Contains("Goal Achieved!", Screen);
+		Assert.Contains("New Goal Next Turn", Screen);
+		Assert.Equal(7, Res(ResourceType.Oxygen));
+		Click("EndTurnButton");
+		Click("buttonOne");
+		Engine.Frames(300);
+		var offer = (PopupGoals)Popup;
+		Assert.NotEqual(offer.goalTextOne.text, offer.goalTextTwo.text);
+		Click("buttonTwo");
+		Assert.Same(PopupGoals.staticGoalTwo, Game.currentGoal);
+		Assert.True(SaveManager.GetBool("currentGoalActive"));
+	}
+
+	[Fact]
+	public void SettlingStarCantinaOpensAnEventWhoseUnaffordableOptionReopensIt()
+	{
+		Play();
+		DismissTip();
+		var cantina = World;
+		cantina.SetCardType(CardType.StarCantina);
+		MoveFromHomeworld(cantina);
+		Mouse(cantina);
+		Mouse(cantina);
+		string text = Popup.mainText.text;
+		Click("buttonThree");
+		Assert.Contains("Can't afford that option", Screen);
+		Assert.Equal(text, Popup.mainText.text);
+		Click("buttonOne");
+		Assert.Equal(5, Hand.hand.Count);
+		Assert.Null(Popup);
+	}
+
+	[Theory]
+	[InlineData(CardType.YangTi)]
+	[InlineData(CardType.HabitatFactory)]
+	[InlineData(CardType.StimTrialDepot)]
+	[InlineData(CardType.ArazoaArchives)]
+	[InlineData(CardType.Origin)]
+	public void SpecialCardsHaveASectorChosen(CardType type)
+	{
+		Play();
+		DismissTip();
+		Player.GainResource(ResourceType.Metal, 2, true);
+		Cell(2, 2).SetCardType(CardType.BubblePods);
+		Cell(4, 4).SetCardType(CardType.DeploymentCenter);
+		Center.actors[0].SetReady(false);
+		var card = World;
+		card.SetCardType(type);
+		MoveFromHomeworld(card);
+		Mouse(card);
+		Mouse(card);
+		if (Popup != null)
+			Click("buttonTwo");
+		Assert.Equal(InputState.ChooseCellForCard, Game.inputState);
+		Mouse(Cell(4, 4));
+		Assert.Contains(" - Choose a", Screen);
+		var chosen = Board.cellVisualCells.First();
+		string Sector() => $"{chosen.GetCardType()} {chosen.GetNumHouses()} {chosen.NumReadyUnits()}";
+		string before = Sector();
+		Mouse(chosen);
+		Assert.Equal(InputState.Playing, Game.inputState);
+		Assert.NotEqual(before, Sector());
+	}
+
+	[Fact]
+	public void SettlingTheGoalWinsRanksUpAndShowsTheExperienceScreen()
+	{
+		Play();
+		DismissTip();
+		Game.playerScoreGoal = 1;
+		var colony = World;
+		colony.SetCardType(CardType.MiningColony);
+		MoveFromHomeworld(colony);
+		Mouse(colony);
+		Mouse(colony);
+		Click("buttonTwo");
+		Assert.Contains("Your name echoes through history", Popup.mainText.text);
+		Assert.Equal((2, 1), (RankManager.GetRank(GameMode.Ranked), RankManager.GetNumWins(GameMode.Ranked)));
+		Click("buttonOne");
+		Engine.Frames(600);
+		Assert.Contains("Win Bonus: +20", Screen);
+		Assert.Contains("Level 2", Screen);
+		Click("PlayAgainButton");
+		Assert.Contains("Round 1/11", Screen);
+	}
+
+	[Fact]
+	public void PracticeModeLeavesTheRankAndOffersAnotherGame()
+	{
+		SaveManager.SetBool("practiceModeEnabled", true);
+		Play();
+		DismissTip();
+		Game.GameOver(true);
+		Engine.Frames(5);
+		Assert.Equal("Practice Mode Victory! (Rank not adjusted)", Popup.mainText.text);
+		Click("buttonOne");
+		Assert.Contains("Play again?", Popup.mainText.text);
+		Assert.Equal((1, 0), (RankManager.GetRank(GameMode.Ranked), RankManager.GetNumWins(GameMode.Ranked)));
+	}
+
+	[Theory]
+	[InlineData(1, 35, 0, true, false, 1)]
+	[InlineData(5, 45, 1, true, true, 6)]
+	[InlineData(5, -45, 0, true, false, 4)]
+	[InlineData(20, 0, 3, true, true, 23)]
+	[InlineData(20, 0, 1, false, false, 19)]
+	public void RankMovesWithResultsAndStreaks(int rank, int value, int streak, bool lastWon, bool won, int after)
+	{
+		foreach (var (key, number) in new[] { ("currentRank", rank), ("currentRankValue", value), ("streakNum", streak), ("lastResultPlayerWon", lastWon ? 1 : 0) })
+			SaveManager.SetInt(key, number);
+		Play();
+		Singleton<RankManager>.Instance.ProcessResult(won);
+		Assert.Equal(after, RankManager.GetRank(GameMode.Ranked));
+	}
 }
