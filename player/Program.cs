@@ -33,7 +33,10 @@ public static class PlayerProgram
 				PrintScreen();
 		}
 		if (!Engine.Quitting)
+		{
 			Application.Quit();
+			Engine.Frame();
+		}
 	}
 
 	static bool Run(string[] words)
@@ -66,6 +69,7 @@ public static class PlayerProgram
 				break;
 			case "quit":
 				Application.Quit();
+				Engine.Frame();
 				return true;
 			default:
 				return false;

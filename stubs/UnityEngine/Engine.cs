@@ -71,6 +71,7 @@ namespace UnityEngine
             doomed.RemoveAll(d => Time.time >= d.at);
             foreach (var d in due) DestroyNow(d.o);
             if (pendingScene != null) { var n = pendingScene; pendingScene = null; DoLoad(n); }
+            if (quitPending) DoQuit();
         }
 
         public static void Reset()
@@ -78,14 +79,18 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (g.transform.parent is null) DestroyNow(g);
             objects.Clear(); scripts.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); deferred.Clear();
             templates.Clear(); placeholders.Clear();
-            buildDepth = 0; pendingScene = null; Quitting = false;
+            buildDepth = 0; pendingScene = null; Quitting = quitPending = false;
             Application.loadedLevelName = "";
             Time.Reset(); Input.Reset(); GUI.LastBoxes.Clear(); PlayerPrefs.Load(); Random.Reseed(); AudioListener.volume = 1f;
             Resetting?.Invoke();
         }
 
-        internal static void Quit()
+        // As in Unity, a quit takes effect at the end of the frame (the next one, when asked between frames).
+        static bool quitPending;
+        internal static void Quit() => quitPending = true;
+        static void DoQuit()
         {
+            quitPending = false;
             if (Quitting) return;
             foreach (var s in scripts.ToArray()) if (s.awoken && !s.destroyed) Call(s, "OnApplicationQuit");
             PlayerPrefs.Save();

@@ -42,7 +42,8 @@ public class GameTests : Harness
 		var at = camera.WorldToScreenPoint(part.transform.position);
 		Input.SetMousePosition(at.x, at.y);
 		Engine.Frame();
-		Input.Click(button);
+		if (button >= 0)
+			Input.Click(button);
 		Engine.Frames(frames);
 	}
 
@@ -419,5 +420,198 @@ public class GameTests : Harness
 		Play();
 		Singleton<RankManager>.Instance.ProcessResult(won);
 		Assert.Equal(after, RankManager.GetRank(GameMode.Ranked));
+	}
+
+	[Fact]
+	public void TheQuickSaveOfEachTurnIsResumedWhenTheSceneLoadsAgain()
+	{
+		Play();
+		DismissTip();
+		MoveFromHomeworld(World);
+		Mouse(Hand.handCardObjects[0], 1);
+		Click("EndTurnButton");
+		Click("buttonOne");
+		Mouse(Center);
+		Engine.Frames(600);
+		string State() => $"{Res(ResourceType.Hydrogen)} {Res(ResourceType.Oxygen)} {Res(ResourceType.Metal)} {Game.currentRound} "
+			+ string.Join(",", Board.AllCells().Select(c => $"{c.GetCardType()}{c.NumColonists()}{c.militaryBlock}"))
+			+ string.Join(",", Hand.hand.Concat(Hand.playerDeck).Concat(Hand.discard));
+		string saved = State();
+		Engine.LoadScene("game");
+		Engine.Frames(200);
+		Assert.Equal(saved, State());
+	}
+
+	[Fact]
+	public void EscapeOffersSaveCancelOrAbandonAndTogglesTheTutorialQuitPopup()
+	{
+		Play();
+		DismissTip();
+		Key(KeyCode.Escape);
+		Assert.Contains("(Quitting a game in progress counts as a loss.)", Popup.mainText.text);
+		Click("buttonTwo");
+		Assert.Null(Popup);
+		Key(KeyCode.Escape);
+		Click("buttonOne");
+		Assert.Equal(1, RankManager.GetNumGames(GameMode.Ranked));
+		Assert.False(QuickSaveManager.SaveExists());
+		Play(GameMode.Tutorial);
+		Key(KeyCode.Escape);
+		Assert.True(Game.tutorialQuitPopup.activeSelf);
+		Click("TutorialResumeButton");
+		Assert.False(Game.tutorialQuitPopup.activeSelf);
+	}
+
+	[Fact]
+	public void AbandoningFromRoundTwoEndsTheGameAndGivesXPOnlyThreeTimesADay()
+	{
+		SaveManager.SetInt("numAbandonXPGames", 0);
+		Play();
+		DismissTip();
+		Game.currentRound = 2;
+		Key(KeyCode.Escape);
+		Click("buttonOne");
+		Assert.Contains("Game over.", Popup.mainText.text);
+		Click("buttonOne");
+		Engine.Frames(600);
+		Assert.Contains("You can only gain XP from abandoning 3 games per day.", Screen);
+	}
+
+	[Fact]
+	public void RulesPagesCycleAndCloseAndTheHelpPulseStopsForGood()
+	{
+		Play();
+		DismissTip();
+		Click("RulesButton");
+		Assert.Contains("Rules page 1/3", Screen);
+		for (int page = 2; page <= 4; page++)
+			Click("NextRulesButton");
+		Assert.Contains("Rules page 1/3", Screen);
+		Click("CloseRulesButton");
+		Assert.DoesNotContain("Rules page", Screen);
+		Play();
+		Assert.False(Game.helpPingPongMover.enabled);
+	}
+
+	[Fact]
+	public void HoveredCardsShowLargeAndThePanelStaysAsToggled()
+	{
+		Play();
+		DismissTip();
+		CardType Shown() => Game.hoverCardContainer.GetComponentInChildren<CardObject>().card.type;
+		Mouse(Hand.handCardObjects[1], -1);
+		Assert.Equal(Hand.hand[1], Shown());
+		Mouse(World, -1);
+		Assert.Equal(World.GetCardType(), Shown());
+		Click("HoverCardToggle");
+		Assert.Contains("Open", Screen);
+		Play();
+		Assert.False(Game.hoverCardParent.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TutorialHoldsThePlayerToEachStepAndEndsInARankedGame()
+	{
+		Play(GameMode.Tutorial);
+		string seen = "";
+		foreach (string step in ("C C C C C 42 41 32 W 52 22 W U W C 32 22 12 W C 22 22 W C 42 32 31 32 32 W 42 32 33 32 32 W C C C C E W W W W W W "
+			+ "C C C C C Q 32 31 30 32 31 21 W C C C 31 31 31 31 W 22 22 W P 22 W C E W 31 W W W W W 31 W W W W W Q W R42 W C C C W").Split(' '))
+		{
+			switch (step[0])
+			{
+				case 'C': Click("buttonOne"); break;
+				case 'E': Click("EndTurnButton"); break;
+				case 'U': Click("undoButton"); break;
+				case 'W': Engine.Frames(120); break;
+				case 'P': Mouse(Hand.handCardObjects[0]); break;
+				case 'Q': Mouse(Hand.handCardObjects[0], 1); break;
+				case 'R': Mouse(Cell(step[1] - '0', step[2] - '0'), 1); break;
+				default: Mouse(Cell(step[0] - '0', step[1] - '0')); break;
+			}
+			seen += Screen;
+		}
+		Assert.Contains("Please move the colonist to Novalis!", seen);
+		Assert.Contains("Please explore the indicated sector!", seen);
+		Assert.Contains("Don't discard your cards yet!", seen);
+		Assert.Equal(GameMode.Ranked, Game.gameMode);
+		Assert.Equal(3, Center.NumColonists());
+	}
+
+	[Theory]
+	[InlineData(10, "set your rank to 3", 3)]
+	[InlineData(40, "maximum placment match rank", 39)]
+	public void PlacementMatchEndsWithTheOfferOfItsRank(int settled, string offer, int rank)
+	{
+		Play(GameMode.PlacementMatch);
+		Assert.Contains("Settle as many colonists", Popup.mainText.text);
+		Click("buttonOne");
+		Assert.Contains("Round 1/6", Screen);
+		Assert.Contains("0/26", Screen);
+		var colony = World;
+		colony.SetCardType(CardType.MiningColony);
+		colony.numSettled = colony.bonusHabitats = settled - 1;
+		MoveFromHomeworld(colony);
+		Mouse(colony);
+		Mouse(colony);
+		Click("buttonTwo");
+		if (!Game.IsGameOver())
+		{
+			Game.currentRound = Game.finalRound;
+			Click("EndTurnButton");
+			Click("buttonOne");
+		}
+		Assert.Contains(offer, Popup.mainText.text);
+		Click("buttonOne");
+		Assert.Equal(rank, RankManager.GetRank(GameMode.PlacementMatch));
+	}
+
+	[Theory]
+	[InlineData(GameMode.Ranked, false, 1)]
+	[InlineData(GameMode.Ranked, true, 0)]
+	[InlineData(GameMode.Tutorial, false, 0)]
+	public void QuittingMidGameCountsAsALossOutsidePracticeAndTheTutorial(GameMode mode, bool practice, int losses)
+	{
+		SaveManager.SetBool("practiceModeEnabled", practice);
+		Play(mode);
+		Application.Quit();
+		Engine.Frame();
+		Assert.Equal(losses, RankManager.GetNumGames(GameMode.Ranked));
+	}
+
+	[Fact]
+	public void QuittingAfterLeavingTheGameRecordsNothing()
+	{
+		Play();
+		Engine.LoadScene("loader");
+		Engine.Frames(60);
+		Application.Quit();
+		Engine.Frame();
+		Assert.Equal(0, RankManager.GetNumGames(GameMode.Ranked));
+	}
+
+	[Fact]
+	public void ABrokenSaveFileIsRestoredFromItsBackupAndTwoBrokenFilesQuit()
+	{
+		SaveManager.saveDelay = 0;
+		SaveManager.SetInt("wins", 4);
+		string main = Path.Combine(dataPath, "SavesDir", "axesInts.sav"), backup = Path.Combine(dataPath, "SavesDir", "backup_axesInts.sav");
+		Assert.Equal(2, Directory.GetFiles(Path.Combine(dataPath, "SavesDir", "daily")).Length);
+		void Break(params string[] files)
+		{
+			foreach (string file in files)
+				File.WriteAllBytes(file, new byte[] { 9, 1 });
+			SaveManager.saveDelay = SaveManager.loadDelay = 0;
+			SaveManager.triedRestoringFromFileTwo = false;
+		}
+		Break(main);
+		Assert.Equal(4, SaveManager.GetInt("wins"));
+		Assert.Equal("Normal file could not be read, restored from backup.", Popup.mainText.text);
+		Assert.Equal(File.ReadAllBytes(backup), File.ReadAllBytes(main));
+		Click("buttonOne");
+		Break(main, backup);
+		SaveManager.GetInt("wins");
+		Assert.StartsWith("Normal file and backup save files could not be read", Popup.mainText.text);
+		Click("buttonOne");
+		Assert.True(Engine.Quitting);
 	}
 }

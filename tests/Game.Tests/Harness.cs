@@ -19,6 +19,10 @@ public abstract class Harness : IDisposable
 			Views.Register();
 		registered = true;
 		Engine.Reset();
+		foreach (var type in typeof(Game).Assembly.GetTypes()) // a quit leaves the singletons marked as shutting down
+			for (var b = type.BaseType; b != null; b = b.BaseType)
+				if (b.IsGenericType && !b.ContainsGenericParameters && b.GetGenericTypeDefinition() == typeof(Singleton<>))
+					b.GetField("isShuttingDown").SetValue(null, false);
 		SaveManager.saveDelay = 0;
 		SaveManager.loadDelay = 0;
 		SaveManager.DeleteAll();
