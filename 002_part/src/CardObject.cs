@@ -48,7 +48,7 @@ public class CardObject : MonoBehaviour
 	public void SetCard(Card card, bool onPopup = false)
 	{
 		this.card = card;
-		var hover = GetComponentInChildren<TooltipShower>();
+		var hover = GetComponentInChildren<TooltipShower>(true);
 		hover.textToShow = Card.GetHoverText(card.type);
 
 		titleText.text = Card.GetTitleText(card.type);

@@ -131,7 +131,7 @@ public static class GameViews
 		foreach (var (name, x) in new[] { ("HydrogenText", 80f), ("OxygenText", 200f), ("MetalText", 320f) })
 			player.resourceTypeDisplays.Add(View.Text(name, ui.transform, x, 1380f));
 
-		var quickSave = View.Fill(View.Make<QuickSaveManager>("QuickSaveManager", ui.transform, 1280f, 720f));
+		var quickSave = View.Fill(View.Make<QuickSaveManager>("QuickSaveManager", ui.transform, 1280f, 1000f));
 		View.Text("LoadingText", quickSave.loadingScreen.transform, 0f, 0f, "Loading...");
 		quickSave.loadingScreen.SetActive(false);
 		View.Make<TutorialManager>("TutorialManager");
