@@ -24,7 +24,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
         static int buildDepth;
         static string pendingScene;
-        static bool quitAsked;
         internal static GameObject Adding;
         internal static bool MakingAsset;
 
@@ -37,12 +36,12 @@ namespace UnityEngine
         public static void RegisterPrefab(string name, Func<GameObject> build) { prefabs[name] = build; templates.Remove(name); }
         public static void LoadScene(string name) { pendingScene = null; DoLoad(name); }
         internal static void RequestLoad(string name) => pendingScene = name;
-        internal static bool LoadPending => pendingScene != null;
+        internal static bool LoadPending => pendingScene != null || unloading;
+        static bool unloading; // while a load destroys the old scene
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
         public static void Frame()
         {
-            if (Quitting) return;
             Time.Advance(); Input.BeginFrame();
             for (bool again = true; again;)
             {
@@ -71,8 +70,8 @@ namespace UnityEngine
             var due = doomed.Where(d => Time.time >= d.at).ToList();
             doomed.RemoveAll(d => Time.time >= d.at);
             foreach (var d in due) DestroyNow(d.o);
-            if (quitAsked) { DoQuit(); return; }
             if (pendingScene != null) { var n = pendingScene; pendingScene = null; DoLoad(n); }
+            if (quitPending) DoQuit();
         }
 
         public static void Reset()
@@ -80,17 +79,19 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (g.transform.parent is null) DestroyNow(g);
             objects.Clear(); scripts.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); deferred.Clear();
             templates.Clear(); placeholders.Clear();
-            buildDepth = 0; pendingScene = null; Quitting = quitAsked = false;
+            buildDepth = 0; pendingScene = null; Quitting = quitPending = false;
             Application.loadedLevelName = "";
             Time.Reset(); Input.Reset(); GUI.LastBoxes.Clear(); PlayerPrefs.Load(); Random.Reseed(); AudioListener.volume = 1f;
             Resetting?.Invoke();
         }
 
-        // As in Unity, the player quits once the current frame ends (the next one, when asked between frames).
-        internal static void Quit() => quitAsked = true;
+        // As in Unity, a quit takes effect at the end of the frame (the next one, when asked between frames).
+        static bool quitPending;
+        internal static void Quit() => quitPending = true;
         static void DoQuit()
         {
-            quitAsked = false;
+            quitPending = false;
+            if (Quitting) return;
             foreach (var s in scripts.ToArray()) if (s.awoken && !s.destroyed) Call(s, "OnApplicationQuit");
             PlayerPrefs.Save();
             Quitting = true;
@@ -106,7 +107,9 @@ namespace UnityEngine
         static void DoLoad(string name)
         {
             if (!scenes.TryGetValue(name, out var build)) { Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been registered."); return; }
-            foreach (var g in objects.ToArray()) if (g.transform.parent is null && !g.keep) DestroyNow(g);
+            unloading = true;
+            try { foreach (var g in objects.ToArray()) if (g.transform.parent is null && !g.keep) DestroyNow(g); }
+            finally { unloading = false; }
             Application.loadedLevelName = name;
             Time.timeSinceLevelLoad = 0f;
             Build(build);
@@ -351,7 +354,8 @@ namespace UnityEngine
         };
         static void RunCoroutines(bool endOfFrame)
         {
-            foreach (var c in coroutines.ToArray())
+            // timed waits that end in the same frame resume in the order of their end times, as Unity's
+            foreach (var c in coroutines.ToArray().OrderBy(c => c.wait is WaitForSeconds ? c.resumeAt : float.MinValue))
             {
                 if (c.done) continue;
                 if (!c.owner || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
