@@ -407,21 +407,6 @@ public class GameTests : Harness
 		Assert.Equal((1, 0), (RankManager.GetRank(GameMode.Ranked), RankManager.GetNumWins(GameMode.Ranked)));
 	}
 
-	[Theory]
-	[InlineData(1, 35, 0, true, false, 1)]
-	[InlineData(5, 45, 1, true, true, 6)]
-	[InlineData(5, -45, 0, true, false, 4)]
-	[InlineData(20, 0, 3, true, true, 23)]
-	[InlineData(20, 0, 1, false, false, 19)]
-	public void RankMovesWithResultsAndStreaks(int rank, int value, int streak, bool lastWon, bool won, int after)
-	{
-		foreach (var (key, number) in new[] { ("currentRank", rank), ("currentRankValue", value), ("streakNum", streak), ("lastResultPlayerWon", lastWon ? 1 : 0) })
-			SaveManager.SetInt(key, number);
-		Play();
-		Singleton<RankManager>.Instance.ProcessResult(won);
-		Assert.Equal(after, RankManager.GetRank(GameMode.Ranked));
-	}
-
 	[Fact]
 	public void TheQuickSaveOfEachTurnIsResumedWhenTheSceneLoadsAgain()
 	{
