@@ -26,7 +26,15 @@ public static class CommonViews
 			popup.undoButton.gameObject.SetActive(false);
 			return popup.gameObject;
 		});
-		Prefab<PopupGoals>("PopupGoals");
+		Engine.RegisterPrefab("PopupGoals", () =>
+		{
+			var popup = View.Fill(UiLayer(View.Make<PopupGoals>("PopupGoals")));
+			foreach (Transform part in popup.transform)
+				part.localPosition += new Vector3(-2191f, 0f, 0f); // it slides in from the left to local x 2191
+			GoalColumn(popup.goalTextOne, popup.buttonOne, popup.buttonOneText, -2391f);
+			GoalColumn(popup.goalTextTwo, popup.buttonTwo, popup.buttonTwoText, -1991f);
+			return popup.gameObject;
+		});
 		Prefab<PopupQuests>("PopupQuests");
 		Engine.RegisterPrefab("Card", Card);
 		Prefab<TooltipObject>("TooltipObject");
@@ -38,6 +46,13 @@ public static class CommonViews
 	{
 		foreach (string name in names)
 			Engine.RegisterPrefab(name, () => View.Fill(UiLayer(View.Make<T>(name))).gameObject);
+	}
+
+	// A goal: its text, its reward card (Init puts it above the button) and its button, side by side with the other.
+	static void GoalColumn(Component text, Component button, Component label, float x)
+	{
+		text.transform.localPosition = new Vector3(x, 150f, 0f);
+		button.transform.localPosition = label.transform.localPosition = new Vector3(x, -200f, 0f);
 	}
 
 	static T UiLayer<T>(T script) where T : Component
