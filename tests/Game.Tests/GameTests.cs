@@ -315,7 +315,7 @@ public class GameTests : Harness
 		Engine.Frames(300);
 		var offer = (PopupGoals)Popup;
 		Assert.NotEqual(offer.goalTextOne.text, offer.goalTextTwo.text);
-		Click("buttonTwo");
+		Mouse(offer.buttonTwo);
 		Assert.Same(PopupGoals.staticGoalTwo, Game.currentGoal);
 		Assert.True(SaveManager.GetBool("currentGoalActive"));
 	}
