@@ -379,6 +379,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         }
 
         cardStrings = SaveManager.GetString("exploreDeck", string.Empty).Split(',');
+        Singleton<CardManager>.Instance.exploreDeck.Clear();
         for (int i = 0; i < cardStrings.Length - 1; i++)
         {
             int num = 0;
@@ -428,18 +429,17 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         }
 
         cardStrings = SaveManager.GetString("currentScavenge", string.Empty).Split(',');
+        Cost c = new Cost(0, 0, 0, 0, 0);
         for (int i = 0; i < cardStrings.Length - 1; i++)
         {
-            Cost c = new Cost(0, 0, 0, 0, 0);
-
             int num = 0;
             int.TryParse(cardStrings[i], out num);
 
             c.values[i] = num;
-
-            if (c.HasCost())
-                Card.scavengesList.Insert(0, c);
         }
+
+        if (c.HasCost())
+            Card.scavengesList.Insert(0, c);
 
         Singleton<Game>.Instance.UpdateDeckDiscardText();
     }

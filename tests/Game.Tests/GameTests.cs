@@ -412,15 +412,18 @@ public class GameTests : Harness
 	{
 		Play();
 		DismissTip();
+		Hand.exploreDeck.Remove(CardType.OpenSpace);
 		MoveFromHomeworld(World);
 		Mouse(Hand.handCardObjects[0], 1);
+		Card.scavengesList.Insert(0, new Cost(3, 1, 0));
 		Click("EndTurnButton");
 		Click("buttonOne");
 		Mouse(Center);
 		Engine.Frames(600);
 		string State() => $"{Res(ResourceType.Hydrogen)} {Res(ResourceType.Oxygen)} {Res(ResourceType.Metal)} {Game.currentRound} "
 			+ string.Join(",", Board.AllCells().Select(c => $"{c.GetCardType()}{c.NumColonists()}{c.militaryBlock}"))
-			+ string.Join(",", Hand.hand.Concat(Hand.playerDeck).Concat(Hand.discard));
+			+ string.Join(",", Hand.hand.Concat(Hand.playerDeck).Concat(Hand.discard)) + " " + string.Join(",", Hand.exploreDeck)
+			+ " " + Card.GetCurrentScavenge().ResourceString();
 		string saved = State();
 		Engine.LoadScene("game");
 		Engine.Frames(200);
