@@ -2,9 +2,9 @@
  * The player: registers the views, loads the first scene and runs frames. It reads one command a
  * line from standard input, runs it, and prints the screen: every active text with its object's
  * name and screen position, and the active buttons.
- *   frames N | click NAME | key KEYCODE | mouse X Y | left X Y | right X Y | quit
- * Unless HTTP_PROXY names a server, the web stand-in serves the studio's documents from WEB_ROOT
- * (default: the shipped www folder) and HTTP_PROXY points the game's web hosts at it.
+ *   frames N | click NAME | key KEYCODE | mouse X Y | left X Y | right X Y | scroll N | quit
+ * The web stand-in serves the studio's documents from WEB_ROOT (default: the shipped www folder)
+ * and HTTP_PROXY points the game's web hosts at it.
  */
 using System;
 using System.Globalization;
@@ -19,8 +19,7 @@ public static class PlayerProgram
 
 	public static void Main()
 	{
-		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("HTTP_PROXY")))
-			Environment.SetEnvironmentVariable("HTTP_PROXY", WebServer.Start(Environment.GetEnvironmentVariable("WEB_ROOT") ?? Path.Combine(AppContext.BaseDirectory, "www")));
+		Environment.SetEnvironmentVariable("HTTP_PROXY", WebServer.Start(Environment.GetEnvironmentVariable("WEB_ROOT") ?? Path.Combine(AppContext.BaseDirectory, "www")));
 		Views.Register();
 		Engine.LoadScene("loader");
 		Engine.Frames(SETTLE_FRAMES);
@@ -33,7 +32,7 @@ public static class PlayerProgram
 				continue;
 			Console.WriteLine("> " + line.Trim());
 			if (!Run(words))
-				Console.WriteLine("Commands: frames N | click NAME | key KEYCODE | mouse X Y | left X Y | right X Y | quit");
+				Console.WriteLine("Commands: frames N | click NAME | key KEYCODE | mouse X Y | left X Y | right X Y | scroll N | quit");
 			else if (!Engine.Quitting)
 				PrintScreen();
 		}
@@ -53,14 +52,8 @@ public static class PlayerProgram
 				Engine.Frames((int)Number(1));
 				return true;
 			case "click" when words.Length >= 2:
-				string name = string.Join(" ", words.Skip(1));
-				var button = Buttons().FirstOrDefault(b => b.name == name);
-				if (button == null)
-					Console.WriteLine("No button " + name);
-				else if (CoveredBy(button) is Collider cover)
-					Console.WriteLine("Button " + name + " is covered by " + cover.name);
-				else
-					button.SimulateClick();
+				if (Click(string.Join(" ", words.Skip(1))) is string refused)
+					Console.WriteLine(refused);
 				break;
 			case "key" when words.Length == 2 && Enum.TryParse(words[1], true, out KeyCode key):
 				Input.PressKey(key);
@@ -74,6 +67,9 @@ public static class PlayerProgram
 				Engine.Frame();
 				Input.Click(words[0] == "left" ? 0 : 1);
 				break;
+			case "scroll" when words.Length == 2:
+				Input.Scroll(Number(1));
+				break;
 			case "quit":
 				Application.Quit();
 				Engine.Frame();
@@ -85,6 +81,18 @@ public static class PlayerProgram
 		return true;
 	}
 
+	// Clicks the active button of that name, unless another collider takes the mouse's click there; says why not.
+	public static string Click(string name)
+	{
+		var button = Buttons().FirstOrDefault(b => b.name == name);
+		if (button == null)
+			return "No button " + name;
+		if (CoveredBy(button) is Collider cover)
+			return "Button " + name + " is covered by " + cover.name;
+		button.SimulateClick();
+		return null;
+	}
+
 	static tk2dUIItem[] Buttons()
 	{
 		return Engine.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<tk2dUIItem>()).Where(b => b != null && b.enabled).ToArray();
@@ -92,15 +100,13 @@ public static class PlayerProgram
 
 	static Camera CameraOf(Component c) => Camera.allCameras.Where(k => (k.cullingMask & (1 << c.gameObject.layer)) != 0).OrderByDescending(k => k.depth).FirstOrDefault() ?? Camera.main;
 
-	// A collider nearer to the camera at the button's point (a blocker, a click shield) takes the mouse's click.
+	// The collider that the mouse's click at the button's point hits, where it is not the button's (a blocker, a click shield).
 	static Collider CoveredBy(tk2dUIItem button)
 	{
 		var camera = CameraOf(button);
-		if (camera == null)
+		if (camera == null || !Physics.Raycast(camera.ScreenPointToRay(camera.WorldToScreenPoint(button.transform.position)), out RaycastHit hit, camera.farClipPlane, camera.cullingMask & Physics.DefaultRaycastLayers))
 			return null;
-		var hits = Physics.RaycastAll(camera.ScreenPointToRay(camera.WorldToScreenPoint(button.transform.position)), camera.farClipPlane, camera.cullingMask);
-		float own = hits.Where(h => h.collider.gameObject == button.gameObject).Select(h => h.distance).DefaultIfEmpty(float.MaxValue).Min();
-		return hits.Where(h => h.distance < own - 0.01f).Select(h => h.collider).FirstOrDefault();
+		return hit.collider.gameObject == button.gameObject ? null : hit.collider;
 	}
 
 	static string At(Component c)

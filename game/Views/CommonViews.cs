@@ -8,7 +8,14 @@ public static class CommonViews
 {
 	public static void Register()
 	{
-		Prefab<PopupOneButton>("PopupOneButton");
+		Engine.RegisterPrefab("PopupOneButton", () =>
+		{
+			var popup = View.Fill(UiLayer(View.Make<PopupOneButton>("PopupOneButton")));
+			popup.buttonOneText.transform.SetParent(popup.buttonOne.transform, false); // its label, which Init leaves as it is
+			popup.buttonOneText.transform.localPosition = Vector3.zero;
+			popup.buttonOneText.text = "OK";
+			return popup.gameObject;
+		});
 		Prefab<PopupTwoButtons>("PopupTwoButtons", "PopupTwoButtonsSmall", "PopupTwoButtonsMoreText");
 		foreach (string name in new[] { "PopupThreeButtons", "PopupThreeButtonsSmall" })
 			Engine.RegisterPrefab(name, () =>

@@ -59,8 +59,12 @@ public static class GameViews
 		});
 		Engine.RegisterPrefab("TutorialArrow", () =>
 		{
-			var arrow = View.Fill(Ui(View.Make<TutorialArrow>("TutorialArrow")));
+			var arrow = Ui(View.Make<TutorialArrow>("TutorialArrow"));
+			arrow.arrowRenderer = View.Make<SpriteRenderer>("arrowRenderer", arrow.transform);
 			arrow.arrowRenderer.gameObject.AddComponent<TextMeshPro>().text = "^";
+			arrow.mover = arrow.arrowRenderer.gameObject.AddComponent<PingPongMover>(); // the arrow pulses towards its target
+			arrow.mover.offset = new Vector3(0f, 30f, 0f);
+			arrow.mover.duration = 0.5f;
 			return arrow.gameObject;
 		});
 		Engine.RegisterPrefab("FireworkSpark", () => View.Fill(Ui(View.Make<FireworkSpark>("FireworkSpark"))).gameObject);
@@ -77,6 +81,7 @@ public static class GameViews
 			Engine.RegisterPrefab("RulesPage" + number, () =>
 			{
 				var rules = Ui(View.Make<RulesPage>("RulesPage" + number, null, 1280f, 720f));
+				rules.transform.localPosition += new Vector3(0f, 0f, -4f); // over the hand
 				View.Text("RulesText", rules.transform, 0f, 200f, $"Rules page {number}/3");
 				View.Button("NextRulesButton", rules.transform, 200f, -500f, rules, "NextRulePage", "Next");
 				View.Button("CloseRulesButton", rules.transform, -200f, -500f, rules, "CloseRules", "Close");
@@ -157,7 +162,7 @@ public static class GameViews
 		game.tipText = View.Text("TipText", hud, -1080f, -260f);
 
 		var goal = View.Obj("GoalPanel", hud, -2240f, 280f).transform;
-		game.goalTitleText = View.Text("GoalTitleText", goal, 0f, 0f);
+		game.goalTitleText = View.Text("GoalTitleText", goal, 0f, 0f, "Goal:");
 		game.currentGoalText = View.Text("GoalText", goal, 0f, -50f);
 		game.rewardTitleText = View.Text("RewardTitleText", goal, 0f, -100f);
 		game.rewardContainer = View.Obj("RewardContainer", goal, 0f, -260f).transform;
@@ -165,7 +170,7 @@ public static class GameViews
 		var endTurn = View.Button("EndTurnButton", hud, 0f, -320f, game, "EndTurnButtonClicked", "End Turn");
 		game.endTurnButtonUp = View.Make<tk2dSlicedSprite>("EndTurnButtonUp", endTurn.transform);
 		game.helpButton = View.Button("RulesButton", hud, 0f, -420f, game, "ShowRulesPage", "?");
-		game.helpPingPongMover = View.Make<PingPongMover>("HelpPulse", game.helpButton.transform);
+		game.helpPingPongMover = game.helpButton.GetComponentInChildren<TextMeshPro>().gameObject.AddComponent<PingPongMover>();
 		game.helpPingPongMover.offset = new Vector3(0f, 10f, 0f);
 		View.Button("QuestsButton", hud, 0f, -480f, game, "ShowQuestPopup", "Quests");
 		game.undoButton = View.Button("UndoButton", hud, 0f, -220f, board, "BackButtonClicked", "Undo");
@@ -184,6 +189,7 @@ public static class GameViews
 		game.tutorialQuitPopup.SetActive(false);
 
 		var xp = View.Make<UnlockScreen>("UnlockScreen", hud, -1080f, 160f);
+		xp.transform.localPosition += new Vector3(0f, 0f, -4f); // over the hand
 		xp.buttonOkay = View.Button("PlayAgainButton", xp.transform, -220f, -500f, game, "GoToNextGame", "Onward!");
 		xp.buttonQuit = View.Button("XPMainMenuButton", xp.transform, 220f, -500f, game, "LoadMainMenu", "Main Menu");
 		game.unlockScreen = View.Fill(xp);

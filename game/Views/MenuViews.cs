@@ -2,7 +2,8 @@
  * The main menu scene (`mainmenu`): MainMenu with its buttons wired to its handlers, the race
  * chooser, the screens it opens (options, unlocks with the card collection, weekly challenge,
  * leaderboards, hardcore), credits behind their click shield, the current update banner, the
- * version and the beta blocker. World units are screen pixels around the centre.
+ * version, the popups (over the menu, behind the beta blocker) and the beta blocker. World units are
+ * screen pixels around the centre.
  */
 using System.Collections.Generic;
 using TMPro;
@@ -38,6 +39,12 @@ public static class MenuViews
 	static void MainMenuScene()
 	{
 		var camera = Camera("MainCamera", null, 0, 0, 360, -1, 0);
+		Make<tk2dUIManager>("tk2dUIManager").UICamera = camera;
+		var popups = Make<PopupManager>("PopupManager");
+		popups.transform.localPosition = new Vector3(0, 0, -4);
+		popups.popupBlocker = Make<BoxCollider>("PopupBlocker", popups.transform);
+		popups.popupBlocker.transform.localPosition = new Vector3(0, 0, 1); // behind the popups, over the menu
+		popups.popupBlocker.size = new Vector3(1280, 720, 1);
 		var menu = Make<MainMenu>("MainMenu");
 		Transform r = menu.transform;
 		menu.tk2dCamera = camera;

@@ -1,6 +1,7 @@
-// Stand-in for the studio's web server (the hosts that the game reads its current update and beta status from):
+// Stand-in for the studio's web servers (the hosts that the game reads its current update and beta status from):
 // a tiny HTTP server on 127.0.0.1 that answers each GET, proxy-style (absolute URI) or plain, with the file of
 // Folder named by the request's file name, else 404. HTTP_PROXY pointed at it sends the game's web hosts here.
+// The beta-status server always refuses: no beta status (Beta.html) is served, whatever the folder holds.
 using System;
 using System.IO;
 using System.Net;
@@ -45,7 +46,7 @@ public static class WebServer
             while (!string.IsNullOrEmpty(reader.ReadLine())) { }
             string path = request.Length > 1 ? new Uri(new Uri("http://host"), request[1]).AbsolutePath : "";
             string file = Path.Combine(Folder, Path.GetFileName(Uri.UnescapeDataString(path)));
-            bool found = request[0] == "GET" && Path.GetFileName(file) != "" && File.Exists(file);
+            bool found = request[0] == "GET" && Path.GetFileName(file) != "" && Path.GetFileName(file) != "Beta.html" && File.Exists(file);
             byte[] body = found ? File.ReadAllBytes(file) : Encoding.ASCII.GetBytes("Not Found");
             string head = $"HTTP/1.1 {(found ? "200 OK" : "404 Not Found")}\r\nContent-Type: text/html\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n";
             stream.Write(Encoding.ASCII.GetBytes(head));

@@ -31,7 +31,7 @@ public class GameTests : Harness
 
 	static void Click(string name)
 	{
-		Engine.AllObjects.Where(g => g.activeInHierarchy && g.name == name).Select(g => g.GetComponent<tk2dUIItem>()).First(b => b != null).SimulateClick();
+		Assert.Null(PlayerProgram.Click(name));
 		Engine.Frames(30);
 	}
 

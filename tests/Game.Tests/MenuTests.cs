@@ -23,7 +23,16 @@ public class MenuTests : Harness
 		WebServer.Folder = web;
 	}
 
+	// The beta check is in force (its server refuses): the tests start behind the blocker that it shows.
 	static void Start()
+	{
+		StartBlocked();
+		var blocker = UnityEngine.Object.FindObjectOfType<BetaBlocker>().blocker;
+		Assert.True(blocker.activeSelf);
+		blocker.SetActive(false);
+	}
+
+	static void StartBlocked()
 	{
 		Engine.LoadScene("loader");
 		Engine.Frames(30);
@@ -35,7 +44,7 @@ public class MenuTests : Harness
 
 	static void Click(string name)
 	{
-		Find(name).GetComponent<tk2dUIItem>().SimulateClick();
+		Assert.Null(PlayerProgram.Click(name));
 		Engine.Frames(30);
 	}
 
@@ -59,11 +68,13 @@ public class MenuTests : Harness
 		return output + string.Join("\n", log);
 	}
 
-	// The game scene is loaded after the loading delay (or, where no game scene is registered, its load is tried).
+	// The game scene is loaded after the loading delay.
 	static void AssertLoadsGame(string clicked)
 	{
-		string output = Output(() => { Click(clicked); Assert.True(Shown("LoadingText")); Engine.Frames(100); });
-		Assert.True(Application.loadedLevelName == "game" || output.Contains("Scene 'game'"));
+		Click(clicked);
+		Assert.True(Shown("LoadingText"));
+		Engine.Frames(100);
+		Assert.Equal("game", Application.loadedLevelName);
 	}
 
 	static void Unlock(params UnlockType[] unlocks)
@@ -375,23 +386,19 @@ public class MenuTests : Harness
 	}
 
 	[Fact]
-	public void OfflineTheBannerKeepsItsDefaultTextAndTheBetaIsNotBlocked()
+	public void OfflineTheBannerKeepsItsDefaultText()
 	{
 		Start();
 		Assert.Equal("Follow the DevBlog for Patch Notes and New Releases!", Text("UpdateBannerText"));
-		Assert.False(Shown("blocker"));
 	}
 
 	[Fact]
-	public void ABetaStatusOtherThanOneShowsTheBlockerWhichStaysOfflineAndEscapeQuits()
+	public void TheBetaBlockerShowsOnEveryStartTakesTheClicksAndEscapeQuitsWhateverTheWebFolderHolds()
 	{
-		File.WriteAllText(Path.Combine(web, "Beta.html"), "[0]");
-		Start();
+		File.WriteAllText(Path.Combine(web, "Beta.html"), "{\"status\": 1}");
+		StartBlocked();
 		Assert.True(Shown("blocker"));
-		File.Delete(Path.Combine(web, "Beta.html"));
-		Engine.Reset();
-		Start();
-		Assert.True(Shown("blocker"));
+		Assert.Equal("Button PlayButton is covered by blocker", PlayerProgram.Click("PlayButton"));
 		Key(KeyCode.Escape);
 		Assert.True(Engine.Quitting);
 	}
