@@ -10,36 +10,22 @@ namespace DG.Tweening
     public delegate void TweenCallback<in T>(T value);
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360 }
-    // After Linear the eases come in families of three (In, Out, InOut), in the order EaseCurve.In knows them.
-    public enum Ease
-    {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, OutQuart, InOutQuart,
-        InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic,
-        InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce
-    }
+    public enum LoopType { Restart, Yoyo }
+    public enum RotateMode { Fast }
+    public enum Ease { Linear, InSine, InOutSine, InQuad, OutQuad, OutQuint }
 
     static class EaseCurve
     {
-        public static float Eval(Ease e, float t)
+        public static float Eval(Ease e, float t) => e switch
         {
-            if (e == Ease.Linear) return t;
-            int i = (e == Ease.Unset ? Ease.OutQuad : e) - Ease.InSine, f = i / 3;
-            return (i % 3) switch { 0 => In(f, t), 1 => 1 - In(f, 1 - t), _ => t < .5f ? In(f, 2 * t) / 2 : 1 - In(f, 2 - 2 * t) / 2 };
-        }
-        static float In(int family, float t) => family switch
-        {
-            0 => 1 - MathF.Cos(t * MathF.PI / 2),
-            5 => t <= 0 ? 0 : MathF.Pow(2, 10 * t - 10),
-            6 => 1 - MathF.Sqrt(MathF.Max(0, 1 - t * t)),
-            7 => t <= 0 || t >= 1 ? t : -MathF.Pow(2, 10 * t - 10) * MathF.Sin((10 * t - 10.75f) * 2 * MathF.PI / 3),
-            8 => t * t * (2.70158f * t - 1.70158f),
-            9 => 1 - OutBounce(1 - t),
-            _ => MathF.Pow(t, family + 1)
+            Ease.Linear => t,
+            Ease.InSine => InSine(t),
+            Ease.InOutSine => t < .5f ? InSine(2 * t) / 2 : 1 - InSine(2 - 2 * t) / 2,
+            Ease.InQuad => MathF.Pow(t, 2),
+            Ease.OutQuint => 1 - MathF.Pow(1 - t, 5),
+            _ => 1 - MathF.Pow(1 - t, 2) // OutQuad
         };
-        static float OutBounce(float t) => t < 1 / 2.75f ? 7.5625f * t * t : t < 2 / 2.75f ? 7.5625f * (t -= 1.5f / 2.75f) * t + .75f
-            : t < 2.5f / 2.75f ? 7.5625f * (t -= 2.25f / 2.75f) * t + .9375f : 7.5625f * (t -= 2.625f / 2.75f) * t + .984375f;
+        static float InSine(float t) => 1 - MathF.Cos(t * MathF.PI / 2);
     }
 
     public static class DOTween
@@ -97,7 +83,7 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal TweenCallback onComplete, onUpdate;
+        internal TweenCallback onComplete;
         internal Sequence parent;
         internal float Full => loops < 0 ? float.PositiveInfinity : duration * loops;
 
@@ -121,7 +107,6 @@ namespace DG.Tweening
             if (loops > 0 && loop >= loops) loop = loops - 1;
             float time = position - loop * duration;
             Apply(loopType == LoopType.Yoyo && loop % 2 == 1 ? duration - time : time, loop);
-            if (active) onUpdate?.Invoke();
             if (!active) return;
             if (position >= Full)
             {
@@ -138,14 +123,6 @@ namespace DG.Tweening
         {
             backwards = back;
             if (active && (back ? position > 0 : position < Full)) playing = true;
-        }
-
-        internal void Rewind()
-        {
-            if (!active) return;
-            playing = backwards = false; waited = 0;
-            if (started) Seek(0);
-            if (this is Sequence s) s.last = -1;
         }
 
         internal void Kill(bool complete)
@@ -177,9 +154,14 @@ namespace DG.Tweening
 
         protected override void Startup() { if (!hasStart) start = getter(); hasStart = true; }
         protected override void Apply(float time, int loop) =>
-            setter(lerp(start, end, EaseCurve.Eval(ease, duration > 0 ? time / duration : 1) + (loopType == LoopType.Incremental ? loop : 0)));
+            setter(lerp(start, end, EaseCurve.Eval(ease, duration > 0 ? time / duration : 1)));
         public override Tweener ChangeStartValue(object newStartValue, float newDuration = -1)
         {
+            if (!(newStartValue is T))
+            {
+                UnityEngine.Debug.LogError($"DOTween: ChangeStartValue: incorrect newStartValue type (is {newStartValue?.GetType().ToString() ?? "null"}, should be {typeof(T)}); the tween is left as it was");
+                return this;
+            }
             start = (T)newStartValue; hasStart = true; position = 0; completed = false;
             if (newDuration >= 0) duration = newDuration;
             return this;
@@ -190,7 +172,7 @@ namespace DG.Tweening
     public sealed class Sequence : Tween
     {
         internal readonly List<(float at, Tween tween, TweenCallback callback)> items = new List<(float, Tween, TweenCallback)>();
-        internal float last = -1, lastAt;
+        internal float last = -1;
         int lastLoop;
 
         internal Sequence() { ease = Ease.Linear; }
@@ -198,7 +180,6 @@ namespace DG.Tweening
         internal Sequence Add(float at, Tween t, TweenCallback cb)
         {
             if (!active || t != null && (!t.active || t.parent != null)) return this;
-            lastAt = at;
             if (t != null) { DOTween.tweens.Remove(t); t.parent = this; at += t.delay; t.delay = 0; }
             items.Add((at, t, cb));
             duration = Math.Max(duration, at + (t?.Full ?? 0));

@@ -16,22 +16,20 @@ namespace DG.Tweening
             DOTween.To(() => Pos(t, local)[axis], x => { var p = Pos(t, local); p[axis] = snap ? MathF.Round(x) : x; Pos(t, local, p); }, end, d).SetTarget(t);
 
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) => Move(t, false, endValue, duration, snapping);
-        public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false) => Axis(t, false, 0, endValue, duration, snapping);
         public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false) => Axis(t, false, 1, endValue, duration, snapping);
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) => Move(t, true, endValue, duration, snapping);
         public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false) => Axis(t, true, 0, endValue, duration, snapping);
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false) => Axis(t, true, 1, endValue, duration, snapping);
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) => V(t, () => t.localScale, v => t.localScale = v, endValue, duration, false);
         public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(Vector3.one * endValue, duration);
-        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, false, endValue, duration, mode);
-        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, true, endValue, duration, mode);
+        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, endValue, duration);
 
         // Euler angles are tweened; Fast takes each axis the short way round.
-        static Tweener Rotate(Transform t, bool local, Vector3 end, float d, RotateMode mode)
+        static Tweener Rotate(Transform t, Vector3 end, float d)
         {
             static float Short(float a) => ((a % 360) + 540) % 360 - 180;
-            return DOTween.To(() => (local ? t.localRotation : t.rotation).eulerAngles, v => { if (local) t.localRotation = Quaternion.Euler(v); else t.rotation = Quaternion.Euler(v); }, end, d,
-                (s, e, k) => Vector3.LerpUnclamped(s, mode == RotateMode.Fast ? s + new Vector3(Short(e.x - s.x), Short(e.y - s.y), Short(e.z - s.z)) : e, k)).SetTarget(t);
+            return DOTween.To(() => t.rotation.eulerAngles, v => t.rotation = Quaternion.Euler(v), end, d,
+                (s, e, k) => Vector3.LerpUnclamped(s, s + new Vector3(Short(e.x - s.x), Short(e.y - s.y), Short(e.z - s.z)), k)).SetTarget(t);
         }
 
         // Shakes the local position in the XY plane through vibrato*duration random points, fading out towards the start.
@@ -51,13 +49,9 @@ namespace DG.Tweening
 
         static Tweener Fade(object target, DOGetter<Color> g, DOSetter<Color> s, float end, float d) =>
             DOTween.To(() => g().a, a => { var c = g(); c.a = a; s(c); }, end, d).SetTarget(target);
-        public static Tweener DOColor(this SpriteRenderer r, Color endValue, float duration) => DOTween.To(() => r.color, c => r.color = c, endValue, duration).SetTarget(r);
         public static Tweener DOFade(this SpriteRenderer r, float endValue, float duration) => Fade(r, () => r.color, c => r.color = c, endValue, duration);
-        public static Tweener DOColor(this Material m, Color endValue, float duration) => DOTween.To(() => m.color, c => m.color = c, endValue, duration).SetTarget(m);
-        public static Tweener DOFade(this Material m, float endValue, float duration) => Fade(m, () => m.color, c => m.color = c, endValue, duration);
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
-        public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
     }
 
     public static class TweenSettingsExtensions
@@ -68,16 +62,11 @@ namespace DG.Tweening
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween => Set(t.SetLoops(loops), x => x.loopType = loopType);
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween => Set(t, x => x.autoKill = autoKillOnCompletion);
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween => Set(t, x => x.unscaled = isIndependentUpdate);
-        public static T SetDelay<T>(this T t, float delay) where T : Tween => Set(t, x => x.delay = delay);
         public static T SetTarget<T>(this T t, object target) where T : Tween => Set(t, x => x.target = target);
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onComplete = action);
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onUpdate = action);
 
-        public static Sequence Append(this Sequence s, Tween t) => s?.Add(s.duration, t, null);
-        public static Sequence Join(this Sequence s, Tween t) => s?.Add(s.lastAt, t, null);
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s?.Add(atPosition, t, null);
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => s?.Add(s.duration, null, callback);
-        public static Sequence AppendInterval(this Sequence s, float interval) => Set(s, x => { x.lastAt = x.duration; x.duration += interval; });
+        public static Sequence AppendInterval(this Sequence s, float interval) => Set(s, x => x.duration += interval);
     }
 
     public static class TweenExtensions
@@ -87,12 +76,8 @@ namespace DG.Tweening
         public static T Pause<T>(this T t) where T : Tween { Do(t, x => x.playing = false); return t; }
         public static void PlayForward(this Tween t) => Do(t, x => x.Play(false));
         public static void PlayBackwards(this Tween t) => Do(t, x => x.Play(true));
-        public static void Rewind(this Tween t) => Do(t, x => x.Rewind());
-        public static void Restart(this Tween t) => Do(t, x => { x.Rewind(); x.Play(false); });
-        public static void Complete(this Tween t) => Do(t, x => { if (x.loops >= 0) x.Seek(x.Full); });
         public static void Kill(this Tween t, bool complete = false) => Do(t, x => x.Kill(complete));
         public static void Goto(this Tween t, float to, bool andPlay = false) => Do(t, x => { x.waited = x.delay; x.playing = andPlay; x.Seek(to); });
         public static bool IsPlaying(this Tween t) => t != null && t.active && t.playing;
-        public static bool IsActive(this Tween t) => t != null && t.active;
     }
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal sealed class Timer { public MonoBehaviour owner; public string method; public float at, rate; }
-        internal static readonly List<Timer> invokes = new List<Timer>();
         static readonly List<(Object o, float at)> doomed = new List<(Object, float)>();
         static readonly List<Component> deferred = new List<Component>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
@@ -51,16 +49,6 @@ namespace UnityEngine
             }
             Each("Update", true);
             RunCoroutines(false);
-            foreach (var t in invokes.ToArray())
-            {
-                if (!invokes.Contains(t)) continue;
-                if (!t.owner) { invokes.Remove(t); continue; }
-                if (Time.time < t.at) continue;
-                if (t.rate > 0f) t.at += t.rate; else invokes.Remove(t);
-                var m = FindMethod(t.owner.GetType(), t.method, false);
-                if (m == null) Debug.LogError($"Trying to Invoke method: {t.owner.GetType().Name}.{t.method} couldn't be called.");
-                else Result(t.owner, Invoke(t.owner, m, null));
-            }
             Each("LateUpdate", true);
             LateFrame?.Invoke();
             GUI.LastBoxes.Clear();
@@ -77,7 +65,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in objects.ToArray()) if (g.transform.parent is null) DestroyNow(g);
-            objects.Clear(); scripts.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); deferred.Clear();
+            objects.Clear(); scripts.Clear(); coroutines.Clear(); doomed.Clear(); deferred.Clear();
             templates.Clear(); placeholders.Clear();
             buildDepth = 0; pendingScene = null; Quitting = quitPending = false;
             Application.loadedLevelName = "";
@@ -111,7 +99,6 @@ namespace UnityEngine
             try { foreach (var g in objects.ToArray()) if (g.transform.parent is null && !g.keep) DestroyNow(g); }
             finally { unloading = false; }
             Application.loadedLevelName = name;
-            Time.timeSinceLevelLoad = 0f;
             Build(build);
         }
 
@@ -137,8 +124,6 @@ namespace UnityEngine
         internal static Component AddComponent(GameObject g, Type t)
         {
             if (t == typeof(Transform) && g.transform != null) return g.transform;
-            foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 }) if (r != null && g.GetComponent(r) == null) AddComponent(g, r);
             var prev = Adding; Adding = g;
             Component c;
             try { c = (Component)Activator.CreateInstance(t, true); }
@@ -287,7 +272,7 @@ namespace UnityEngine
             try { return m.Invoke(target, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
         }
-        static void Result(MonoBehaviour owner, object r) { if (r is IEnumerator e && owner) StartCoroutine(owner, e, null); }
+        static void Result(MonoBehaviour owner, object r) { if (r is IEnumerator e && owner) StartCoroutine(owner, e); }
         static void Call(Component c, string message)
         {
             var m = Message(c.GetType(), message);
@@ -308,15 +293,13 @@ namespace UnityEngine
             return any;
         }
 
-        // coroutines and invokes
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate) =>
-            invokes.Add(new Timer { owner = owner, method = method, at = Time.time + delay, rate = rate });
+        // coroutines
         internal static void StopCoroutines(Predicate<Coroutine> which) { foreach (var c in coroutines) if (which(c)) c.done = true; }
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.go.activeInHierarchy) { Debug.LogError($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!"); return null; }
-            var c = new Coroutine { owner = owner, routine = routine, method = method };
+            var c = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(c);
             Step(c);
             return c;
@@ -337,7 +320,7 @@ namespace UnityEngine
                 }
                 var y = c.routine.Current;
                 if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
-                else if (y is IEnumerator e && !(y is CustomYieldInstruction)) y = StartCoroutine(c.owner, e, null);
+                else if (y is IEnumerator e) y = StartCoroutine(c.owner, e);
                 c.wait = y;
                 if (!(y is Coroutine n && n.done)) return;
                 c.wait = null;
@@ -348,8 +331,6 @@ namespace UnityEngine
             WaitForSeconds _ => Time.time >= c.resumeAt,
             Coroutine n => n.done,
             WWW w => w.isDone,
-            CustomYieldInstruction y => !y.keepWaiting,
-            WaitForEndOfFrame _ => false,
             _ => true,
         };
         static void RunCoroutines(bool endOfFrame)
@@ -359,7 +340,7 @@ namespace UnityEngine
             {
                 if (c.done) continue;
                 if (!c.owner || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
-                if (endOfFrame ? c.wait is WaitForEndOfFrame : c.lastFrame < Time.frameCount && Ready(c)) Step(c);
+                if (!endOfFrame && c.lastFrame < Time.frameCount && Ready(c)) Step(c);
             }
             coroutines.RemoveAll(c => c.done);
         }

@@ -34,11 +34,8 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
-        public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => down.Count > 0;
-        public static bool mousePresent => true;
         public static float GetAxis(string name) => name == "Mouse ScrollWheel" ? scroll : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
 
         static void Later(int frames, Action a) => queue.Add((Time.frameCount + frames, a));
         public static void PressKey(KeyCode k) { SetKey(k, true); Later(2, () => { if (held.Remove(k)) released.Add(k); }); }

@@ -7,7 +7,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
 
     public class Object
     {
@@ -16,8 +15,6 @@ namespace UnityEngine
         internal bool destroyed;
         string objName = "";
         public virtual string name { get => objName; set => objName = value; }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
         internal Object Clone() { var c = (Object)MemberwiseClone(); c.id = ++lastId; c.destroyed = false; return c; }
         static bool Dead(Object o) => o is null || o.destroyed;
         public static bool operator ==(Object a, Object b) => Dead(a) ? Dead(b) : !Dead(b) && ReferenceEquals(a, b);
@@ -74,7 +71,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => selfActive;
         public bool activeInHierarchy => selfActive && !destroyed && (transform?.par is null || transform.par.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
         public void SetActive(bool value)
         {
             if (value == selfActive) return;
@@ -102,9 +98,6 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).Where(t.IsInstanceOfType).ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).OfType<T>().ToArray();
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public Component GetComponentInParent(Type t) { for (var p = transform; p != null; p = p.parent) { var c = p.gameObject.GetComponent(t); if (c != null) return c; } return null; }
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { var l = new List<T>(); for (var p = transform; p != null; p = p.parent) if (includeInactive || p.gameObject.activeInHierarchy) l.AddRange(p.gameObject.comps.OfType<T>()); return l.ToArray(); }
 
         public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
@@ -113,17 +106,6 @@ namespace UnityEngine
         {
             if (!Engine.Send(new[] { this }, method, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {method} has no receiver!");
-        }
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!Engine.Send(Tree(false).ToArray(), method, value) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError($"BroadcastMessage {method} has no receiver!");
-        }
-        public void BroadcastMessage(string method, SendMessageOptions options) => BroadcastMessage(method, null, options);
-        public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            var l = new List<GameObject>(); for (var p = transform; p != null; p = p.parent) l.Add(p.gameObject);
-            if (!Engine.Send(l.ToArray(), method, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {method} has no receiver!");
         }
 
         public static GameObject Find(string name)
@@ -136,9 +118,6 @@ namespace UnityEngine
             }
             return Engine.AllObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.AllObjects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -162,16 +141,10 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => go.GetComponentsInChildren(includeInactive, results);
-        public Component GetComponentInParent(Type t) => go.GetComponentInParent(t);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
         public void SendMessage(string method) => go.SendMessage(method);
         public void SendMessage(string method, object value) => go.SendMessage(method, value);
         public void SendMessage(string method, SendMessageOptions options) => go.SendMessage(method, options);
         public void SendMessage(string method, object value, SendMessageOptions options) => go.SendMessage(method, value, options);
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(method, value, options);
-        public void BroadcastMessage(string method, SendMessageOptions options) => go.BroadcastMessage(method, options);
-        public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessageUpwards(method, value, options);
         internal virtual void EngineEnabled() { }
     }
 
@@ -188,51 +161,22 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-        public static void print(object message) => Debug.Log(message);
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = Engine.FindMethod(GetType(), methodName, value != null);
             if (m == null) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
             var r = Engine.Invoke(this, m, value);
-            return r is IEnumerator it ? Engine.StartCoroutine(this, it, methodName) : null;
+            return r is IEnumerator it ? Engine.StartCoroutine(this, it) : null;
         }
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.owner == this && c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => c.owner == this && c.method == methodName);
-        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, Mathf.Max(repeatRate, 0.0001f));
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => Engine.invokes.Any(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);
     }
 
     public class YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
-        internal IEnumerator routine; internal MonoBehaviour owner; internal string method;
+        internal IEnumerator routine; internal MonoBehaviour owner;
         internal object wait; internal float resumeAt; internal int lastFrame; internal bool done;
     }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
-    }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> f; public WaitUntil(Func<bool> f) { this.f = f; } public override bool keepWaiting => !f(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> f; public WaitWhile(Func<bool> f) { this.f = f; } public override bool keepWaiting => f(); }
 }

@@ -11,14 +11,10 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float fieldOfView { get; set; } = 60f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
         public int pixelWidth => (int)pixelRect.width;
@@ -27,7 +23,6 @@ namespace UnityEngine
         public static Camera main => Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled)
             .OrderBy(c => c.CompareTag("MainCamera") ? 0 : 1).FirstOrDefault();
         public static Camera[] allCameras => Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray();
-        public void Render() { }
         public Vector3 ViewportToWorldPoint(Vector3 v) =>
             transform.position + transform.rotation * new Vector3((v.x * 2f - 1f) * orthographicSize * aspect, (v.y * 2f - 1f) * orthographicSize, v.z);
         public Vector3 WorldToViewportPoint(Vector3 w)
@@ -40,21 +35,15 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
         public Vector3 WorldToScreenPoint(Vector3 w) => ViewportToScreenPoint(WorldToViewportPoint(w));
         public Ray ScreenPointToRay(Vector3 s) => new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0f)), transform.rotation * Vector3.forward);
-        public Ray ViewportPointToRay(Vector3 v) => new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, 0f)), transform.rotation * Vector3.forward);
     }
 
     public class Renderer : Component
     {
         Material mat, shared;
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public Material sharedMaterial { get => shared; set { shared = value; mat = null; } }
         public Material material { get => mat ??= shared != null ? new Material(shared) : new Material("Default"); set { mat = value; shared = value; } }
-        public Material[] materials { get => new[] { material }; set => material = value.FirstOrDefault(); }
-        public Material[] sharedMaterials { get => new[] { sharedMaterial }; set => sharedMaterial = value.FirstOrDefault(); }
         public virtual Bounds localBounds { get; set; } = new Bounds(Vector3.zero, Vector3.zero);
         public Bounds bounds
         {
@@ -73,26 +62,14 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public override Bounds localBounds { get => sprite != null ? sprite.bounds : new Bounds(Vector3.zero, Vector3.zero); set { } }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
     {
         public Color color { get; set; } = Color.white;
-        public Shader shader { get; set; }
-        public Texture mainTexture { get; set; }
         public Material(string name) { this.name = name; }
-        public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
-        public Material(Material source) { name = source.name; color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
-        public Color GetColor(string prop) => color;
-        public void SetColor(string prop, Color c) => color = c;
+        public Material(Material source) { name = source.name; color = source.color; }
     }
 
     public class Texture : Object
@@ -101,7 +78,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture2D : Texture
     {
@@ -137,23 +114,20 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Bounds bounds => new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+            new Sprite { rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
     }
 
-    public class GUIStyle { }
-    public class GUISkin : Object { public GUIStyle box { get; set; } = new GUIStyle(); public GUIStyle label { get; set; } = new GUIStyle(); }
+    public class GUISkin : Object { }
 
     public static class GUI
     {
         public static readonly List<(Rect rect, string text)> LastBoxes = new List<(Rect, string)>();
         public static GUISkin skin { get; set; } = new GUISkin { name = "Default" };
-        public static Color color { get; set; } = Color.white;
         public static void Box(Rect position, string text) => LastBoxes.Add((position, text));
     }
 }

@@ -16,29 +16,20 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 position { get => par is null ? lp : par.TransformPoint(lp); set => lp = par is null ? value : par.InverseTransformPoint(value); }
         public Quaternion rotation { get => par is null ? lr : par.rotation * lr; set => lr = par is null ? value : Quaternion.Inverse(par.rotation) * value; }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => par is null ? ls : Vector3.Scale(par.lossyScale, ls);
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) { p = lp + lr * Vector3.Scale(ls, p); return par is null ? p : par.TransformPoint(p); }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 w)
         {
             var p = Quaternion.Inverse(lr) * ((par is null ? w : par.InverseTransformPoint(w)) - lp);
             static float D(float a, float b) => b == 0f ? 0f : a / b;
             return new Vector3(D(p.x, ls.x), D(p.y, ls.y), D(p.z, ls.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
 
         public Transform parent { get => par; set => SetParent(value, true); }
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, par)) return;
@@ -64,22 +55,9 @@ namespace UnityEngine
             foreach (var n in path.Split('/')) { t = t.children.FirstOrDefault(c => c.name == n); if (t is null) return null; }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
-        public int GetSiblingIndex() => par?.children.IndexOf(this) ?? Engine.AllObjects.Where(g => g.transform.par is null).ToList().IndexOf(go);
-        public void SetSiblingIndex(int i) { if (par is null) return; par.children.Remove(this); par.children.Insert(Mathf.Clamp(i, 0, par.children.Count), this); }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 
         public void Rotate(Vector3 euler, Space space = Space.Self) => Rotate(Quaternion.Euler(euler), space);
-        public void Rotate(float x, float y, float z, Space space = Space.Self) => Rotate(new Vector3(x, y, z), space);
-        public void Rotate(Vector3 axis, float angle, Space space = Space.Self) => Rotate(Quaternion.AngleAxis(angle, axis), space);
         void Rotate(Quaternion q, Space space) { if (space == Space.Self) lr = lr * q; else rotation = q * rotation; }
-        public void Translate(Vector3 t, Space space = Space.Self) => position += space == Space.Self ? TransformDirection(t) : t;
-        public void Translate(float x, float y, float z, Space space = Space.Self) => Translate(new Vector3(x, y, z), space);
-        public void LookAt(Vector3 target) { var d = target - position; if (d.sqrMagnitude > 0f) rotation = Quaternion.FromToRotation(Vector3.forward, d); }
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }

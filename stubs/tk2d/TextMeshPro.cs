@@ -1,5 +1,5 @@
 // Stand-in for TextMesh Pro (TMPro): a text component holding its string, colour and font size; its sorting order
-// lives on the object's MeshRenderer (added when missing). Also DOTween's DOFade/DOColor shortcuts for it.
+// lives on the object's MeshRenderer (added when missing).
 using UnityEngine;
 
 namespace TMPro
@@ -12,14 +12,5 @@ namespace TMPro
 		public int sortingOrder { get => Rend.sortingOrder; set => Rend.sortingOrder = value; }
 		MeshRenderer Rend { get { var r = GetComponent<MeshRenderer>(); return r != null ? r : gameObject.AddComponent<MeshRenderer>(); } }
 		void Awake() => _ = Rend;
-	}
-}
-
-namespace DG.Tweening
-{
-	public static class ShortcutExtensionsTMPText
-	{
-		public static Tweener DOColor(this TMPro.TextMeshPro t, Color endValue, float duration) => DOTween.To(() => t.color, c => t.color = c, endValue, duration).SetTarget(t);
-		public static Tweener DOFade(this TMPro.TextMeshPro t, float endValue, float duration) => DOTween.To(() => t.color.a, a => { var c = t.color; c.a = a; t.color = c; }, endValue, duration).SetTarget(t);
 	}
 }
