@@ -159,7 +159,7 @@ namespace DG.Tweening
         {
             if (!(newStartValue is T))
             {
-                UnityEngine.Debug.LogError($"DOTween: ChangeStartValue: incorrect newStartValue type (is {newStartValue?.GetType().ToString() ?? "null"}, should be {typeof(T)}); the tween is left as it was");
+                UnityEngine.Debug.LogWarning($"DOTween: ChangeStartValue: incorrect newStartValue type (is {newStartValue?.GetType().ToString() ?? "null"}, should be {typeof(T)}); the tween is left as it was");
                 return this;
             }
             start = (T)newStartValue; hasStart = true; position = 0; completed = false;
