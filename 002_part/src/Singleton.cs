@@ -1,9 +1,8 @@
 /*
  * Base for the game's one-of-a-kind scripts. Instance returns the registered instance, else the one
  * found in the scene, else a new GameObject carrying one; while the application shuts down it
- * returns null so nothing is created during teardown. Awake registers the instance (and, as the
- * application is running again, clears the shutdown mark), OnDestroy forgets it, OnApplicationQuit
- * marks the shutdown.
+ * returns null so nothing is created during teardown. Awake registers the instance, OnDestroy
+ * forgets it, OnApplicationQuit marks the shutdown.
  */
 using UnityEngine;
 
@@ -36,7 +35,6 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 	public virtual void Awake()
 	{
 		mInstance = this as T;
-		isShuttingDown = false;
 	}
 
 	public virtual void OnApplicationQuit()

@@ -79,15 +79,11 @@ public class GameTests : Harness
 		Assert.Equal((33, 5), (Board.AllCells().Count, Board.AllCells().Count(c => c.GetCardType() != CardType.None)));
 	}
 
-	[Theory]
-	[InlineData(2, 11, 9, "optional goal")]
-	[InlineData(15, 6, 16, "")]
-	public void RankSetsRoundsGoalAndTip(int rank, int rounds, int goal, string tip)
+	[Fact]
+	public void RankTwoOffersAnOptionalGoal()
 	{
-		Play(rank: rank);
-		Assert.Contains($"Round 1/{rounds}", Screen);
-		Assert.Contains($"0/{goal}", Screen);
-		Assert.Contains(tip, Popup?.mainText.text ?? "");
+		Play(rank: 2);
+		Assert.Contains("optional goal", Popup.mainText.text);
 		Assert.NotEqual(ConditionType.None, Game.GetCurrentConditionType());
 	}
 

@@ -309,19 +309,29 @@ public class MenuTests : Harness
 	}
 
 	[Fact]
-	public void TheWeeklyChallengeShowsTheWeeksPoolAndLeaderboardAndStartsAnIzuGame()
+	public void TheWeeklyChallengeStartsAnIzuGameOnTheWeeksPoolWhoseScoreShowsOnTheWeeksLeaderboard()
 	{
 		SaveManager.SetString("weeklyWeek", "2000W1");
 		Start();
 		Assert.Equal(RaceManager.GetWeekString(), SaveManager.GetString("weeklyWeek"));
-		LeaderboardManager.SetLeaderboardValue(12, ScreenIzu.GetLeaderboardName());
 		Click("IzuButton");
 		var izu = UnityEngine.Object.FindObjectOfType<ScreenIzu>();
 		Assert.StartsWith($"Week {RaceManager.GetWeekString()}\nHomeworld: {Card.GetTitleText(RaceManager.GetWeeklyHomeworld())}", izu.weekText.text);
-		Assert.StartsWith("1. Player  12", izu.leaderboard.entriesText.text);
 		AssertLoadsGame("PlayIzuButton");
 		Assert.Equal(GameMode.IzuMode, Game.gameMode);
 		Assert.Equal(RaceManager.GetWeeklyRace(), Game.currentRace);
+		while (Singleton<PopupManager>.Instance.IsShowingPopup())
+			Click("buttonOne");
+		var game = Singleton<Game>.Instance;
+		game.currentRound = game.finalRound;
+		Singleton<Board>.Instance.GetCenterCell().numSettled = 4;
+		Click("EndTurnButton");
+		Click("buttonOne");
+		Assert.Contains("You settled 4 happy colonists!", UnityEngine.Object.FindObjectOfType<PopupOneButton>().mainText.text);
+		Assert.Equal(4, LeaderboardManager.GetLeaderboardEntries(ScreenIzu.GetLeaderboardName()).Single().rank);
+		Start();
+		Click("IzuButton");
+		Assert.StartsWith("1. Player  4", UnityEngine.Object.FindObjectOfType<ScreenIzu>().leaderboard.entriesText.text);
 	}
 
 	[Fact]

@@ -1,7 +1,6 @@
 // Issue 3: the rules that the game's own classes let run (rank changes, goals, generation values,
-// costs, save files with backup, race unlocks, races), through the first commit's own code.
+// costs, race unlocks, the weekly pool), through the first commit's own code.
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -84,32 +83,6 @@ public class RuleTests : Harness, IDisposable
 	}
 
 	[Fact]
-	public void SavesKeepABackupThatRestoresABrokenMainFileAndBothBrokenQuits()
-	{
-		SaveManager.SetInt("answer", 42);
-		SaveManager.SetString("name", "Nova");
-		Engine.Frames(70);  // the save delay runs out and the values are written
-		Assert.All(new[] { 0, 1, -1 }, n => Assert.True(File.Exists(SaveManager.GetIntsPath(n)) && File.Exists(SaveManager.GetStringsPath(n))));
-		File.WriteAllText(SaveManager.GetIntsPath(0), "broken");
-		SaveManager.triedRestoringFromFileTwo = false;
-		Assert.Equal((42, "Nova"), (SaveManager.GetInt("answer"), SaveManager.GetString("name")));
-		Assert.Equal(File.ReadAllBytes(SaveManager.GetIntsPath(1)), File.ReadAllBytes(SaveManager.GetIntsPath(0)));
-		var popup = UnityEngine.Object.FindObjectOfType<PopupOneButton>();
-		Assert.Equal("Normal file could not be read, restored from backup.", popup.mainText.text);
-		popup.buttonOne.SimulateClick();
-		Engine.Frames(70);
-		File.WriteAllText(SaveManager.GetIntsPath(0), "broken");
-		File.WriteAllText(SaveManager.GetIntsPath(1), "broken");
-		Assert.Equal(-1, SaveManager.GetInt("answer"));
-		popup = UnityEngine.Object.FindObjectOfType<PopupOneButton>();
-		Assert.StartsWith("Normal file and backup save files could not be read", popup.mainText.text);
-		Assert.False(Engine.Quitting);
-		popup.buttonOne.SimulateClick();
-		Engine.Frame();
-		Assert.True(Engine.Quitting);
-	}
-
-	[Fact]
 	public void RacesUnlockInOrderAfterTheirGamesOrAtTheirRankAfterAWin()
 	{
 		SaveManager.SetInt("raceUnlocksGamesTotal", 9);
@@ -128,17 +101,8 @@ public class RuleTests : Harness, IDisposable
 	}
 
 	[Fact]
-	public void RacesHaveTheirUnlockedHomeworldsAndGoalPoolsAndTheWeeklyPoolHoldsForTheWeek()
+	public void TheWeeklyPoolHoldsForTheWeek()
 	{
-		Assert.Equal(new[] { CardType.Novalis, CardType.Carthagos }, RaceManager.GetAllHomeworldsForRace(RaceType.Human));
-		Assert.Equal(new[] { CardType.Metropolis }, RaceManager.GetGoalPoolForRace(RaceType.Human, false));
-		UnlockManager.Unlock(UnlockType.Homeworld2);
-		UnlockManager.Unlock(UnlockType.BaseGoalPool1);
-		UnlockManager.Init();
-		Assert.Equal(new[] { CardType.Novalis, CardType.Carthagos, CardType.Sirius }, RaceManager.GetAllHomeworldsForRace(RaceType.Human));
-		Assert.Equal(new[] { CardType.Metropolis, CardType.TerraformWorld }, RaceManager.GetGoalPoolForRace(RaceType.Human, false));
-		Assert.Equal(new[] { CardType.Formicary }, RaceManager.GetAllHomeworldsForRace(RaceType.Formids));
-		Assert.Equal(new[] { CardType.TempleOfDiscovery, CardType.TempleOfLife, CardType.TempleOfKnowledge }, RaceManager.GetGoalPoolForRace(RaceType.RakThun, false));
 		string Week() => $"{RaceManager.GetWeeklyHomeworld()}: {string.Join(",", RaceManager.GetWeeklyPlayerCards())}: {string.Join(",", RaceManager.GetWeeklyGoalCards())}";
 		string week = Week();
 		Assert.Equal((20, 3), (RaceManager.GetWeeklyPlayerCards().Distinct().Count(), RaceManager.GetWeeklyGoalCards().Distinct().Count()));

@@ -26,12 +26,6 @@ public class ScriptTests : Harness
 		return script;
 	}
 
-	static void Prefab<T>(string name, Action<T> setup = null) where T : Component
-	{
-		if (Resources.Load<GameObject>(name) == null)
-			Engine.RegisterPrefab(name, () => { var s = View.Fill(View.Make<T>(name)); setup?.Invoke(s); return s.gameObject; });
-	}
-
 	static void Near(float expected, float actual, float tolerance = 0.02f) => Assert.InRange(actual, expected - tolerance, expected + tolerance);
 
 	[Theory]
@@ -140,7 +134,6 @@ public class ScriptTests : Harness
 	[Fact]
 	public void FireworkRisesSinksAndBurstsIntoTwentySparksThatFadeAndEnd()
 	{
-		Prefab<FireworkSpark>("FireworkSpark");
 		var sky = new GameObject("Sky").transform;
 		var firework = View.Make<SpriteRenderer>("Firework", sky).gameObject.AddComponent<Firework>();
 		firework.Init(fwColor: Color.red);
@@ -221,8 +214,6 @@ public class ScriptTests : Harness
 	[Fact]
 	public void SpaceSceneManagerSwapsInARandomSpaceSceneOnItsLayerWithFasterStars()
 	{
-		foreach (int n in new[] { 1, 3, 4, 5, 6, 7, 8, 9, 10 })
-			Prefab<StarFlickering>("SpaceScene" + n, s => s.scrollSpeed = new Vector2(2f, 0f));
 		var manager = Place<SpaceSceneManager>(fill: false);
 		manager.SwitchScene();
 		var first = manager.currentScene;
