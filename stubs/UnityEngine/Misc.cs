@@ -37,5 +37,5 @@ namespace UnityEngine.Analytics
 namespace UnityStandardAssets.ImageEffects
 {
     public class Blur : UnityEngine.MonoBehaviour { public int iterations = 3; public float blurSpread = 0.6f; }
-    public class Bloom : UnityEngine.MonoBehaviour { public float bloomIntensity = 0.5f; public float bloomThreshold = 0.5f; }
+    public class Bloom : UnityEngine.MonoBehaviour { }
 }

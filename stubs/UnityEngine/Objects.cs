@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public class Object
     {
         static int lastId;
@@ -35,21 +33,8 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type t) =>
             Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => t.IsAssignableFrom(typeof(GameObject)) ? new Object[] { g } : g.comps.Where(t.IsInstanceOfType).ToArray()).ToArray();
 
-        public static Object Instantiate(Object o) => Instantiate(o, null, true);
-        public static Object Instantiate(Object o, Transform parent) => Instantiate(o, parent, false);
-        public static Object Instantiate(Object o, Vector3 pos, Quaternion rot) => Instantiate(o, pos, rot, null);
-        public static Object Instantiate(Object o, Vector3 pos, Quaternion rot, Transform parent)
-        {
-            var r = Instantiate(o, parent, false); var t = (r as GameObject)?.transform ?? (r as Component)?.transform;
-            if (t != null) { t.position = pos; t.rotation = rot; }
-            return r;
-        }
         public static Object Instantiate(Object o, Transform parent, bool worldPositionStays) => Engine.Instantiate(o, parent, worldPositionStays);
-        public static T Instantiate<T>(T o) where T : Object => (T)Instantiate((Object)o);
-        public static T Instantiate<T>(T o, Transform parent) where T : Object => (T)Instantiate((Object)o, parent);
         public static T Instantiate<T>(T o, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)o, parent, worldPositionStays);
-        public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot) where T : Object => (T)Instantiate((Object)o, pos, rot);
-        public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot, Transform parent) where T : Object => (T)Instantiate((Object)o, pos, rot, parent);
     }
 
     public sealed class GameObject : Object
@@ -99,12 +84,9 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).OfType<T>().ToArray();
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 
-        public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
-        public void SendMessage(string method, object value, SendMessageOptions options)
+        public void SendMessage(string method)
         {
-            if (!Engine.Send(new[] { this }, method, value) && options == SendMessageOptions.RequireReceiver)
+            if (!Engine.Send(new[] { this }, method, null))
                 Debug.LogError($"SendMessage {method} has no receiver!");
         }
 
@@ -141,10 +123,6 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => go.GetComponentsInChildren(includeInactive, results);
-        public void SendMessage(string method) => go.SendMessage(method);
-        public void SendMessage(string method, object value) => go.SendMessage(method, value);
-        public void SendMessage(string method, SendMessageOptions options) => go.SendMessage(method, options);
-        public void SendMessage(string method, object value, SendMessageOptions options) => go.SendMessage(method, value, options);
         internal virtual void EngineEnabled() { }
     }
 
