@@ -25,7 +25,6 @@ namespace UnityEngine
         public static void Destroy(Object o) => Destroy(o, 0f);
         public static void Destroy(Object o, float t) { if (!Dead(o)) Engine.QueueDestroy(o, t); }
         public static void DestroyImmediate(Object o) { if (!Dead(o)) Engine.DestroyNow(o); }
-        public static void DestroyImmediate(Object o, bool allowAssets) => DestroyImmediate(o);
         public static void DontDestroyOnLoad(Object o) { var g = (o as GameObject) ?? (o as Component)?.gameObject; if (g) g.transform.root.gameObject.keep = true; }
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).FirstOrDefault();
@@ -45,7 +44,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name; isAsset = Engine.MakingAsset;
@@ -62,16 +60,13 @@ namespace UnityEngine
             bool was = activeInHierarchy; selfActive = value;
             Engine.ActiveChanged(this, was);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public Component AddComponent(Type t) => Engine.AddComponent(this, t);
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component GetComponent(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(string type) => comps.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
-        public Component[] GetComponents(Type t) => comps.Where(t.IsInstanceOfType).ToArray();
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(comps.OfType<T>()); }
         internal IEnumerable<GameObject> Tree(bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) yield break;
@@ -80,25 +75,12 @@ namespace UnityEngine
         }
         public Component GetComponentInChildren(Type t, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).FirstOrDefault(t.IsInstanceOfType);
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).Where(t.IsInstanceOfType).ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).OfType<T>().ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 
         public void SendMessage(string method)
         {
             if (!Engine.Send(new[] { this }, method, null))
                 Debug.LogError($"SendMessage {method} has no receiver!");
-        }
-
-        public static GameObject Find(string name)
-        {
-            if (name.Contains('/'))
-            {
-                var parts = name.TrimStart('/').Split('/', 2);
-                return Engine.AllObjects.Where(g => g.transform.parent is null && g.name == parts[0] && g.activeInHierarchy)
-                    .Select(g => g.transform.Find(parts[1])).FirstOrDefault(t => t != null && t.gameObject.activeInHierarchy)?.gameObject;
-            }
-            return Engine.AllObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
     }
 
@@ -111,18 +93,11 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
-        public bool CompareTag(string t) => go.tag == t;
-        public Component GetComponent(Type t) => go.GetComponent(t);
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(string type) => go.GetComponent(type);
-        public Component[] GetComponents(Type t) => go.GetComponents(t);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public void GetComponents<T>(List<T> results) => go.GetComponents(results);
-        public Component GetComponentInChildren(Type t, bool includeInactive = false) => go.GetComponentInChildren(t, includeInactive);
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => go.GetComponentsInChildren(includeInactive, results);
         internal virtual void EngineEnabled() { }
     }
 

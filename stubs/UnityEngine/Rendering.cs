@@ -21,7 +21,7 @@ namespace UnityEngine
         public int pixelHeight => (int)pixelRect.height;
         public float aspect => pixelRect.width / pixelRect.height;
         public static Camera main => Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled)
-            .OrderBy(c => c.CompareTag("MainCamera") ? 0 : 1).FirstOrDefault();
+            .OrderBy(c => c.tag == "MainCamera" ? 0 : 1).FirstOrDefault();
         public static Camera[] allCameras => Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray();
         public Vector3 ViewportToWorldPoint(Vector3 v) =>
             transform.position + transform.rotation * new Vector3((v.x * 2f - 1f) * orthographicSize * aspect, (v.y * 2f - 1f) * orthographicSize, v.z);
