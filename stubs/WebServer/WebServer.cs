@@ -45,8 +45,8 @@ public static class WebServer
             string[] request = (reader.ReadLine() ?? "").Split(' ');
             while (!string.IsNullOrEmpty(reader.ReadLine())) { }
             string path = request.Length > 1 ? new Uri(new Uri("http://host"), request[1]).AbsolutePath : "";
-            string file = Path.Combine(Folder, Path.GetFileName(Uri.UnescapeDataString(path)));
-            bool found = request[0] == "GET" && Path.GetFileName(file) != "" && Path.GetFileName(file) != "Beta.html" && File.Exists(file);
+            string name = Path.GetFileName(Uri.UnescapeDataString(path)), file = Path.Combine(Folder, name);
+            bool found = request[0] == "GET" && name != "" && name != "Beta.html" && File.Exists(file);
             byte[] body = found ? File.ReadAllBytes(file) : Encoding.ASCII.GetBytes("Not Found");
             string head = $"HTTP/1.1 {(found ? "200 OK" : "404 Not Found")}\r\nContent-Type: text/html\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n";
             stream.Write(Encoding.ASCII.GetBytes(head));
