@@ -2,32 +2,29 @@
  * The prefabs that both scenes use: the popups, the card, the tooltip, and the quest and race
  * progress lines. Each is its script with every part it reads (View.Fill).
  */
+using TMPro;
 using UnityEngine;
 
 public static class CommonViews
 {
 	public static void Register()
 	{
-		Engine.RegisterPrefab("PopupOneButton", () =>
-		{
-			var popup = View.Fill(UiLayer(View.Make<PopupOneButton>("PopupOneButton")));
-			popup.buttonOneText.transform.SetParent(popup.buttonOne.transform, false); // its label, which Init leaves as it is
-			popup.buttonOneText.transform.localPosition = Vector3.zero;
-			popup.buttonOneText.text = "OK";
-			return popup.gameObject;
-		});
-		Prefab<PopupTwoButtons>("PopupTwoButtons", "PopupTwoButtonsSmall", "PopupTwoButtonsMoreText");
+		Engine.RegisterPrefab("PopupOneButton", () => Labelled(View.Make<PopupOneButton>("PopupOneButton"), "OK").gameObject);
+		foreach (string name in new[] { "PopupTwoButtons", "PopupTwoButtonsSmall", "PopupTwoButtonsMoreText" })
+			Engine.RegisterPrefab(name, () => Labelled(View.Make<PopupTwoButtons>(name)).gameObject);
 		foreach (string name in new[] { "PopupThreeButtons", "PopupThreeButtonsSmall" })
 			Engine.RegisterPrefab(name, () =>
 			{
-				var popup = View.Fill(UiLayer(View.Make<PopupThreeButtons>(name)));
+				var popup = Labelled(View.Make<PopupThreeButtons>(name));
 				foreach (var button in new[] { popup.buttonOne, popup.buttonTwo, popup.buttonThree })
 					button.gameObject.AddComponent<TooltipShower>(); // a merchant's buttons show the cards offered
 				return popup.gameObject;
 			});
 		Engine.RegisterPrefab("PopupTutorial", () =>
 		{
-			var popup = View.Fill(UiLayer(View.Make<PopupTutorial>("PopupTutorial")));
+			var popup = Labelled(View.Make<PopupTutorial>("PopupTutorial"), "Continue");
+			foreach (Transform part in popup.transform)
+				part.localPosition += new Vector3(0f, 0f, -5f); // a step is placed at z 0: its parts lie before the popup blocker
 			popup.undoButton.sendMessageTarget = popup.gameObject;
 			popup.undoButton.SendMessageOnClickMethodName = "UndoButton";
 			popup.undoButton.gameObject.SetActive(false);
@@ -42,7 +39,7 @@ public static class CommonViews
 			GoalColumn(popup.goalTextTwo, popup.buttonTwo, popup.buttonTwoText, -1991f);
 			return popup.gameObject;
 		});
-		Prefab<PopupQuests>("PopupQuests");
+		Engine.RegisterPrefab("PopupQuests", () => Labelled(View.Make<PopupQuests>("PopupQuests"), "Close").gameObject);
 		Engine.RegisterPrefab("Card", Card);
 		Prefab<TooltipObject>("TooltipObject");
 		Prefab<QuestObject>("QuestObject");
@@ -53,6 +50,26 @@ public static class CommonViews
 	{
 		foreach (string name in names)
 			Engine.RegisterPrefab(name, () => View.Fill(UiLayer(View.Make<T>(name))).gameObject);
+	}
+
+	// Fills the popup and puts each button's label on its button; Init writes the two- and three-button
+	// labels and leaves the first one's as the prefab holds it.
+	static T Labelled<T>(T popup, string label = "") where T : PopupOneButton
+	{
+		View.Fill(UiLayer(popup));
+		Label(popup.buttonOne, popup.buttonOneText).text = label;
+		if (popup is PopupTwoButtons two)
+			Label(two.buttonTwo, two.buttonTwoText);
+		if (popup is PopupThreeButtons three)
+			Label(three.buttonThree, three.buttonThreeText);
+		return popup;
+	}
+
+	static TextMeshPro Label(Component button, TextMeshPro label)
+	{
+		label.transform.SetParent(button.transform, false);
+		label.transform.localPosition = Vector3.zero;
+		return label;
 	}
 
 	// A goal: its text, its reward card (Init puts it above the button) and its button, side by side with the other.

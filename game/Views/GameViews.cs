@@ -114,6 +114,9 @@ public static class GameViews
 
 		var popups = View.Make<PopupManager>("PopupManager", ui.transform, 1280f, 720f);
 		popups.transform.localPosition += new Vector3(0f, 0f, -5f);
+		popups.popupBlocker = View.Make<BoxCollider>("PopupBlocker", popups.transform);
+		popups.popupBlocker.transform.localPosition = new Vector3(0f, 0f, 0.5f); // behind the popups, over the HUD, the hand, the rules and XP screens
+		popups.popupBlocker.size = new Vector3(2560f, 1440f, 1f);
 		popups.fadeSprite = View.Make<SpriteRenderer>("FadeSprite", popups.transform);
 		popups.fadeSprite.gameObject.SetActive(false);
 
@@ -183,6 +186,7 @@ public static class GameViews
 		game.hoverOpenCloseText.Add(hoverToggle.GetComponentInChildren<TextMeshPro>());
 
 		game.tutorialQuitPopup = View.Obj("TutorialQuitPopup", hud, -1080f, 160f);
+		game.tutorialQuitPopup.transform.localPosition += new Vector3(0f, 0f, -6f); // over a tutorial step and the popups' blocker
 		View.Text("TutorialQuitText", game.tutorialQuitPopup.transform, 0f, 60f, "Quit the tutorial?");
 		View.Button("TutorialQuitButton", game.tutorialQuitPopup.transform, -220f, 0f, game, "LoadMainMenu", "Quit");
 		View.Button("TutorialResumeButton", game.tutorialQuitPopup.transform, 220f, 0f, game, "ToggleTutorialQuitPopup", "Resume");

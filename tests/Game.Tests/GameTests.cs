@@ -35,18 +35,6 @@ public class GameTests : Harness
 		Engine.Frames(30);
 	}
 
-	// A mouse click at the object's place on the screen, through the camera that shows its layer.
-	static void Mouse(Component part, int button = 0, int frames = 30)
-	{
-		var camera = Camera.allCameras.OrderByDescending(c => c.depth).First(c => (c.cullingMask & 1 << part.gameObject.layer) != 0);
-		var at = camera.WorldToScreenPoint(part.transform.position);
-		Input.SetMousePosition(at.x, at.y);
-		Engine.Frame();
-		if (button >= 0)
-			Input.Click(button);
-		Engine.Frames(frames);
-	}
-
 	static void Key(KeyCode key)
 	{
 		Input.PressKey(key);
@@ -433,7 +421,9 @@ public class GameTests : Harness
 		DismissTip();
 		Key(KeyCode.Escape);
 		Assert.Contains("(Quitting a game in progress counts as a loss.)", Popup.mainText.text);
-		Click("buttonTwo");
+		Mouse(Game.helpButton);
+		Assert.Null(Game.currentRulesPage);
+		Mouse(((PopupTwoButtons)Popup).buttonTwoText);
 		Assert.Null(Popup);
 		Key(KeyCode.Escape);
 		Click("buttonOne");

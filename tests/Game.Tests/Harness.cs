@@ -1,6 +1,7 @@
 // Shared set-up for the tests: a fresh data folder, the views registered, a reset engine and an empty save.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,18 @@ public abstract class Harness : IDisposable
 		SaveManager.loadDelay = 0;
 		SaveManager.DeleteAll();
 		UnlockManager.Init();
+	}
+
+	// A mouse click at the object's place on the screen, through the camera that shows its layer.
+	protected static void Mouse(Component part, int button = 0, int frames = 30)
+	{
+		var camera = Camera.allCameras.OrderByDescending(c => c.depth).First(c => (c.cullingMask & 1 << part.gameObject.layer) != 0);
+		var at = camera.WorldToScreenPoint(part.transform.position);
+		Input.SetMousePosition(at.x, at.y);
+		Engine.Frame();
+		if (button >= 0)
+			Input.Click(button);
+		Engine.Frames(frames);
 	}
 
 	public void Dispose()

@@ -362,14 +362,15 @@ public class MenuTests : Harness
 		Assert.False(Shown("ClickShield") || menu.blur.enabled);
 		Assert.Equal(0f, menu.creditsText[0].color.a, 2);
 		Key(KeyCode.Escape);
-		Assert.Equal("Quit?", UnityEngine.Object.FindObjectOfType<PopupTwoButtons>().mainText.text);
-		Click("buttonTwo");
+		var quit = UnityEngine.Object.FindObjectOfType<PopupTwoButtons>();
+		Assert.Equal("Quit?", quit.mainText.text);
+		Mouse(quit.buttonTwoText);
 		Assert.False(Engine.Quitting);
 		string output = Output(() => { Click("DiscordButton"); Click("BlogButton"); Click("PatchNotesButton"); });
 		Assert.Equal(new[] { "https://discord.gg/example", "http://blog.studio.example/", "http://blog.studio.example/2016/04/23/age-of-axes-patch-1-02-full-patch-notes/" },
 			output.Split('\n').Where(l => l.StartsWith("Open URL: ")).Select(l => l.Substring(10).Trim()));
 		Key(KeyCode.Escape);
-		Click("buttonOne");
+		Mouse(UnityEngine.Object.FindObjectOfType<PopupTwoButtons>().buttonOneText);
 		Assert.True(Engine.Quitting);
 	}
 
