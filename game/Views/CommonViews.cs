@@ -32,11 +32,11 @@ public static class CommonViews
 		});
 		Engine.RegisterPrefab("PopupGoals", () =>
 		{
-			var popup = View.Fill(UiLayer(View.Make<PopupGoals>("PopupGoals")));
+			var popup = Labelled(View.Make<PopupGoals>("PopupGoals"));
 			foreach (Transform part in popup.transform)
 				part.localPosition += new Vector3(-2191f, 0f, 0f); // it slides in from the left to local x 2191
-			GoalColumn(popup.goalTextOne, popup.buttonOne, popup.buttonOneText, -2391f);
-			GoalColumn(popup.goalTextTwo, popup.buttonTwo, popup.buttonTwoText, -1991f);
+			GoalColumn(popup.goalTextOne, popup.buttonOne, -2391f);
+			GoalColumn(popup.goalTextTwo, popup.buttonTwo, -1991f);
 			return popup.gameObject;
 		});
 		Engine.RegisterPrefab("PopupQuests", () => Labelled(View.Make<PopupQuests>("PopupQuests"), "Close").gameObject);
@@ -73,10 +73,10 @@ public static class CommonViews
 	}
 
 	// A goal: its text, its reward card (Init puts it above the button) and its button, side by side with the other.
-	static void GoalColumn(Component text, Component button, Component label, float x)
+	static void GoalColumn(Component text, Component button, float x)
 	{
 		text.transform.localPosition = new Vector3(x, 150f, 0f);
-		button.transform.localPosition = label.transform.localPosition = new Vector3(x, -200f, 0f);
+		button.transform.localPosition = new Vector3(x, -200f, 0f);
 	}
 
 	static T UiLayer<T>(T script) where T : Component
