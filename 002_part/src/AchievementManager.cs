@@ -26,8 +26,8 @@ public static class AchievementManager
         if (bestRank >= 5) CheckAchivement(Achievement.Rank5);
         if (bestRank >= 10) CheckAchivement(Achievement.Rank10);
         if (bestRank >= 20) CheckAchivement(Achievement.Rank20);
-        // As UnlockManager awards them: at the first race unlock, and at the Race4 unlock.
+        // As UnlockManager awards them: at the first race unlock, and at the last (Race6) unlock.
         if (UnlockManager.IsUnlocked(UnlockType.Race1)) CheckAchivement(Achievement.UnlockARace);
-        if (UnlockManager.IsUnlocked(UnlockType.Race4)) CheckAchivement(Achievement.UnlockAllRaces);
+        if (UnlockManager.IsUnlocked(UnlockType.Race6)) CheckAchivement(Achievement.UnlockAllRaces);
     }
 }

@@ -174,7 +174,10 @@ public class Board : Singleton<Board>
         cell = grid.Contains(point) ? grid[point] : null;
 
         if (cell == null && oldCell != null)
+        {
             oldCell.HoverOut();
+            oldCell = null;
+        }
 
         if(Input.GetMouseButtonUp(1) && Singleton<PopupManager>.Instance.DismissablePopup())
             Singleton<PopupManager>.Instance.DismissPopup();
@@ -934,10 +937,10 @@ public class Board : Singleton<Board>
     internal List<RectCell> Middle()
     {
         var retval = new List<RectCell>();
-        retval.Add(grid[new RectPoint(4, 5)]);
-        retval.Add(grid[new RectPoint(5, 4)]);
-        retval.Add(grid[new RectPoint(4, 4)]);
-        retval.Add(grid[new RectPoint(5, 5)]);
+        retval.Add(grid[new RectPoint(numCols / 2 - 1, numRows / 2)]);
+        retval.Add(grid[new RectPoint(numCols / 2, numRows / 2 - 1)]);
+        retval.Add(grid[new RectPoint(numCols / 2 - 1, numRows / 2 - 1)]);
+        retval.Add(grid[new RectPoint(numCols / 2, numRows / 2)]);
         return retval;
     }
 

@@ -176,7 +176,8 @@ public class Card
             Helpers.Shuffle(homeworldCards);
 
         CardType toReturn = homeworldCards.First();
-        homeworldCards.RemoveAt(0);
+        if (remove)
+            homeworldCards.RemoveAt(0);
         return toReturn;
     }
 

@@ -14,7 +14,7 @@ public class HoverColorChanger : MonoBehaviour
 	Color defaultSpriteColor;
 	public Color newColor;
 
-	private void Start()
+	private void OnEnable()
 	{
 		uiItem.OnHoverOver += Hover;
 		uiItem.OnHoverOut += HoverOut;

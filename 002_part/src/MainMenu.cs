@@ -443,7 +443,7 @@ public class MainMenu : Singleton<MainMenu> {
 	}
 
 	static string DateToString(DateTime input) {
-		return input.ToString("yyyy-MM-dd");
+		return input.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	static DateTime StringToDate(string input) {

@@ -19,7 +19,7 @@ public class PingPongFader : MonoBehaviour
 	private void OnEnable()
 	{
 		startColor = sprite.color;
-		tween = DOTween.To(()=>sprite.color, x=> sprite.color = x, endColor, duration).ChangeStartValue(startColor).SetAutoKill(false).SetLoops(-1,LoopType.Yoyo);
+		tween = DOTween.To(()=>sprite.color, x=> sprite.color = x, endColor, duration).ChangeStartValue(startColor).SetEase(ease).SetAutoKill(false).SetLoops(-1,LoopType.Yoyo);
 		tween.Play();
 	}
 

@@ -21,7 +21,7 @@ public class PingPongTextFader : MonoBehaviour
 	private void OnEnable()
 	{
 		startColor = textMesh.color;
-		tween = DOTween.To(()=>textMesh.color, x=> textMesh.color = x, endColor, duration).ChangeStartValue(startColor).SetAutoKill(false).SetLoops(-1,LoopType.Yoyo);
+		tween = DOTween.To(()=>textMesh.color, x=> textMesh.color = x, endColor, duration).ChangeStartValue(startColor).SetEase(ease).SetAutoKill(false).SetLoops(-1,LoopType.Yoyo);
 		tween.Play();
 	}
 

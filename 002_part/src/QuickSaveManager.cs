@@ -81,7 +81,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
             saveString += (cell.numSettled + ":");
             saveString += ((int)cell.faceDownCardType + ":");
 
-            saveString.TrimEnd(':');
+            saveString = saveString.TrimEnd(':');
             saveString += ",";
         }
 
@@ -278,11 +278,6 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
 
     private void SaveCards()
     {
-        if (Singleton<CardManager>.Instance.hand.Count < 1)
-        {
-            return;
-        }
-
         string saveString = string.Empty;
         foreach (CardType type in Singleton<CardManager>.Instance.hand)
         {

@@ -399,6 +399,10 @@ public class RankManager : Singleton<RankManager>
 			mStreakNum = SaveManager.GetInt(RankManager.GetRankPrefix(Game.gameMode, Game.currentRace) + "streakNum", -1);
 			mLastResultPlayerWon = (SaveManager.GetInt(RankManager.GetRankPrefix(Game.gameMode, Game.currentRace) + "lastResultPlayerWon", -1) == 1);
 		}
+		else
+		{
+			mCurrentRank = 0;
+		}
 
 		if (mCurrentRank < 1)
 		{
@@ -540,8 +544,8 @@ public class RankManager : Singleton<RankManager>
 					Singleton<PopupManager>.Instance.ShowPopupOneButton(
 						string.Format("If you would like to increase the challenge level quicker, you can do a Placment Match from the Options screen on the main menu."), callback);
 						SaveManager.SetBool("hasShownPlacementMatchPrompt", true);
+					return;
 				}
-				return;
 			}	
 			callback();
 			break;

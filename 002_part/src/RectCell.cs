@@ -518,7 +518,8 @@ public partial class RectCell : SpriteCell
             }
 
             background.gameObject.SetActive(true);
-            cardObject.gameObject.SetLayerRecursively(10);
+            if (cardObject != null)
+                cardObject.gameObject.SetLayerRecursively(10);
 
             foreach (var actor in actors)
             {
@@ -557,7 +558,8 @@ public partial class RectCell : SpriteCell
             }
 
             background.gameObject.SetActive(false);
-            cardObject.gameObject.SetLayerRecursively(0);
+            if (cardObject != null)
+                cardObject.gameObject.SetLayerRecursively(0);
 
             background.sortingOrder = 2 * 5;
             background.gameObject.SetLayerRecursively(0);

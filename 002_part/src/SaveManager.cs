@@ -282,7 +282,7 @@ public static class SaveManager
     {
         LoadGame();
 
-        if (HasKey(key))
+        if (intValues.ContainsKey(key))
             return intValues[key];
 
         return defaultValue;
@@ -304,7 +304,7 @@ public static class SaveManager
     {
         LoadGame();
 
-        if (HasKey(key))
+        if (intValues.ContainsKey(key))
             return (intValues[key] == 1 ? true : false);
 
         return defaultValue;
@@ -326,7 +326,7 @@ public static class SaveManager
     {
         LoadGame();
 
-        if (HasKey(key))
+        if (stringValues.ContainsKey(key))
             return stringValues[key];
 
         return defaultValue;
@@ -343,6 +343,7 @@ public static class SaveManager
     {
         intValues.Clear();
         stringValues.Clear();
+        firstLoad = true;
 
         SaveGame();
     }

@@ -648,7 +648,7 @@ public class UnlockManager : MonoBehaviour
 			AchievementManager.CheckAchivement(Achievement.UnlockARace);
 		}
 
-		if (unlockType == UnlockType.Race4)
+		if (unlockType == UnlockType.Race6)
 		{
 			AchievementManager.CheckAchivement(Achievement.UnlockAllRaces);
 		}

@@ -14,6 +14,7 @@ public class GameTests : Harness
 			SaveManager.SetInt(RankManager.GetRankPrefix(mode, race) + "currentRank", rank);
 		Game.gameMode = mode;
 		Game.currentRace = race;
+		Game.randomClicked = false;
 		Random.InitState(7);
 		Engine.LoadScene("game");
 		Engine.Frames(60);
@@ -73,6 +74,14 @@ public class GameTests : Harness
 		Play(rank: 2);
 		Assert.Contains("optional goal", Popup.mainText.text);
 		Assert.NotEqual(ConditionType.None, Game.GetCurrentConditionType());
+	}
+
+	[Fact]
+	public void FromRankFourWithNoPromptDueTheGameWelcomesThePlayerToTheRank()
+	{
+		SaveManager.SetBool("NewRankReached", true);
+		Play(rank: 4);
+		Assert.Contains("Welcome to Rank 4!", Screen);
 	}
 
 	[Fact]
@@ -381,14 +390,19 @@ public class GameTests : Harness
 	public void PracticeModeLeavesTheRankAndOffersAnotherGame()
 	{
 		SaveManager.SetBool("practiceModeEnabled", true);
-		Play();
+		UnlockManager.Unlock(UnlockType.Race1);
+		UnlockManager.Unlock(UnlockType.Race2);
+		Play(rank: 3);
+		Game.randomClicked = true;
 		DismissTip();
 		Game.GameOver(true);
 		Engine.Frames(5);
 		Assert.Equal("Practice Mode Victory! (Rank not adjusted)", Popup.mainText.text);
 		Click("buttonOne");
 		Assert.Contains("Play again?", Popup.mainText.text);
-		Assert.Equal((1, 0), (RankManager.GetRank(GameMode.Ranked), RankManager.GetNumWins(GameMode.Ranked)));
+		Assert.Equal((3, 0), (RankManager.GetRank(GameMode.Ranked), RankManager.GetNumWins(GameMode.Ranked)));
+		Click("buttonOne");
+		Assert.Equal((true, 1), (Game.currentRace != RaceType.Human, Singleton<RankManager>.Instance.currentRank));
 	}
 
 	[Fact]
@@ -409,6 +423,12 @@ public class GameTests : Harness
 			+ string.Join(",", Hand.hand.Concat(Hand.playerDeck).Concat(Hand.discard)) + " " + string.Join(",", Hand.exploreDeck)
 			+ " " + Card.GetCurrentScavenge().ResourceString();
 		string saved = State();
+		Engine.LoadScene("game");
+		Engine.Frames(200);
+		Assert.Equal(saved, State());
+		Hand.DiscardTo(0);
+		Singleton<QuickSaveManager>.Instance.Save();
+		saved = State();
 		Engine.LoadScene("game");
 		Engine.Frames(200);
 		Assert.Equal(saved, State());

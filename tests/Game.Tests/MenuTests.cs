@@ -1,6 +1,7 @@
 // The main menu (JOBS.md M1-M14) driven as the player drives it: the loader scene, buttons by name, keys, the mouse.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -188,7 +189,10 @@ public class MenuTests : Harness
 	public void TheFirstVisitOfADayAddsAQuestAndOpensTheQuestsWithFlamesOnTheNewOne()
 	{
 		SaveManager.SetBool("tutorialComplete", true);
-		Start();
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("th-TH"); // a locale whose calendar is not the Gregorian one
+		try { Start(); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		var popup = UnityEngine.Object.FindObjectOfType<PopupQuests>();
 		var quests = popup.GetComponentsInChildren<QuestObject>();
 		Assert.Single(UnlockManager.CurrentQuests());

@@ -32,8 +32,7 @@ public class ScriptTests : Harness
 	[InlineData("Mover"), InlineData("Scaler"), InlineData("Fader"), InlineData("TextFader")]
 	public void PingPongScriptsLoopThereAndBackPauseAtTimeScaleZeroAndRestoreOnDisable(string kind)
 	{
-		// progress: 0 at the start value, 1 at the end value; the faders leave their ease unused (DOTween's OutQuad)
-		float half = kind.EndsWith("Fader") ? 0.75f : 0.5f;
+		// progress: 0 at the start value, 1 at the end value, halfway at half time (each script's InOutSine ease)
 		Behaviour script;
 		Func<float> progress;
 		switch (kind)
@@ -57,7 +56,7 @@ public class ScriptTests : Harness
 		}
 		Near(0f, progress());
 		Engine.Frames(30);
-		Near(half, progress());
+		Near(0.5f, progress());
 		Engine.Frames(30);
 		Near(1f, progress());
 		Engine.Frames(60);
@@ -70,7 +69,7 @@ public class ScriptTests : Harness
 		Assert.Equal(paused, progress());
 		Time.timeScale = 1f;
 		Engine.Frames(15);
-		Near(half, progress());
+		Near(0.5f, progress());
 		script.enabled = false;
 		Assert.Equal(0f, progress());
 	}
