@@ -937,10 +937,10 @@ public class Board : Singleton<Board>
     internal List<RectCell> Middle()
     {
         var retval = new List<RectCell>();
-        retval.Add(grid[new RectPoint(numCols / 2 - 1, numRows / 2)]);
-        retval.Add(grid[new RectPoint(numCols / 2, numRows / 2 - 1)]);
-        retval.Add(grid[new RectPoint(numCols / 2 - 1, numRows / 2 - 1)]);
-        retval.Add(grid[new RectPoint(numCols / 2, numRows / 2)]);
+        retval.Add(grid[GetCenterPoint() + new RectPoint(-1, 0)]);
+        retval.Add(grid[GetCenterPoint() + new RectPoint(0, -1)]);
+        retval.Add(grid[GetCenterPoint() + new RectPoint(-1, -1)]);
+        retval.Add(grid[GetCenterPoint()]);
         return retval;
     }
 

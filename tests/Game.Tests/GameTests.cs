@@ -422,16 +422,17 @@ public class GameTests : Harness
 			+ string.Join(",", Board.AllCells().Select(c => $"{c.GetCardType()}{c.NumColonists()}{c.militaryBlock}"))
 			+ string.Join(",", Hand.hand.Concat(Hand.playerDeck).Concat(Hand.discard)) + " " + string.Join(",", Hand.exploreDeck)
 			+ " " + Card.GetCurrentScavenge().ResourceString();
-		string saved = State();
-		Engine.LoadScene("game");
-		Engine.Frames(200);
-		Assert.Equal(saved, State());
+		void AssertResumed()
+		{
+			string saved = State();
+			Engine.LoadScene("game");
+			Engine.Frames(200);
+			Assert.Equal(saved, State());
+		}
+		AssertResumed();
 		Hand.DiscardTo(0);
 		Singleton<QuickSaveManager>.Instance.Save();
-		saved = State();
-		Engine.LoadScene("game");
-		Engine.Frames(200);
-		Assert.Equal(saved, State());
+		AssertResumed();
 	}
 
 	[Fact]
