@@ -26,7 +26,7 @@ public class Actor : MonoBehaviour
 
     public virtual void Init()
     {
-        grid = Singleton<Board>.Instance.grid;
+        grid = Board.Instance.grid;
         ready = true;
     }
 
@@ -171,9 +171,9 @@ public class Actor : MonoBehaviour
         this.cell = newCell;
         newCell.AddActor(this);
 
-        Singleton<SoundManager>.Instance.PlaySound("jet");
+        SoundManager.Instance.PlaySound("jet");
 
-        Singleton<Board>.Instance.RemoveCellVisuals();
+        Board.Instance.RemoveCellVisuals();
         this.CallActionDelayed(HandleActorMoved);
     }
 
@@ -185,7 +185,7 @@ public class Actor : MonoBehaviour
 
     public void HandleActorMoved()
     {
-        Singleton<Game>.Instance.ShowEndTurnButton();
+        Game.Instance.ShowEndTurnButton();
     }
 
     public void UpdateColor()
@@ -202,44 +202,44 @@ public class Actor : MonoBehaviour
 
     internal void ShowMoves()
     {
-        Singleton<Board>.Instance.RemoveCellVisuals();
-        if (!Singleton<Game>.Instance.CanMove())
+        Board.Instance.RemoveCellVisuals();
+        if (!Game.Instance.CanMove())
             return;
 
         List<RectCell> cells = new List<RectCell>();
         switch (type)
         {
             case ActorType.Colonist:
-                cells = Singleton<Board>.Instance.GetAdjacent(cell);
-                if (Singleton<Board>.Instance.HasCardPlayed(CardType.StarBase) || Singleton<Board>.Instance.HasCardPlayed(CardType.PropulsionGelPlant))
-                    cells = Singleton<Board>.Instance.GetMovesFromMovespeed(cell, 2).ToCells();
-                if (Singleton<Board>.Instance.HasCardPlayed(CardType.DecrepitBoostDepot) && Card.GetCurrentScavenge(false).Get(ResourceType.Hydrogen) > 0)
-                    cells = Singleton<Board>.Instance.GetMovesFromMovespeed(cell, 3).ToCells();
+                cells = Board.Instance.GetAdjacent(cell);
+                if (Board.Instance.HasCardPlayed(CardType.StarBase) || Board.Instance.HasCardPlayed(CardType.PropulsionGelPlant))
+                    cells = Board.Instance.GetMovesFromMovespeed(cell, 2).ToCells();
+                if (Board.Instance.HasCardPlayed(CardType.DecrepitBoostDepot) && Card.GetCurrentScavenge(false).Get(ResourceType.Hydrogen) > 0)
+                    cells = Board.Instance.GetMovesFromMovespeed(cell, 3).ToCells();
                 if (cell.GetCardType() == CardType.HiveTower)
-                    cells = Singleton<Board>.Instance.GetMovesFromMovespeed(cell, cell.stackSize).ToCells();
+                    cells = Board.Instance.GetMovesFromMovespeed(cell, cell.stackSize).ToCells();
                 if (cell.GetCardType() == CardType.NovaGate)
-                    cells = Singleton<Board>.Instance.GetMovesFromMovespeed(cell, 20).ToCells();
+                    cells = Board.Instance.GetMovesFromMovespeed(cell, 20).ToCells();
                 cells.Remove(cell);
                 cells.RemoveAll(x => x.GetCardType() == CardType.None);
                 cells.RemoveAll(x => x.IsFull());
                 break;
             case ActorType.Stone2:
-                cells = Singleton<Board>.Instance.SpecialGetMovesFromMovespeed(cell, 2).ToCells();
+                cells = Board.Instance.SpecialGetMovesFromMovespeed(cell, 2).ToCells();
                 cells.Remove(cell);
                 break;
         }
 
-        if (cell.GetCardType() == CardType.Wormhole && !cells.Contains(Singleton<Board>.Instance.GetCenterCell()))
-            cells.Add(Singleton<Board>.Instance.GetCenterCell());
-        if (cell == Singleton<Board>.Instance.GetCenterCell())
+        if (cell.GetCardType() == CardType.Wormhole && !cells.Contains(Board.Instance.GetCenterCell()))
+            cells.Add(Board.Instance.GetCenterCell());
+        if (cell == Board.Instance.GetCenterCell())
         {
-            foreach (RectCell centercell in Singleton<Board>.Instance.AllCells())
+            foreach (RectCell centercell in Board.Instance.AllCells())
                 if (centercell.GetCardType() == CardType.Wormhole && !cells.Contains(centercell))
                     cells.Add(centercell);
         }
 
         foreach (RectCell c in cells)
-            Singleton<Board>.Instance.CreateCellVisual(c, Helpers.HexToColor("C97833FF"));
+            Board.Instance.CreateCellVisual(c, Helpers.HexToColor("C97833FF"));
     }
 
     public void SetEnemyDirection(RectPoint d)
@@ -267,10 +267,10 @@ public class Actor : MonoBehaviour
 
     public RectCell GetDestSpace()
     {
-        if (Singleton<Board>.Instance.grid.Contains(cell.point + enemyDirection))
-            return Singleton<Board>.Instance.grid[cell.point + enemyDirection];
+        if (Board.Instance.grid.Contains(cell.point + enemyDirection))
+            return Board.Instance.grid[cell.point + enemyDirection];
         else
-            return Singleton<Board>.Instance.GetCell(0, 0);
+            return Board.Instance.GetCell(0, 0);
     }
 
     internal void EnemyMove()

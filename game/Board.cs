@@ -83,7 +83,7 @@ public class Board : Singleton<Board>
                 break;
             case GameMode.Tutorial:
                 SetupTutorialBoard();
-                Singleton<TutorialManager>.Instance.StartTutorial(Game.gameMode);
+                TutorialManager.Instance.StartTutorial(Game.gameMode);
                 break;
         }
     }
@@ -102,8 +102,8 @@ public class Board : Singleton<Board>
             neighborCardTypes.Add(foundations[0]);
             foundations.RemoveAt(0);
         }
-        Singleton<CardManager>.Instance.exploreDeck.Clear();
-        Singleton<CardManager>.Instance.exploreDeck.AddRange(foundations);
+        CardManager.Instance.exploreDeck.Clear();
+        CardManager.Instance.exploreDeck.AddRange(foundations);
 
         var adjacent = GetAdjacent(GetCenterCell());
         foreach(var cell in adjacent)
@@ -116,8 +116,8 @@ public class Board : Singleton<Board>
             if(PointsAtDistance(GetCenterPoint(), 4).Contains(cell.point) && cell.point.X != numCols / 2 + 1 && cell.point.X != numCols / 2 - 1)
                 cell.SetMilitaryBlock(3);
         }
-        Singleton<Board>.Instance.GetCenterCell().SpawnColonists(1, true, false);
-        Singleton<Player>.Instance.GainResource(ResourceType.Metal, 1, true);
+        Board.Instance.GetCenterCell().SpawnColonists(1, true, false);
+        Player.Instance.GainResource(ResourceType.Metal, 1, true);
     }
 
     void SetupBoard()
@@ -135,8 +135,8 @@ public class Board : Singleton<Board>
             neighborCardTypes.Add(foundations[0]);
             foundations.RemoveAt(0);
         }
-        Singleton<CardManager>.Instance.exploreDeck.AddRange(foundations);
-        Singleton<CardManager>.Instance.exploreDeck.Shuffle();
+        CardManager.Instance.exploreDeck.AddRange(foundations);
+        CardManager.Instance.exploreDeck.Shuffle();
 
         var adjacent = GetAdjacent(GetCenterCell());
         adjacent.Shuffle();
@@ -179,21 +179,21 @@ public class Board : Singleton<Board>
             oldCell = null;
         }
 
-        if(Input.GetMouseButtonUp(1) && Singleton<PopupManager>.Instance.DismissablePopup())
-            Singleton<PopupManager>.Instance.DismissPopup();
+        if(Input.GetMouseButtonUp(1) && PopupManager.Instance.DismissablePopup())
+            PopupManager.Instance.DismissPopup();
 
         if(cell != null && tk2dUIManager.Instance.hitUIItem == null)
         {
-            Singleton<Game>.Instance.ShowHoveredCard(cell.GetCardType(), cell);
+            Game.Instance.ShowHoveredCard(cell.GetCardType(), cell);
         }
         
-        if(Singleton<Game>.Instance.IsGameOver() || Singleton<PopupManager>.Instance.BlockBoardActions())
+        if(Game.Instance.IsGameOver() || PopupManager.Instance.BlockBoardActions())
             return;
         
         if (Input.GetMouseButtonUp (0))
         {
             UnzoomAll();
-            if (cell != null && !Singleton<PopupManager>.Instance.BlockBoardActions() && tk2dUIManager.Instance.pressedUIItem == null )
+            if (cell != null && !PopupManager.Instance.BlockBoardActions() && tk2dUIManager.Instance.pressedUIItem == null )
             {
                 SelectCell (cell);
             }
@@ -211,7 +211,7 @@ public class Board : Singleton<Board>
         if(Input.GetMouseButtonUp(1))
             RightClick();
 
-        if(cell != null && ! Singleton<PopupManager>.Instance.IsShowingPopup())
+        if(cell != null && ! PopupManager.Instance.IsShowingPopup())
         {
             var cellDifferent = oldCell != cell;
             if (cellDifferent)
@@ -251,22 +251,22 @@ public class Board : Singleton<Board>
 
     void BackButtonClicked()
     {
-        Singleton<CardManager>.Instance.UndoPlayedCard();
+        CardManager.Instance.UndoPlayedCard();
         RightClick();
     }
 
     void RightClick()
     {
-        if(Singleton<Game>.Instance.IsGameOver() || Singleton<PopupManager>.Instance.BlockBoardActions())
+        if(Game.Instance.IsGameOver() || PopupManager.Instance.BlockBoardActions())
             return;
-        if(Singleton<Game>.Instance.inputState == InputState.UnitSelected)
+        if(Game.Instance.inputState == InputState.UnitSelected)
         {
-            Singleton<SoundManager>.Instance.PlaySound("warning");
-            Singleton<Game>.Instance.GoToBaseState();
+            SoundManager.Instance.PlaySound("warning");
+            Game.Instance.GoToBaseState();
             return;
         }
         UnzoomAll();
-        if(cell != null && cell.GetCardType() != CardType.None && Singleton<Game>.Instance.inputState == InputState.Playing)
+        if(cell != null && cell.GetCardType() != CardType.None && Game.Instance.inputState == InputState.Playing)
             cell.Zoom(true);
     }
 
@@ -411,30 +411,30 @@ public class Board : Singleton<Board>
 
     public void SelectCell(RectCell cell)
     {
-        if(Singleton<PopupManager>.Instance.BlockBoardActions())
+        if(PopupManager.Instance.BlockBoardActions())
             return;
         cell.Zoom(false);
-        switch(Singleton<Game>.Instance.inputState)
+        switch(Game.Instance.inputState)
         {
             case InputState.CastingCard:
                 if(cellVisualCells.Contains(cell))
                 {
-                    if(cell.GetCardType() != CardType.None && cell.numSettled > Card.GetNumHouses(Singleton<CardManager>.Instance.castingCardType, cell))
+                    if(cell.GetCardType() != CardType.None && cell.numSettled > Card.GetNumHouses(CardManager.Instance.castingCardType, cell))
                     {
-                        Singleton<SoundManager>.Instance.PlaySound("warning");
-                        Singleton<Game>.Instance.ShowReminderText("Need enough habitats for already settled colonists.");
+                        SoundManager.Instance.PlaySound("warning");
+                        Game.Instance.ShowReminderText("Need enough habitats for already settled colonists.");
                         return;
                     }
-                    Singleton<CardManager>.Instance.MoveCardToCell(cell);
+                    CardManager.Instance.MoveCardToCell(cell);
                 }
                 break;
             case InputState.Playing:
                 if(cell.HasReadyUnit())
                 {
-                    Singleton<SoundManager>.Instance.PlaySound("bip");
+                    SoundManager.Instance.PlaySound("bip");
                     cell.FirstReady().Zoom(true);
                     selectedActor = cell.FirstReady();
-                    Singleton<Game>.Instance.GoToState(InputState.UnitSelected);
+                    Game.Instance.GoToState(InputState.UnitSelected);
                 }
 
                 break;
@@ -443,31 +443,31 @@ public class Board : Singleton<Board>
                     return;
                 if(Card.ColonistSpawnAbility(cell.GetCardType(), cell.NumColonists()) && cell.IsFull())
                 {
-                    Singleton<SoundManager>.Instance.PlaySound("warning");
-                    Singleton<Game>.Instance.ShowReminderText("Maximum 3 Colonists per Sector!");
+                    SoundManager.Instance.PlaySound("warning");
+                    Game.Instance.ShowReminderText("Maximum 3 Colonists per Sector!");
                     return;
                 }
 
-                if(cell != selectedActor.cell && Singleton<Game>.Instance.CanMove() && cell.IsFull())
+                if(cell != selectedActor.cell && Game.Instance.CanMove() && cell.IsFull())
                 {
-                    Singleton<SoundManager>.Instance.PlaySound("warning");
-                    Singleton<Game>.Instance.ShowReminderText("Maximum 3 Colonists per Sector!");
+                    SoundManager.Instance.PlaySound("warning");
+                    Game.Instance.ShowReminderText("Maximum 3 Colonists per Sector!");
                     return;
                 }
-                if(cellVisualCells.Contains(cell) && cell != selectedActor.cell && Singleton<Game>.Instance.CanMove())
+                if(cellVisualCells.Contains(cell) && cell != selectedActor.cell && Game.Instance.CanMove())
                 {
                     if(!Card.GivesFreeMoves(selectedActor.cell.GetCardType()))
-                        Singleton<Player>.Instance.SpendResource(ResourceType.Hydrogen, 1, true);
+                        Player.Instance.SpendResource(ResourceType.Hydrogen, 1, true);
                     selectedActor.Zoom(false);
                     selectedActor.Move(cell.point);
                     if(GetAdjacent(cell).Any(x => x.GetCardType() == CardType.None && ! (x.militaryBlock > TotalMilitary())))
                     {
                         cell.ShowExplorable();
                         exploreCell = cell;
-                        Singleton<Game>.Instance.GoToState(InputState.Exploring);
+                        Game.Instance.GoToState(InputState.Exploring);
                     }
                     else
-                        Singleton<Game>.Instance.GoToBaseState();
+                        Game.Instance.GoToBaseState();
                 }
                 
                 if(cellVisualCells.Contains(cell) && cell == selectedActor.cell)
@@ -475,7 +475,7 @@ public class Board : Singleton<Board>
                     Card.lastActivatedCell = cell;
                     Card.lastActivatedActor = selectedActor;
                     if(cell.CanActivateAbility() && cell.CanSettle())
-                        Singleton<PopupManager>.Instance.ShowPopupTwoButtons("Use ability or settle", "Use Ability", UseAbility, "Settle", Settle, "PopupTwoButtonsSmall");
+                        PopupManager.Instance.ShowPopupTwoButtons("Use ability or settle", "Use Ability", UseAbility, "Settle", Settle, "PopupTwoButtonsSmall");
                     else if(cell.CanActivateAbility())
                         UseAbility();
                     else if(cell.CanSettle())
@@ -485,8 +485,8 @@ public class Board : Singleton<Board>
             case InputState.Exploring:
                 if(TutorialCheckExplore())
                 {
-                    Singleton<SoundManager>.Instance.PlaySound("warning");
-                    Singleton<Game>.Instance.ShowReminderText("Please explore the indicated sector!");
+                    SoundManager.Instance.PlaySound("warning");
+                    Game.Instance.ShowReminderText("Please explore the indicated sector!");
                     return;
                 }
 
@@ -498,42 +498,42 @@ public class Board : Singleton<Board>
                     }
                     else
                     {
-                        Singleton<SoundManager>.Instance.PlaySound("warning");
-                        Singleton<Game>.Instance.ShowReminderText("Need more <sprite=\"icons\" name=\"attack\"> to explore this sector!");
+                        SoundManager.Instance.PlaySound("warning");
+                        Game.Instance.ShowReminderText("Need more <sprite=\"icons\" name=\"attack\"> to explore this sector!");
 
                         var warningCount = SaveManager.GetInt("militaryWarningCount", 0);
                         SaveManager.SetInt("militaryWarningCount", warningCount + 1);
                     }
                 }
                 else
-                    Singleton<Game>.Instance.ShowReminderText("Choose a sector to explore!");
+                    Game.Instance.ShowReminderText("Choose a sector to explore!");
                 break;
             case InputState.Suffocating:
                 if(cellVisualCells.Contains(cell))
                 {
                     cell.DestroyActor(cell.actors[0], true);
-                    Singleton<Player>.Instance.GainResource(ResourceType.Oxygen, Game.GetColonistOxygenAmount(), true);
-                    if(Singleton<Player>.Instance.NumResource(ResourceType.Oxygen) >= 0)
-                        Singleton<Game>.Instance.GoToNextTurn();
+                    Player.Instance.GainResource(ResourceType.Oxygen, Game.GetColonistOxygenAmount(), true);
+                    if(Player.Instance.NumResource(ResourceType.Oxygen) >= 0)
+                        Game.Instance.GoToNextTurn();
                     else
-                        Singleton<Game>.Instance.GoToState(InputState.Suffocating);
+                        Game.Instance.GoToState(InputState.Suffocating);
                 }
-                else if(Singleton<Player>.Instance.NumResource(ResourceType.Oxygen) < 0)
-                    Singleton<Game>.Instance.ShowReminderText("Choose a colonist to suffocate.");
+                else if(Player.Instance.NumResource(ResourceType.Oxygen) < 0)
+                    Game.Instance.ShowReminderText("Choose a colonist to suffocate.");
                 break;
             case InputState.ChooseCellForCard:
-                switch(Singleton<Game>.Instance.chooseCellCardType)
+                switch(Game.Instance.chooseCellCardType)
                 {
                     case CardType.ArazoaArchives: 
                         if(cellVisualCells.Contains(cell))
                             Explore(cell);
                         else
-                            Singleton<Game>.Instance.ShowReminderText("Arazoa Archives - Choose a sector to explore.");
+                            Game.Instance.ShowReminderText("Arazoa Archives - Choose a sector to explore.");
                         break;
                     case CardType.YangTi:
                         if(cellVisualCells.Contains(cell))
                         {
-                            Singleton<SoundManager>.Instance.PlaySound("SpellCastShort");
+                            SoundManager.Instance.PlaySound("SpellCastShort");
                             switch(cell.GetCardType())
                             {
                                 case CardType.RockWorld: cell.SetCardType(CardType.WaterWorld); cell.AdjustStackSize(-1); break;
@@ -541,47 +541,47 @@ public class Board : Singleton<Board>
                                 case CardType.GasWorld: cell.SetCardType(CardType.RockWorld); cell.AdjustStackSize(-1); break;
                                 case CardType.OpenSpace: cell.SetCardType(CardType.GasWorld); cell.AdjustStackSize(-1); break;
                             }
-                            Singleton<Game>.Instance.GoToBaseState();
+                            Game.Instance.GoToBaseState();
                         }
                         else
-                            Singleton<Game>.Instance.ShowReminderText("Yang'ti - Choose a world to change.");
+                            Game.Instance.ShowReminderText("Yang'ti - Choose a world to change.");
                         break;
                     case CardType.StimTrialDepot:
                         if(cellVisualCells.Contains(cell))
                         {
                             foreach(var actor in cell.actors)
                                 actor.SetReady(true);
-                            Singleton<Game>.Instance.GoToBaseState();
+                            Game.Instance.GoToBaseState();
                         }
                         else
-                            Singleton<Game>.Instance.ShowReminderText("Stimulant Trial Depot - Choose a sector to refresh.");
+                            Game.Instance.ShowReminderText("Stimulant Trial Depot - Choose a sector to refresh.");
                         break;
                     case CardType.HabitatFactory:
                         if(cellVisualCells.Contains(cell))
                         {
                             cell.bonusHabitats++;
                             cell.UpdateCellDisplay();
-                            Singleton<Game>.Instance.GoToBaseState();
+                            Game.Instance.GoToBaseState();
                         }
                         else
-                            Singleton<Game>.Instance.ShowReminderText("Habitat Factory - Choose a sector to add {D} to.");
+                            Game.Instance.ShowReminderText("Habitat Factory - Choose a sector to add {D} to.");
                         break;
                     case CardType.Origin:
                         if(cellVisualCells.Contains(cell))
                         {
                             switch(cell.GetCardType())
                             {
-                                case CardType.GasWorld: Singleton<Player>.Instance.Gain(new Cost(8, 0, 0, 0, 0)); break;
-                                case CardType.JungleWorld: Singleton<Player>.Instance.Gain(new Cost(0, 6, 0, 0, 0)); break;
-                                case CardType.WaterWorld: Singleton<Player>.Instance.Gain(new Cost(0, 0, 0, 2, 0)); break;
-                                case CardType.RockWorld: Singleton<Player>.Instance.Gain(new Cost(0, 0, 4, 0, 0)); break;
+                                case CardType.GasWorld: Player.Instance.Gain(new Cost(8, 0, 0, 0, 0)); break;
+                                case CardType.JungleWorld: Player.Instance.Gain(new Cost(0, 6, 0, 0, 0)); break;
+                                case CardType.WaterWorld: Player.Instance.Gain(new Cost(0, 0, 0, 2, 0)); break;
+                                case CardType.RockWorld: Player.Instance.Gain(new Cost(0, 0, 4, 0, 0)); break;
 
                             }
                             cell.SetCardType(CardType.OpenSpace);
-                            Singleton<Game>.Instance.GoToBaseState();
+                            Game.Instance.GoToBaseState();
                         }
                         else
-                            Singleton<Game>.Instance.ShowReminderText("Origin - Choose a planet to destroy.");
+                            Game.Instance.ShowReminderText("Origin - Choose a planet to destroy.");
 
                         break;
                 }
@@ -603,27 +603,27 @@ public class Board : Singleton<Board>
                 cell.SetCardType(cell.faceDownCardType == CardType.None ? Card.GetNextDeepSpaceCard(true, Game.gameMode != GameMode.IzuMode) : cell.faceDownCardType);
                 break;
             case var n when n >= 3:
-                cell.SetCardType(cell.faceDownCardType == CardType.None ? Singleton<CardManager>.Instance.GetNextMidSpaceExploreCard() : cell.faceDownCardType);
+                cell.SetCardType(cell.faceDownCardType == CardType.None ? CardManager.Instance.GetNextMidSpaceExploreCard() : cell.faceDownCardType);
                 if(cell.GetCardType() == CardType.OpenSpace)
-                    Singleton<Player>.Instance.ShowFTLEvent(cell);
+                    Player.Instance.ShowFTLEvent(cell);
                 break;
             default:
-                cell.SetCardType(cell.faceDownCardType == CardType.None ? Singleton<CardManager>.Instance.GetNextExploreDeckCard() : cell.faceDownCardType);
+                cell.SetCardType(cell.faceDownCardType == CardType.None ? CardManager.Instance.GetNextExploreDeckCard() : cell.faceDownCardType);
                 break;
         }
         cell.faceDownCardType = cell.GetCardType();
-        Singleton<QuickSaveManager>.Instance.SaveFaceDownCards();
-        if(Singleton<Game>.Instance.GetCurrentConditionType() == ConditionType.Explore5Sectors)
+        QuickSaveManager.Instance.SaveFaceDownCards();
+        if(Game.Instance.GetCurrentConditionType() == ConditionType.Explore5Sectors)
             Goal.IncreaseGoalProgress(1);
-        Singleton<SoundManager>.Instance.PlaySound("hollow");
+        SoundManager.Instance.PlaySound("hollow");
         DoExploreAbilities(cell);
-        Singleton<Game>.Instance.GoToBaseState();
+        Game.Instance.GoToBaseState();
     }
 
     void DoExploreAbilities(RectCell exploredCell)
     {
         if(HasCardPlayed(CardType.Reptilius))
-            Singleton<Player>.Instance.GainResource(ResourceType.Oxygen, 1, false);
+            Player.Instance.GainResource(ResourceType.Oxygen, 1, false);
         if(HasCardPlayed(CardType.Tarova))
             Card.GetCurrentScavenge(true);
         foreach(var rc in AllCells())
@@ -634,12 +634,12 @@ public class Board : Singleton<Board>
                     rc.SpawnColonists(1, false);
                 else
                 {
-                    Singleton<SoundManager>.Instance.PlaySound("warning");
-                    Singleton<Game>.Instance.ShowReminderText("Temple of Life - Maximum 3 Colonists!");
+                    SoundManager.Instance.PlaySound("warning");
+                    Game.Instance.ShowReminderText("Temple of Life - Maximum 3 Colonists!");
                 }
             }
         }
-        foreach(var rc in Singleton<Board>.Instance.GetAdjacent(exploredCell))
+        foreach(var rc in Board.Instance.GetAdjacent(exploredCell))
         {
             if(rc.GetCardType() == CardType.TempleOfKnowledge)
             {
@@ -652,24 +652,24 @@ public class Board : Singleton<Board>
 
     bool TutorialCheckExplore()
     {
-        if(cell != GetCell(2, 2) && Singleton<TutorialManager>.Instance.TutorialBefore(SpecialTutorialStep.FirstExplore))
+        if(cell != GetCell(2, 2) && TutorialManager.Instance.TutorialBefore(SpecialTutorialStep.FirstExplore))
         {
-            Singleton<Game>.Instance.ShowReminderText("Wait to explore!");
+            Game.Instance.ShowReminderText("Wait to explore!");
             return true;
         }
-        if(cell != GetCell(2, 2) && Singleton<TutorialManager>.Instance.IsSpecialStep(SpecialTutorialStep.FirstExplore))
+        if(cell != GetCell(2, 2) && TutorialManager.Instance.IsSpecialStep(SpecialTutorialStep.FirstExplore))
         {
-            Singleton<Game>.Instance.ShowReminderText("Please explore the indicated sector!");
+            Game.Instance.ShowReminderText("Please explore the indicated sector!");
             return true;
         }
-        if(cell != GetCell(1, 2) && Singleton<TutorialManager>.Instance.IsSpecialStep(SpecialTutorialStep.MoveToRock))
+        if(cell != GetCell(1, 2) && TutorialManager.Instance.IsSpecialStep(SpecialTutorialStep.MoveToRock))
         {
-            Singleton<Game>.Instance.ShowReminderText("Please explore the indicated sector!");
+            Game.Instance.ShowReminderText("Please explore the indicated sector!");
             return true;
         }
-        if(cell != GetCell(1, 2) && Singleton<TutorialManager>.Instance.IsSpecialStep(SpecialTutorialStep.OneBeforeRockMove))
+        if(cell != GetCell(1, 2) && TutorialManager.Instance.IsSpecialStep(SpecialTutorialStep.OneBeforeRockMove))
         {
-            Singleton<Game>.Instance.ShowReminderText("Please explore the indicated sector!");
+            Game.Instance.ShowReminderText("Please explore the indicated sector!");
             return true;
         }
         return false;
@@ -677,43 +677,43 @@ public class Board : Singleton<Board>
 
     bool TutorialCheckUnitSelected()
     {
-        if(cell != GetCell(3, 2) && Singleton<TutorialManager>.Instance.IsSpecialStep(SpecialTutorialStep.FirstMove))
+        if(cell != GetCell(3, 2) && TutorialManager.Instance.IsSpecialStep(SpecialTutorialStep.FirstMove))
         {
-            Singleton<Game>.Instance.ShowReminderText("Please move the colonist to Novalis!");
+            Game.Instance.ShowReminderText("Please move the colonist to Novalis!");
             return true;
         }
-        if(cell != GetCell(2, 2) && Singleton<TutorialManager>.Instance.IsSpecialStep(SpecialTutorialStep.MoveToRock))
+        if(cell != GetCell(2, 2) && TutorialManager.Instance.IsSpecialStep(SpecialTutorialStep.MoveToRock))
         {
-            Singleton<Game>.Instance.ShowReminderText("Please move the colonist to the Rock World!");
+            Game.Instance.ShowReminderText("Please move the colonist to the Rock World!");
             return true;
         }
-        if(cell != GetCell(2, 2) && Singleton<TutorialManager>.Instance.IsSpecialStep(SpecialTutorialStep.MineRock))
+        if(cell != GetCell(2, 2) && TutorialManager.Instance.IsSpecialStep(SpecialTutorialStep.MineRock))
         {
-            Singleton<Game>.Instance.ShowReminderText("Please use your colonist to mine the Rock World!");
+            Game.Instance.ShowReminderText("Please use your colonist to mine the Rock World!");
             return true;
         }
-        if(cell != GetCell(3, 2) && Singleton<TutorialManager>.Instance.IsSpecialStep(SpecialTutorialStep.BuildOnNovalis))
+        if(cell != GetCell(3, 2) && TutorialManager.Instance.IsSpecialStep(SpecialTutorialStep.BuildOnNovalis))
         {
-            Singleton<Game>.Instance.ShowReminderText("Move a colonist to Novalis and then activate it to build!");
+            Game.Instance.ShowReminderText("Move a colonist to Novalis and then activate it to build!");
             return true;
         }
-        if(cell != GetCell(3, 2) && Singleton<TutorialManager>.Instance.IsSpecialStep(SpecialTutorialStep.SettleOnNovalis))
+        if(cell != GetCell(3, 2) && TutorialManager.Instance.IsSpecialStep(SpecialTutorialStep.SettleOnNovalis))
         {
-            Singleton<Game>.Instance.ShowReminderText("Move a colonist to Novalis and then activate it to settle!");
+            Game.Instance.ShowReminderText("Move a colonist to Novalis and then activate it to settle!");
             return true;
         }
-        if(selectedActor != null && selectedActor.cell == cell && cell.GetCardType() == CardType.WaterWorld && Singleton<TutorialManager>.Instance.IsSpecialStep(SpecialTutorialStep.MoveToWaterWorld))
+        if(selectedActor != null && selectedActor.cell == cell && cell.GetCardType() == CardType.WaterWorld && TutorialManager.Instance.IsSpecialStep(SpecialTutorialStep.MoveToWaterWorld))
         {
-            Singleton<Game>.Instance.ShowReminderText("Don't activate this yet, move another colonist!");
-            Helpers.ClearAndDestroyList(Singleton<TutorialManager>.Instance.tutorialArrows);
-            Singleton<TutorialManager>.Instance.SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8f, 0f);
-            Singleton<TutorialManager>.Instance.SpawnTutorialArrow(Singleton<Board>.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).transform, ArrowDirection.Down, false, 8f, 0f);
-            Singleton<TutorialManager>.Instance.SpawnTutorialArrow(Singleton<Game>.Instance.undoDisplayGo.transform, ArrowDirection.Right, true, 5f, 0f);
+            Game.Instance.ShowReminderText("Don't activate this yet, move another colonist!");
+            Helpers.ClearAndDestroyList(TutorialManager.Instance.tutorialArrows);
+            TutorialManager.Instance.SpawnTutorialArrow(Board.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8f, 0f);
+            TutorialManager.Instance.SpawnTutorialArrow(Board.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).transform, ArrowDirection.Down, false, 8f, 0f);
+            TutorialManager.Instance.SpawnTutorialArrow(Game.Instance.undoDisplayGo.transform, ArrowDirection.Right, true, 5f, 0f);
             return true;
         }
-        if(cell.GetCardType() != CardType.WaterWorld && Singleton<TutorialManager>.Instance.IsSpecialStep(SpecialTutorialStep.MoveToWaterWorld))
+        if(cell.GetCardType() != CardType.WaterWorld && TutorialManager.Instance.IsSpecialStep(SpecialTutorialStep.MoveToWaterWorld))
         {
-            Singleton<Game>.Instance.ShowReminderText("Move two colonists to the Water World!");
+            Game.Instance.ShowReminderText("Move two colonists to the Water World!");
             return true;
         }
         return false;
@@ -728,14 +728,14 @@ public class Board : Singleton<Board>
     {
         Card.lastActivatedCell.ActivateAbility();
         Card.lastActivatedActor.SetReady(false);
-        if(Singleton<Game>.Instance.inputState != InputState.ChooseCellForCard)
-            Singleton<Game>.Instance.GoToBaseState();
+        if(Game.Instance.inputState != InputState.ChooseCellForCard)
+            Game.Instance.GoToBaseState();
     }
 
     void Settle()
     {
         Card.lastActivatedCell.DestroyActor(selectedActor, false);
-        Singleton<Game>.Instance.GoToBaseState();
+        Game.Instance.GoToBaseState();
         Card.lastActivatedCell.Settle();
     }
 
@@ -1027,7 +1027,7 @@ public class Board : Singleton<Board>
     {
         if(! Helpers.IsGameScene())
             return false;
-        return Singleton<Board>.Instance.AllCells().Any(x => x.GetCardType() == type);
+        return Board.Instance.AllCells().Any(x => x.GetCardType() == type);
     }
 
     internal void ShowActorCells()
@@ -1047,21 +1047,21 @@ public class Board : Singleton<Board>
         RemoveCellVisuals();
         foreach(var cell in AllCells())
         {
-            if(Singleton<Game>.Instance.changeWorldType == CardType.None)
+            if(Game.Instance.changeWorldType == CardType.None)
             {
                 var cType = cell.GetCardType();
                 if(cType == CardType.RockWorld || cType == CardType.GasWorld || cType == CardType.WaterWorld || cell.GetCardType() == CardType.OpenSpace)
                     CreateCellVisual(cell, Color.cyan);
             }
-            if(cell.GetCardType() == Singleton<Game>.Instance.changeWorldType && Singleton<Game>.Instance.changeWorldType != CardType.None)
+            if(cell.GetCardType() == Game.Instance.changeWorldType && Game.Instance.changeWorldType != CardType.None)
                 CreateCellVisual(cell, Color.cyan);
         }
         if(cellVisualCells.Count > 0)
-            Singleton<Game>.Instance.ShowReminderText("Yang'ti - Change a world!");
+            Game.Instance.ShowReminderText("Yang'ti - Change a world!");
         else
         {
-            Singleton<Game>.Instance.ShowReminderText("Yang'ti - No valid worlds to change!");
-            Singleton<Game>.Instance.GoToBaseState();
+            Game.Instance.ShowReminderText("Yang'ti - No valid worlds to change!");
+            Game.Instance.GoToBaseState();
         }
     }
 
@@ -1075,11 +1075,11 @@ public class Board : Singleton<Board>
                 CreateCellVisual(cell, Color.cyan);
         }
         if(cellVisualCells.Count > 0)
-            Singleton<Game>.Instance.ShowReminderText("Origin - Destroy a planet!");
+            Game.Instance.ShowReminderText("Origin - Destroy a planet!");
         else
         {
-            Singleton<Game>.Instance.ShowReminderText("Origin - No valid worlds to Destroy!");
-            Singleton<Game>.Instance.GoToBaseState();
+            Game.Instance.ShowReminderText("Origin - No valid worlds to Destroy!");
+            Game.Instance.GoToBaseState();
         }
     }
 
@@ -1089,12 +1089,12 @@ public class Board : Singleton<Board>
         foreach(var cell in AllCells())
         {
             if(cell.GetCardType() == CardType.None)
-                Singleton<Board>.Instance.CreateCellVisual(cell, Color.cyan);
+                Board.Instance.CreateCellVisual(cell, Color.cyan);
         }
         if(cellVisualCells.Count < 1)
         {
-            Singleton<Game>.Instance.ShowReminderText("No explorable spaces remaining!");
-            Singleton<Game>.Instance.GoToBaseState();
+            Game.Instance.ShowReminderText("No explorable spaces remaining!");
+            Game.Instance.GoToBaseState();
         }
     }
 
@@ -1104,12 +1104,12 @@ public class Board : Singleton<Board>
         foreach(var cell in AllCells())
         {
             if(cell.NumColonists() > cell.NumReadyUnits())
-                Singleton<Board>.Instance.CreateCellVisual(cell, Color.cyan);
+                Board.Instance.CreateCellVisual(cell, Color.cyan);
         }
         if(cellVisuals.Count < 1)
         {
-            Singleton<Game>.Instance.ShowReminderText("No exhausted colonists");
-            Singleton<Game>.Instance.GoToBaseState();
+            Game.Instance.ShowReminderText("No exhausted colonists");
+            Game.Instance.GoToBaseState();
         }
     }
 
@@ -1119,12 +1119,12 @@ public class Board : Singleton<Board>
         foreach(var cell in AllCells())
         {
             if(cell.GetNumHouses() > 0 && cell.GetNumHouses() <= maxSize)
-                Singleton<Board>.Instance.CreateCellVisual(cell, Color.cyan);
+                Board.Instance.CreateCellVisual(cell, Color.cyan);
         }
         if(cellVisualCells.Count < 1)
         {
-            Singleton<Game>.Instance.ShowReminderText(Card.AddIcons("No sectors with {D} s!"));
-            Singleton<Game>.Instance.GoToBaseState();
+            Game.Instance.ShowReminderText(Card.AddIcons("No sectors with {D} s!"));
+            Game.Instance.GoToBaseState();
         }
     }
 

@@ -48,7 +48,7 @@ public class CardManager : Singleton<CardManager>
         SetupExploreDeck();
         discard.Clear();
 
-        if (!Singleton<Game>.Instance.IsTutorialMode())
+        if (!Game.Instance.IsTutorialMode())
         {
             DrawUpTo(CardManager.DEFAULT_HAND_SIZE);
         }
@@ -103,7 +103,7 @@ public class CardManager : Singleton<CardManager>
             }
 
             // don't draw a new card during a 2 card choice
-            if(Singleton<PopupManager>.Instance.IsShowingPopup() && Singleton<PopupManager>.Instance.mCurrentPopup is PopupTwoCardChoices)
+            if(PopupManager.Instance.IsShowingPopup() && PopupManager.Instance.mCurrentPopup is PopupTwoCardChoices)
             {
                 return;
             }
@@ -115,15 +115,15 @@ public class CardManager : Singleton<CardManager>
 
     public void DrawCard(CardType type = CardType.None, int handLimit = 7, bool goalCard = false)
     {
-        if (Singleton<Game>.Instance.GetCurrentConditionType() == ConditionType.DrawCards)
+        if (Game.Instance.GetCurrentConditionType() == ConditionType.DrawCards)
         {
             Goal.IncreaseGoalProgress(1);
         }
 
         if (hand.Count >= handLimit)
         {
-            Singleton<Game>.Instance.ShowReminderText(Card.AddIcons("Overdrew! Gained 1{H} instead!"), 20f);
-            Singleton<Player>.Instance.GainResource(ResourceType.Hydrogen, 1);
+            Game.Instance.ShowReminderText(Card.AddIcons("Overdrew! Gained 1{H} instead!"), 20f);
+            Player.Instance.GainResource(ResourceType.Hydrogen, 1);
             return;
         }
         // reset player deck if necessary
@@ -164,7 +164,7 @@ public class CardManager : Singleton<CardManager>
         hand.Add(type);
 
         UpdateCardPositions();
-        Singleton<Game>.Instance.UpdateDeckDiscardText();
+        Game.Instance.UpdateDeckDiscardText();
 
         UpdateHandIsFullText();
     }
@@ -176,7 +176,7 @@ public class CardManager : Singleton<CardManager>
         handCardObjects.Remove(cardObject);
         hand.Remove(castingCardType);
         DonePlayingCard(null, true);
-        Singleton<Game>.Instance.UpdateDeckDiscardText();
+        Game.Instance.UpdateDeckDiscardText();
         UpdateHandIsFullText();
     }
 
@@ -218,7 +218,7 @@ public class CardManager : Singleton<CardManager>
 
     public void UpdateHandIsFullText()
     {
-        Singleton<Game>.Instance.handIsFullText.gameObject.SetActive(hand.Count >= 7);
+        Game.Instance.handIsFullText.gameObject.SetActive(hand.Count >= 7);
     }
 
     void Update()
@@ -228,7 +228,7 @@ public class CardManager : Singleton<CardManager>
             soundDelay -= Time.deltaTime;
         }
 
-        if (!Singleton<Game>.HasPrivateInstance()  || Singleton<Game>.Instance.IsGameOver())
+        if (!Game.HasPrivateInstance()  || Game.Instance.IsGameOver())
         {
             return;
         }
@@ -263,14 +263,14 @@ public class CardManager : Singleton<CardManager>
             {
                 if(soundDelay <= 0)
                 {
-                    Singleton<SoundManager>.Instance.PlaySound("bip");
+                    SoundManager.Instance.PlaySound("bip");
                 }
                 
                 if(newHoveredCardObject != null)
                 {
                     newHoveredCardObject.cardCollider.size = new Vector3(150, 350, 5); // make it a bit bigger for easier card discarding
                 }
-                Singleton<Game>.Instance.ShowHoveredCard(newHoveredCardObject.card.type);
+                Game.Instance.ShowHoveredCard(newHoveredCardObject.card.type);
             }
 
             hoveredCardObject = newHoveredCardObject;
@@ -314,18 +314,18 @@ public class CardManager : Singleton<CardManager>
     public void DiscardHoveredCard()
     {
         pressTime = 0;
-        if(Singleton<TutorialManager>.Instance.TutorialBefore(SpecialTutorialStep.DiscardCardStep))
+        if(TutorialManager.Instance.TutorialBefore(SpecialTutorialStep.DiscardCardStep))
         {
-            Singleton<SoundManager>.Instance.PlaySound("warning");
-            Singleton<Game>.Instance.ShowReminderText("Don't discard your cards yet!", 20f);
+            SoundManager.Instance.PlaySound("warning");
+            Game.Instance.ShowReminderText("Don't discard your cards yet!", 20f);
             return;
         }
 
         // don't allow player to discard the card that gets them colonists into the center
-        if(hoveredCardObject.discardResourceType == ResourceType.Colonist && Singleton<Board>.Instance.GetCenterCell().NumColonists() >= 3)
+        if(hoveredCardObject.discardResourceType == ResourceType.Colonist && Board.Instance.GetCenterCell().NumColonists() >= 3)
         {
-            Singleton<SoundManager>.Instance.PlaySound("warning");
-            Singleton<Game>.Instance.ShowReminderText("Can't have more than 3 colonists in a sector.", 20f);
+            SoundManager.Instance.PlaySound("warning");
+            Game.Instance.ShowReminderText("Can't have more than 3 colonists in a sector.", 20f);
             return;
         }
 
@@ -336,7 +336,7 @@ public class CardManager : Singleton<CardManager>
 
     internal void DiscardForResource(ResourceType discardResourceType)
     {
-        Singleton<SoundManager>.Instance.PlaySound("doo dee");
+        SoundManager.Instance.PlaySound("doo dee");
         soundDelay = 0.3f;
         if (discardResourceType == ResourceType.Card)
         {
@@ -344,14 +344,14 @@ public class CardManager : Singleton<CardManager>
         }
         else if(discardResourceType == ResourceType.Colonist)
         {
-            Singleton<Board>.Instance.GetCenterCell().SpawnColonists(1);
+            Board.Instance.GetCenterCell().SpawnColonists(1);
         }
         else
         {
-            Singleton<Player>.Instance.GainResource(discardResourceType, 1);
+            Player.Instance.GainResource(discardResourceType, 1);
             if (discardResourceType == ResourceType.Oxygen)
             {
-                Singleton<Player>.Instance.UpdateOxygenIndicator();
+                Player.Instance.UpdateOxygenIndicator();
             }
         }
     }
@@ -361,8 +361,8 @@ public class CardManager : Singleton<CardManager>
         if (PlayingCard())
         {
             soundDelay = 0.3f;
-            Singleton<SoundManager>.Instance.PlaySound("warning");
-            Singleton<Board>.Instance.endOfMoveAction = null; // we are undoing, so don't do end of move action
+            SoundManager.Instance.PlaySound("warning");
+            Board.Instance.endOfMoveAction = null; // we are undoing, so don't do end of move action
             hand.Add(castingCardType);
             castingCardType = CardType.None;
             handCardObjects.Add(castingCardObject);
@@ -370,7 +370,7 @@ public class CardManager : Singleton<CardManager>
             castingCardObject.SetRotation(Direction.Down);
             handContainer.DOKill();
             handContainer.DOLocalMoveY(0, .5f);
-            Singleton<Game>.Instance.GoToBaseState();
+            Game.Instance.GoToBaseState();
             UpdateCardPositions();
         }
     }
@@ -410,8 +410,8 @@ public class CardManager : Singleton<CardManager>
         handContainer.DOKill();
         handContainer.DOLocalMoveY(0, .5f);
         UpdateCardPositions();
-        Singleton<Game>.Instance.HandleCardPlayed(type);
-        Singleton<Game>.Instance.UpdateDeckDiscardText();      
+        Game.Instance.HandleCardPlayed(type);
+        Game.Instance.UpdateDeckDiscardText();      
         UpdateHandIsFullText();
     }
 
@@ -421,9 +421,9 @@ public class CardManager : Singleton<CardManager>
         castingCardObject.gameObject.SetLayerRecursively(0);
         castingCardObject.transform.DOLocalMove(Vector3.zero, .3f);
         DonePlayingCard(false);
-        Singleton<Game>.Instance.GoToBaseState();
-        Singleton<Player>.Instance.Pay(Card.GetCost(castingCardType));
-        Singleton<SoundManager>.Instance.PlaySound("hollow");
+        Game.Instance.GoToBaseState();
+        Player.Instance.Pay(Card.GetCost(castingCardType));
+        SoundManager.Instance.PlaySound("hollow");
 
         this.CallActionDelayed(() => { cell.SetCardType(castingCardType, castingCardObject, true); }, 0.3f);
     }
@@ -444,14 +444,14 @@ public class CardManager : Singleton<CardManager>
         {
             DrawUpTo(DEFAULT_HAND_SIZE);
 
-            if (Singleton<Board>.Instance.endOfMoveAction != null)
+            if (Board.Instance.endOfMoveAction != null)
             {
-                Singleton<Board>.Instance.endOfMoveAction();
-                Singleton<Board>.Instance.endOfMoveAction = null;
+                Board.Instance.endOfMoveAction();
+                Board.Instance.endOfMoveAction = null;
             }
             else
             {
-                Singleton<Game>.Instance.GoToBaseState();
+                Game.Instance.GoToBaseState();
             }
         });      
     }

@@ -9,12 +9,12 @@ public class EnabledAtRank : MonoBehaviour
 	{
 		foreach (Transform child in transform)
 		{
-			child.gameObject.SetActive(Singleton<RankManager>.Instance.currentRank >= rank);
+			child.gameObject.SetActive(RankManager.Instance.currentRank >= rank);
 		}
 
 		if (questionMarkObject != null)
 		{
-			questionMarkObject.SetActive(Singleton<RankManager>.Instance.currentRank < rank);
+			questionMarkObject.SetActive(RankManager.Instance.currentRank < rank);
 		}
 	}
 }

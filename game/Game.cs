@@ -128,7 +128,7 @@ public class Game : Singleton<Game>
 
   void ProcessTurnTimer()
   {
-    if (ModeHasTimer() && !Singleton<PopupManager>.Instance.IsShowingPopup() && currentRulesPage == null)
+    if (ModeHasTimer() && !PopupManager.Instance.IsShowingPopup() && currentRulesPage == null)
     {
       turnTimer -= Time.deltaTime;
     }
@@ -141,7 +141,7 @@ public class Game : Singleton<Game>
       {
 
         // display that message
-        Singleton<PopupManager>.Instance.ShowPopupOneButton("Whoa! Each turn you have a set amount of time to complete all of your actions, and you seem to have run out! I 'll reset the timer this time, but you'll have to be a little quicker to push back the hordes from now on. A countdown bar will appear when you're running low.");
+        PopupManager.Instance.ShowPopupOneButton("Whoa! Each turn you have a set amount of time to complete all of your actions, and you seem to have run out! I 'll reset the timer this time, but you'll have to be a little quicker to push back the hordes from now on. A countdown bar will appear when you're running low.");
 
         // finished the turn countdown
         turnTimer = TURN_LIMIT;
@@ -154,7 +154,7 @@ public class Game : Singleton<Game>
       else
       {
         // player has seen the dialog already
-        Singleton<SoundManager>.Instance.PlaySound("beholder");
+        SoundManager.Instance.PlaySound("beholder");
         Helpers.ShakeBoard(1f, 20f, 10);
       }
     }
@@ -164,7 +164,7 @@ public class Game : Singleton<Game>
     if (turnTimer >= 0 && turnTimer <= lastTime - 5)
     {
       lastTime = turnTimer;
-      SaveManager.SetInt("currentTimer", (int)Singleton<Game>.Instance.turnTimer);
+      SaveManager.SetInt("currentTimer", (int)Game.Instance.turnTimer);
     }
 
     // if we're showing the turn timer & counter
@@ -182,7 +182,7 @@ public class Game : Singleton<Game>
         lastSecond = turnTimer;
         if (turnTimer <= 20)
         {
-          Singleton<SoundManager>.Instance.PlaySound("click");
+          SoundManager.Instance.PlaySound("click");
         }
       }
 
@@ -191,7 +191,7 @@ public class Game : Singleton<Game>
         ropeProgressBar.transform.SetLocalPositionY(-700);
         ropeProgressBar.transform.DOLocalMove(new Vector3(0, 0), 0.5f).OnComplete(() =>
         {
-          Singleton<SoundManager>.Instance.PlaySound("lowdrop");
+          SoundManager.Instance.PlaySound("lowdrop");
           ropeProgressBar.transform.DOShakePosition(1f, 10f, 10, 90, false);
         }).Play();
         ropeProgressBar.gameObject.SetActive(true);
@@ -202,7 +202,7 @@ public class Game : Singleton<Game>
   void ShowMenuPopup()
   {
     // ignore if showing menu
-    if (Singleton<PopupManager>.Instance.menuPopup) return;
+    if (PopupManager.Instance.menuPopup) return;
 
     if (IsTutorialMode())
     {
@@ -218,8 +218,8 @@ public class Game : Singleton<Game>
       {
         text += "\n\n(Quitting a game in progress counts as a loss.)";
       }
-      Singleton<PopupManager>.Instance.menuPopup = true;
-      Singleton<PopupManager>.Instance.ShowPopupThreeButtons(text, "Abandon", Abandon, "Cancel", null, "Save", LoadMainMenu, "PopupThreeButtons");
+      PopupManager.Instance.menuPopup = true;
+      PopupManager.Instance.ShowPopupThreeButtons(text, "Abandon", Abandon, "Cancel", null, "Save", LoadMainMenu, "PopupThreeButtons");
     });
   }
 
@@ -236,15 +236,15 @@ public class Game : Singleton<Game>
   {
     if ((Input.GetKeyUp(KeyCode.Alpha1)))
     {
-      Singleton<Player>.Instance.GainResource(ResourceType.Hydrogen, 2);
+      Player.Instance.GainResource(ResourceType.Hydrogen, 2);
     }
     if ((Input.GetKeyUp(KeyCode.Alpha2)))
     {
-      Singleton<Player>.Instance.GainResource(ResourceType.Oxygen, 1);
+      Player.Instance.GainResource(ResourceType.Oxygen, 1);
     }
     if ((Input.GetKeyUp(KeyCode.Alpha3)))
     {
-      Singleton<Player>.Instance.GainResource(ResourceType.Metal, 1);
+      Player.Instance.GainResource(ResourceType.Metal, 1);
     }
     if ((Input.GetKeyUp(KeyCode.Alpha4)))
     {
@@ -260,8 +260,8 @@ public class Game : Singleton<Game>
     }
     if ((Input.GetKeyUp(KeyCode.F)))
     {
-      Singleton<Board>.Instance.exploreCell = Singleton<Board>.Instance.GetCenterCell();
-      Singleton<Player>.Instance.ShowFTLEvent(Singleton<Board>.Instance.GetCenterCell());
+      Board.Instance.exploreCell = Board.Instance.GetCenterCell();
+      Player.Instance.ShowFTLEvent(Board.Instance.GetCenterCell());
     }
     if ((Input.GetKeyUp(KeyCode.N)))
     {
@@ -275,8 +275,8 @@ public class Game : Singleton<Game>
     }
     if ((Input.GetKeyUp(KeyCode.M)))
     {
-      Singleton<Board>.Instance.GetCenterCell().bonusMilitary += 10;
-      Singleton<Player>.Instance.UpdateResourceDisplay();
+      Board.Instance.GetCenterCell().bonusMilitary += 10;
+      Player.Instance.UpdateResourceDisplay();
     }
     if ((Input.GetKeyUp(KeyCode.P)))
     {
@@ -315,7 +315,7 @@ public class Game : Singleton<Game>
 
   void SetupDebugBoard()
   {
-    Singleton<Board>.Instance.ClearBoard();
+    Board.Instance.ClearBoard();
   }
 
   public void NewLevel()
@@ -323,7 +323,7 @@ public class Game : Singleton<Game>
     UnlockManager.Init();
     UnlockScreen.gainXP = true;
 
-    Singleton<RankManager>.Instance.NewLevel();
+    RankManager.Instance.NewLevel();
 
     // destroy the hover cards
     foreach (Transform child in hoverCardContainer)
@@ -334,9 +334,9 @@ public class Game : Singleton<Game>
     raceTooltip.textToShow = UnlockManager.GetUnlockDescText(UnlockManager.GetUnlockTypeForRace(currentRace));
 
     unlockScreen.gameObject.SetActive(false);
-    playerScoreGoal = GenerationValues.PlayerScoreGoal(Singleton<RankManager>.Instance.currentRank);
-    finalRound = GenerationValues.GetNumRounds(Singleton<RankManager>.Instance.currentRank);
-    Singleton<SpaceSceneManager>.Instance.SwitchScene();
+    playerScoreGoal = GenerationValues.PlayerScoreGoal(RankManager.Instance.currentRank);
+    finalRound = GenerationValues.GetNumRounds(RankManager.Instance.currentRank);
+    SpaceSceneManager.Instance.SwitchScene();
 
     practiceMode = SaveManager.GetBool("practiceModeEnabled", false);
     accessibilityMode = SaveManager.GetBool("accessibilityModeEnabled", false);
@@ -349,8 +349,8 @@ public class Game : Singleton<Game>
     currentGoal = null;
     UpdateGoalDisplay();
 
-    Singleton<PopupManager>.Instance.ClearQueue();
-    Singleton<PopupManager>.Instance.DismissPopup();
+    PopupManager.Instance.ClearQueue();
+    PopupManager.Instance.DismissPopup();
 
     // setup rank test of 10 rounds
     if (gameMode == GameMode.PlacementMatch || gameMode == GameMode.IzuMode)
@@ -360,7 +360,7 @@ public class Game : Singleton<Game>
       {
         playerScoreGoal = 999;
       }
-      Singleton<PopupManager>.Instance.ShowPopupOneButton("Settle as many colonists as you can before the end of the final round!");
+      PopupManager.Instance.ShowPopupOneButton("Settle as many colonists as you can before the end of the final round!");
     }
 
     if (SaveManager.GetBool("NewRankReached", true) && IsTutorialMode() == false && gameMode != GameMode.PlacementMatch)
@@ -368,13 +368,13 @@ public class Game : Singleton<Game>
       RankManager.ShowRankTip(ShowRankText);
     }
 
-    Singleton<MusicManager>.Instance.PlayNextClip();
+    MusicManager.Instance.PlayNextClip();
 
     mGameOver = false;
 
-    Singleton<CardManager>.Instance.Init();
-    Singleton<Player>.Instance.Init();
-    Singleton<Board>.Instance.Init();
+    CardManager.Instance.Init();
+    Player.Instance.Init();
+    Board.Instance.Init();
 
     this.CallActionDelayed(StartTurn, 0.3f);
 
@@ -394,7 +394,7 @@ public class Game : Singleton<Game>
 
     if (gameMode == GameMode.IzuMode)
     {
-      Singleton<RankManager>.Instance.rankDiamondObj.gameObject.SetActive(false);
+      RankManager.Instance.rankDiamondObj.gameObject.SetActive(false);
     }
   }
 
@@ -423,7 +423,7 @@ public class Game : Singleton<Game>
     int rank = 1;
     int maxRank = GenerationValues.PlayerScoreGoal(rank);
     Helpers.StartWhileLoopCounter();
-    while (Helpers.WhileLoopTick(true) && Singleton<Board>.Instance.NumSettled() > GenerationValues.PlayerScoreGoal(rank))
+    while (Helpers.WhileLoopTick(true) && Board.Instance.NumSettled() > GenerationValues.PlayerScoreGoal(rank))
     {
        rank++;
     }
@@ -432,7 +432,7 @@ public class Game : Singleton<Game>
 
   private void SetPlacementRank()
   {
-    Singleton<RankManager>.Instance.SetRank(PlacementMatchRankResult());
+    RankManager.Instance.SetRank(PlacementMatchRankResult());
     LoadMainMenu();
   }
 
@@ -482,8 +482,8 @@ public class Game : Singleton<Game>
     // don't ask the user what they want to do with incomplete game
     RankManager.gameInProgress = false;
 
-    Singleton<PopupManager>.Instance.ClearQueue();
-    Singleton<PopupManager>.Instance.DismissPopup();
+    PopupManager.Instance.ClearQueue();
+    PopupManager.Instance.DismissPopup();
 
     // fix SetQueueUsable() cant fade in/out cause this pops instantly into screen center
     this.CallActionDelayed(() =>
@@ -496,22 +496,22 @@ public class Game : Singleton<Game>
           placementText = $"You have reached the maximum placment match rank!\n\nWould you like to set your rank to {PlacementMatchRankResult()}.";
         }
 
-        Singleton<PopupManager>.Instance.ShowPopupTwoButtons(placementText, "Yes", SetPlacementRank, "Quit", LoadMainMenu);
+        PopupManager.Instance.ShowPopupTwoButtons(placementText, "Yes", SetPlacementRank, "Quit", LoadMainMenu);
         return;
       }
       else if (gameMode == GameMode.IzuMode)
       {
-        var text = $"Good Game. Well played!\n\nYou settled {Singleton<Board>.Instance.NumSettled()} happy colonists!";
+        var text = $"Good Game. Well played!\n\nYou settled {Board.Instance.NumSettled()} happy colonists!";
         if (Helpers.IsBeta() == false)
         {
-          LeaderboardManager.SetLeaderboardValue(Singleton<Board>.Instance.NumSettled(), ScreenIzu.GetLeaderboardName());
+          LeaderboardManager.SetLeaderboardValue(Board.Instance.NumSettled(), ScreenIzu.GetLeaderboardName());
         }
-        Singleton<PopupManager>.Instance.ShowPopupOneButton(text, HandleGameOverPopupClicked);
+        PopupManager.Instance.ShowPopupOneButton(text, HandleGameOverPopupClicked);
         return;
       }
       if (practiceMode == false)
       {
-        Singleton<RankManager>.Instance.ProcessResult(playerWon);
+        RankManager.Instance.ProcessResult(playerWon);
       }
 
       if (playerWon)
@@ -521,8 +521,8 @@ public class Game : Singleton<Game>
         {
           gameOverText = $"Practice Mode Victory! (Rank not adjusted)";
         }
-        Singleton<SoundManager>.Instance.PlaySound("fanfare_full");
-        Singleton<PopupManager>.Instance.ShowPopupOneButton(gameOverText, HandleGameOverPopupClicked);
+        SoundManager.Instance.PlaySound("fanfare_full");
+        PopupManager.Instance.ShowPopupOneButton(gameOverText, HandleGameOverPopupClicked);
       }
       else
       {
@@ -530,9 +530,9 @@ public class Game : Singleton<Game>
         {
           gameOverText = $"Practice Mode Defeat! (Rank not adjusted)";
         }
-        Singleton<PopupManager>.Instance.ShowPopupOneButton(gameOverText, HandleGameOverPopupClicked);
+        PopupManager.Instance.ShowPopupOneButton(gameOverText, HandleGameOverPopupClicked);
       }
-      Singleton<PopupManager>.Instance.ShowFadeSprite();
+      PopupManager.Instance.ShowFadeSprite();
     });
   }
 
@@ -550,11 +550,11 @@ public class Game : Singleton<Game>
 
     if (UnlockManager.ShowExperienceBar() && practiceMode == false)
     {
-      Singleton<PopupManager>.Instance.ShowFadeSprite();
+      PopupManager.Instance.ShowFadeSprite();
     }
     else
     {
-      Singleton<PopupManager>.Instance.ShowPopupTwoButtons("Another colony is waiting at the horizon!\n\nPlay again?", "Onward!", GoToNextGame, "Main Menu", LoadMainMenu);
+      PopupManager.Instance.ShowPopupTwoButtons("Another colony is waiting at the horizon!\n\nPlay again?", "Onward!", GoToNextGame, "Main Menu", LoadMainMenu);
     }
   }
 
@@ -574,9 +574,9 @@ public class Game : Singleton<Game>
 
   private void StartTurn()
   {
-    Helpers.ClearAndDestroyList(Singleton<TutorialManager>.Instance.tutorialArrows);
+    Helpers.ClearAndDestroyList(TutorialManager.Instance.tutorialArrows);
 
-    Singleton<Board>.Instance.RemoveSelection();
+    Board.Instance.RemoveSelection();
 
     turnTimer = TURN_LIMIT;
     lastTime = TURN_LIMIT;
@@ -584,18 +584,18 @@ public class Game : Singleton<Game>
 
     if (QuickSaveManager.SaveExists() && gameLoadChecked == false)
     {
-      Singleton<QuickSaveManager>.Instance.loadingScreen.gameObject.SetActive(true);
-      Singleton<QuickSaveManager>.Instance.loadingScreen.transform.localPosition = new Vector3(-804, -455, -10);
+      QuickSaveManager.Instance.loadingScreen.gameObject.SetActive(true);
+      QuickSaveManager.Instance.loadingScreen.transform.localPosition = new Vector3(-804, -455, -10);
       this.CallActionDelayed(() =>
       {
-        Singleton<QuickSaveManager>.Instance.Load(false);
+        QuickSaveManager.Instance.Load(false);
       });
     }
     else
     {
       ShowRoundText();
       this.CallActionDelayed(() => {
-        Singleton<QuickSaveManager>.Instance.Save();
+        QuickSaveManager.Instance.Save();
       });
     }
 
@@ -607,13 +607,13 @@ public class Game : Singleton<Game>
     }
 
     // all actors on the board are now "ready"
-    foreach (Actor actor in Singleton<Board>.Instance.actorsOnBoard)
+    foreach (Actor actor in Board.Instance.actorsOnBoard)
     {
       actor.SetReady(true);
     }
 
     GoToBaseState();
-    Singleton<Player>.Instance.UpdateResourceDisplay();
+    Player.Instance.UpdateResourceDisplay();
 
     // no goal? Get a new one
     if (currentGoal == null && QuickSaveManager.loading == false)
@@ -629,35 +629,35 @@ public class Game : Singleton<Game>
 
     this.inputState = inputState;
 
-    endTurnButtonUp.color = Singleton<Board>.Instance.NumReadyColonists() <= 0 || Singleton<Board>.Instance.CanActivateColonist() == false && Singleton<Player>.Instance.NumResource(ResourceType.Hydrogen) <= 0 ? Color.green : Helpers.HexToColor("D88215FF");
+    endTurnButtonUp.color = Board.Instance.NumReadyColonists() <= 0 || Board.Instance.CanActivateColonist() == false && Player.Instance.NumResource(ResourceType.Hydrogen) <= 0 ? Color.green : Helpers.HexToColor("D88215FF");
 
-    Singleton<Board>.Instance.RemoveSelection();
+    Board.Instance.RemoveSelection();
 
     undoDisplayGo.gameObject.SetActive(false);
 
-    Singleton<Player>.Instance.UpdateResourceDisplay();
+    Player.Instance.UpdateResourceDisplay();
     switch (inputState)
     {
       case InputState.CastingCard:
-        Singleton<Board>.Instance.ShowPlacementsForCard(Singleton<CardManager>.Instance.castingCardType);
+        Board.Instance.ShowPlacementsForCard(CardManager.Instance.castingCardType);
         break;
       case InputState.Playing:
-        Singleton<Board>.Instance.selectedActor = null;
-        Singleton<Board>.Instance.RemoveCellVisuals();
-        Singleton<Board>.Instance.RemoveActorZoom();
-        Singleton<CardManager>.Instance.canRewindCard = false;
+        Board.Instance.selectedActor = null;
+        Board.Instance.RemoveCellVisuals();
+        Board.Instance.RemoveActorZoom();
+        CardManager.Instance.canRewindCard = false;
 
-        foreach (RectCell cell in Singleton<Board>.Instance.AllCells())
+        foreach (RectCell cell in Board.Instance.AllCells())
         {
           if (cell.HasReadyUnit())
           {
-            Singleton<Board>.Instance.ShowSelection(cell.point, Helpers.HexToColor("67A52CFF"));
+            Board.Instance.ShowSelection(cell.point, Helpers.HexToColor("67A52CFF"));
           }
         }
         break;
       case InputState.UnitSelected:
-        Singleton<Board>.Instance.selectedActor.ShowMoves();
-        Singleton<Board>.Instance.selectedActor.cell.ShowActivation();
+        Board.Instance.selectedActor.ShowMoves();
+        Board.Instance.selectedActor.cell.ShowActivation();
 
         if (CanMove() == false)
         {
@@ -667,27 +667,27 @@ public class Game : Singleton<Game>
         undoDisplayGo.gameObject.SetActive(true);
         break;
       case InputState.Suffocating:
-        Singleton<Game>.Instance.ShowReminderText($"Not enough <sprite=\"icons\" name=\"oxygen\"> ! {-Singleton<Player>.Instance.NumResource(ResourceType.Oxygen)} more suffocate!");
-        Singleton<Board>.Instance.ShowActorCells();
+        Game.Instance.ShowReminderText($"Not enough <sprite=\"icons\" name=\"oxygen\"> ! {-Player.Instance.NumResource(ResourceType.Oxygen)} more suffocate!");
+        Board.Instance.ShowActorCells();
         break;
 
       case InputState.ChooseCellForCard:
         switch(chooseCellCardType)
         {
           case CardType.YangTi:
-            Singleton<Board>.Instance.ShowChangeWorldCells();
+            Board.Instance.ShowChangeWorldCells();
             break;
           case CardType.ArazoaArchives:
-            Singleton<Board>.Instance.ShowAllExplorable();
+            Board.Instance.ShowAllExplorable();
             break;
           case CardType.StimTrialDepot:
-            Singleton<Board>.Instance.ShowAllRefreshable();
+            Board.Instance.ShowAllRefreshable();
             break;
           case CardType.HabitatFactory:
-            Singleton<Board>.Instance.ShowAllHabitats(4);
+            Board.Instance.ShowAllHabitats(4);
             break;
           case CardType.Origin:
-            Singleton<Board>.Instance.ShowDestoryWorldCells();
+            Board.Instance.ShowDestoryWorldCells();
             break;
         }
         break;
@@ -697,9 +697,9 @@ public class Game : Singleton<Game>
   // true if actions are free, or if there's enough hydrogen
   public bool CanMove()
   {
-    if (Singleton<Player>.Instance.NumResource(ResourceType.Hydrogen) > 0) return true;
+    if (Player.Instance.NumResource(ResourceType.Hydrogen) > 0) return true;
 
-    if (Card.GivesFreeMoves(Singleton<Board>.Instance.selectedActor.cell.GetCardType()))
+    if (Card.GivesFreeMoves(Board.Instance.selectedActor.cell.GetCardType()))
     {
       return true;
     }
@@ -789,7 +789,7 @@ public class Game : Singleton<Game>
       currentRulesNum = 1;
     }
     ShowRulesPage(currentRulesNum);
-    Singleton<SoundManager>.Instance.PlaySound("doo dee");
+    SoundManager.Instance.PlaySound("doo dee");
   }
 
   public void CloseRules()
@@ -798,14 +798,14 @@ public class Game : Singleton<Game>
     {
       currentRulesPage.DestroySelf();
     }
-    Singleton<SoundManager>.Instance.PlaySound("doo dee");
+    SoundManager.Instance.PlaySound("doo dee");
   }
   
   private void Abandon()
   {
     if (gameMode == GameMode.IzuMode)
     {
-      LeaderboardManager.SetLeaderboardValue(Singleton<Board>.Instance.NumSettled(), ScreenIzu.GetLeaderboardName());
+      LeaderboardManager.SetLeaderboardValue(Board.Instance.NumSettled(), ScreenIzu.GetLeaderboardName());
     }
 
     if (currentRound >= 2)
@@ -839,7 +839,7 @@ public class Game : Singleton<Game>
   {
     QuickSaveManager.DeleteSave();
     RankManager.gameInProgress = true;
-    Singleton<RankManager>.Instance.Exit();
+    RankManager.Instance.Exit();
     LoadMainMenu();
   }
 
@@ -855,9 +855,9 @@ public class Game : Singleton<Game>
 
   internal void HandleCardPlayed(CardType castCardType)
   {
-    Singleton<Board>.Instance.endOfMoveAction = null;
+    Board.Instance.endOfMoveAction = null;
 
-    Singleton<Player>.Instance.UpdateResourceDisplay();
+    Player.Instance.UpdateResourceDisplay();
     ShowEndTurnButton();
   }
 
@@ -869,20 +869,20 @@ public class Game : Singleton<Game>
   {
     if(inputState == InputState.Playing)
     {
-      if (Singleton<Board>.Instance.NumReadyColonists() < 1)
+      if (Board.Instance.NumReadyColonists() < 1)
       {
         EndTurn();
       }
       else
       {
-        Singleton<PopupManager>.Instance.ShowPopupTwoButtons($"You have {Singleton<Board>.Instance.NumReadyColonists()} ready colonists. Are you sure you want to end your turn?",
+        PopupManager.Instance.ShowPopupTwoButtons($"You have {Board.Instance.NumReadyColonists()} ready colonists. Are you sure you want to end your turn?",
         "End Turn", EndTurn,
         "Cancel", null);
       }
     }
     else
     {
-      Singleton<Game>.Instance.ShowReminderText("Finish your action first");
+      Game.Instance.ShowReminderText("Finish your action first");
     }
   }
 
@@ -894,10 +894,10 @@ public class Game : Singleton<Game>
     endTurnButtonUp.transform.parent.gameObject.SetActive(false);
 
     // close the tutorial
-    if (Singleton<PopupManager>.Instance.mCurrentPopup is PopupTutorial)
+    if (PopupManager.Instance.mCurrentPopup is PopupTutorial)
     {
-      Singleton<PopupManager>.Instance.mCurrentPopup.gameObject.SetActive(false);
-      Helpers.ClearAndDestroyList(Singleton<TutorialManager>.Instance.tutorialArrows);
+      PopupManager.Instance.mCurrentPopup.gameObject.SetActive(false);
+      Helpers.ClearAndDestroyList(TutorialManager.Instance.tutorialArrows);
     }
 
     if (currentRound == finalRound)
@@ -906,15 +906,15 @@ public class Game : Singleton<Game>
     }
     else
     {
-      Singleton<Player>.Instance.SpendResource(ResourceType.Oxygen, Singleton<Board>.Instance.NumExposedColonists() * GetColonistOxygenAmount(),
-        Singleton<Player>.Instance.NumResource(ResourceType.Oxygen) >= Singleton<Board>.Instance.NumExposedColonists());
+      Player.Instance.SpendResource(ResourceType.Oxygen, Board.Instance.NumExposedColonists() * GetColonistOxygenAmount(),
+        Player.Instance.NumResource(ResourceType.Oxygen) >= Board.Instance.NumExposedColonists());
       CheckOxygen();
     }
   }
 
   private void CheckOxygen()
   {
-    if (Singleton<Player>.Instance.NumResource(ResourceType.Oxygen) < 0)
+    if (Player.Instance.NumResource(ResourceType.Oxygen) < 0)
     {
       GoToState(InputState.Suffocating);
     }
@@ -932,23 +932,23 @@ public class Game : Singleton<Game>
     }
 
     goneToNextTurn = true;
-    if (Singleton<Board>.Instance.HasCardPlayed(CardType.Reptilius))
+    if (Board.Instance.HasCardPlayed(CardType.Reptilius))
     {
-      Singleton<Player>.Instance.SpendResource(ResourceType.Oxygen, Singleton<Player>.Instance.NumResource(ResourceType.Oxygen), true);
+      Player.Instance.SpendResource(ResourceType.Oxygen, Player.Instance.NumResource(ResourceType.Oxygen), true);
     }
     currentRound++;
 
-    Singleton<Board>.Instance.RemoveCellVisuals();
+    Board.Instance.RemoveCellVisuals();
     DoProductionAbilities(StartTurn);
   }
 
   private void DoProductionAbilities(Action callback)
   {
-    GAIN_POINTS_DELAY = Singleton<RankManager>.Instance.currentRank <= 2 ? 2f : 1f;
+    GAIN_POINTS_DELAY = RankManager.Instance.currentRank <= 2 ? 2f : 1f;
 
     doProductionAbilitySequence = DOTween.Sequence();
 
-    List<RectCell> productionCells = Singleton<Board>.Instance.GetProductionAbilityCells();
+    List<RectCell> productionCells = Board.Instance.GetProductionAbilityCells();
     if (productionCells.Count > 0)
     {
       doProductionAbilitySequence.AppendInterval(GAIN_POINTS_DELAY);
@@ -983,9 +983,9 @@ public class Game : Singleton<Game>
   private void GainHardcoreOxygen()
   {
     // one oxygen per settled colonist, capped by the number of exposed colonists
-    int numToGain = Math.Min(Singleton<Board>.Instance.NumSettled(), Singleton<Board>.Instance.NumExposedColonists());
-    Singleton<Player>.Instance.Gain(new Cost(0, numToGain), null);
-    Singleton<Game>.Instance.ShowReminderText(string.Format(Card.AddIcons("Settled {P} produced {0} {O}!"), numToGain));
+    int numToGain = Math.Min(Board.Instance.NumSettled(), Board.Instance.NumExposedColonists());
+    Player.Instance.Gain(new Cost(0, numToGain), null);
+    Game.Instance.ShowReminderText(string.Format(Card.AddIcons("Settled {P} produced {0} {O}!"), numToGain));
   }
 
   private void ShowRoundText()
@@ -1044,7 +1044,7 @@ public class Game : Singleton<Game>
     Goal goalOne = new Goal(RewardType.None);
     Goal goalTwo = new Goal(RewardType.None, goalOne.rewardCardType, goalOne.conditionType);
 
-    Singleton<PopupManager>.Instance.ShowPopupGoalChoices(goalOne, goalTwo);
+    PopupManager.Instance.ShowPopupGoalChoices(goalOne, goalTwo);
   }
 
   public void ChooseGoal(Goal goal)
@@ -1056,7 +1056,7 @@ public class Game : Singleton<Game>
     UpdateGoalDisplay();
 
     // quick save after goal is chosen
-    Singleton<QuickSaveManager>.Instance.Save();
+    QuickSaveManager.Instance.Save();
   }
 
 
@@ -1067,12 +1067,12 @@ public class Game : Singleton<Game>
       return true;
     }
 
-    if (Singleton<TutorialManager>.Instance.InTutorial())
+    if (TutorialManager.Instance.InTutorial())
     {
       return false;
     }
 
-    if (gameMode == GameMode.Ranked && currentRace == RaceType.Human && Singleton<RankManager>.Instance.currentRank < 2)
+    if (gameMode == GameMode.Ranked && currentRace == RaceType.Human && RankManager.Instance.currentRank < 2)
     {
       return false;
     }
@@ -1179,12 +1179,12 @@ public class Game : Singleton<Game>
     }
 
     roundOverText = Helpers.CreateInstance<RoundText>("RoundText");
-    roundOverText.roundText.text = $"Welcome to Rank {Singleton<RankManager>.Instance.currentRank}!";
+    roundOverText.roundText.text = $"Welcome to Rank {RankManager.Instance.currentRank}!";
 
-    Singleton<Game>.Instance.endTurnButtonUp.transform.parent.gameObject.SetActive(true);
+    Game.Instance.endTurnButtonUp.transform.parent.gameObject.SetActive(true);
 
     // HACK - remove the arrow shown on board for placementMatch
-    Helpers.ClearAndDestroyList(Singleton<TutorialManager>.Instance.tutorialArrows);
+    Helpers.ClearAndDestroyList(TutorialManager.Instance.tutorialArrows);
   }
 
   private void ShowQuestPopup()

@@ -35,7 +35,7 @@ public class Goal
 	{
 		// When goals are disabled the constructor returns at once, and every instance field keeps
 		// its default value.
-		if (!Singleton<Game>.Instance.GoalsEnabled ()) {
+		if (!Game.Instance.GoalsEnabled ()) {
 			return;
 		}
 
@@ -55,7 +55,7 @@ public class Goal
 
 		conditionPool.RemoveAll(x=>!CanComplete(x));
 
-		if (Singleton<Game>.Instance.currentRound < 2) {
+		if (Game.Instance.currentRound < 2) {
 			conditionPool.RemoveAll(x=>x == ConditionType.Settle2Colonists);
 		}
 
@@ -91,7 +91,7 @@ public class Goal
 				x -= 1;
 				doReward = true;
 				rewardCardType = GetNextRewardCard();
-				if (Singleton<CardManager>.Instance.hand.Contains (rewardCardType)) {
+				if (CardManager.Instance.hand.Contains (rewardCardType)) {
 					doReward = false;
 				}
 
@@ -105,7 +105,7 @@ public class Goal
 			}
 				
 			//if Izu Round 1, give the last weekly goal card
-			if (Game.gameMode == GameMode.IzuMode && Singleton<Game>.Instance.currentRound == 1) {
+			if (Game.gameMode == GameMode.IzuMode && Game.Instance.currentRound == 1) {
 				rewardCardType = RaceManager.GetWeeklyGoalCards ().Last (); ;
 			}
 
@@ -191,7 +191,7 @@ public class Goal
 		// Explore5Sectors is offered only when at least 5 board cells have card type None. Every
 		// other condition passes.
 		if (cType == ConditionType.Explore5Sectors) {
-			List<RectCell> cells = Singleton<Board>.Instance.AllCells();
+			List<RectCell> cells = Board.Instance.AllCells();
 			if (cells.FindAll (x => x.GetCardType () == CardType.None).Count < 5) {
 				return false;
 			}
@@ -279,20 +279,20 @@ public class Goal
 
 		goalProgress += amount;
 		// The display is refreshed before the completion check runs.
-		Singleton<Game>.Instance.UpdateGoalDisplay ();
-		Singleton<Game>.Instance.CheckGoalCompletion ();
+		Game.Instance.UpdateGoalDisplay ();
+		Game.Instance.CheckGoalCompletion ();
 	}
 
 	public static bool GoalInProgress()
 	{
-		return !(Singleton<Game>.Instance.GetCurrentConditionType () == ConditionType.None);
+		return !(Game.Instance.GetCurrentConditionType () == ConditionType.None);
 	}
 
 	public static void CompleteGoal()
 	{
 		// Sets the override, then runs the same check that normal progress triggers.
 		goalCompleteOverride = true;
-		Singleton<Game>.Instance.CheckGoalCompletion ();
+		Game.Instance.CheckGoalCompletion ();
 	}
 
 	internal static void ProcessReward(Goal currentGoal)
@@ -301,9 +301,9 @@ public class Goal
 		if (currentGoal.rewardType == RewardType.Card) {
 			// A card reward is drawn as rewardCardType, while a resource reward goes to the player
 			// as its Cost.
-			Singleton<CardManager>.Instance.DrawCard (currentGoal.rewardCardType, 8, true);
+			CardManager.Instance.DrawCard (currentGoal.rewardCardType, 8, true);
 		} else if (currentGoal.rewardType == RewardType.Resources) {
-			Singleton<Player>.Instance.Gain(currentGoal.rewardResources, null);
+			Player.Instance.Gain(currentGoal.rewardResources, null);
 		}
 	}
 }

@@ -212,7 +212,7 @@ public static class Helpers
 
 	public static void ShakeBoard(float duration, float strength, int vibrato)
 	{
-		Singleton<Board>.Instance.transform.DOShakePosition(duration, strength, vibrato);
+		Board.Instance.transform.DOShakePosition(duration, strength, vibrato);
 	}
 
 	// The collider under the mouse as seen through this camera, or null.
@@ -228,12 +228,12 @@ public static class Helpers
 	// tk2d camera's world.
 	public static Vector3 TranslateFromMainWorldToTk2dWorld(this Vector3 position)
 	{
-		Game game = Singleton<Game>.Instance;
+		Game game = Game.Instance;
 		return game.tk2dCamera.ScreenToWorldPoint(game.mainCamera.WorldToScreenPoint(position));
 	}
 
 	public static List<RectCell> ToCells(this List<RectPoint> points)
 	{
-		return points.Select(p => Singleton<Board>.Instance.grid[p]).ToList();
+		return points.Select(p => Board.Instance.grid[p]).ToList();
 	}
 }

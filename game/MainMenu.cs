@@ -99,7 +99,7 @@ public class MainMenu : Singleton<MainMenu> {
 
 		UpdateCurrentRank();
 		loading = false;
-		Singleton<MusicManager>.Instance.PlayNextClip();
+		MusicManager.Instance.PlayNextClip();
 
 		//playText
 		if (SaveManager.GetBool("saveExists", false)) {
@@ -124,7 +124,7 @@ public class MainMenu : Singleton<MainMenu> {
 
 		if (!SaveManager.GetBool("hardcoreWarningShown", false) && HasHighRankRace()) {
 			SaveManager.SetBool("hardcoreWarningShown", true);
-			Singleton<PopupManager>.Instance.ShowPopupTwoButtons(Card.AddIcons("Congratulations!\n You have reached a very high (30+) rank with one or more races! Rank 30+ games will soon be played under HARDCORE MODE rules, which includes 2x {O} requirements for colonists. \nTo learn more and discuss the changes join us for a chat on Discord!"), "Roger That!", null, "Learn More", OpenDiscord, "PopupTwoButtonsMoreText" );
+			PopupManager.Instance.ShowPopupTwoButtons(Card.AddIcons("Congratulations!\n You have reached a very high (30+) rank with one or more races! Rank 30+ games will soon be played under HARDCORE MODE rules, which includes 2x {O} requirements for colonists. \nTo learn more and discuss the changes join us for a chat on Discord!"), "Roger That!", null, "Learn More", OpenDiscord, "PopupTwoButtonsMoreText" );
 		}
 	}
 
@@ -192,8 +192,8 @@ public class MainMenu : Singleton<MainMenu> {
 	// Update is called once per frame
 	void Update () {
 		if (Input.GetKeyDown(KeyCode.Escape) && mainMenuObject.gameObject.activeSelf
-		 && !Singleton<PopupManager>.Instance.IsShowingPopup() && !clickShield.gameObject.activeSelf)
-			Singleton<PopupManager>.Instance.ShowPopupTwoButtons("Quit?", "Yes", Application.Quit, "No", null, "PopupTwoButtons");
+		 && !PopupManager.Instance.IsShowingPopup() && !clickShield.gameObject.activeSelf)
+			PopupManager.Instance.ShowPopupTwoButtons("Quit?", "Yes", Application.Quit, "No", null, "PopupTwoButtons");
 		if (Input.GetKeyDown(KeyCode.Escape) && clickShield.gameObject.activeSelf)
 			HandleCreditsClick();
 	}
@@ -319,7 +319,7 @@ public class MainMenu : Singleton<MainMenu> {
 	}
 
 	void AbandonButtonClicked() {
-		Singleton<PopupManager>.Instance.ShowPopupTwoButtons("Abandon game in progress?\n\n(Counts as a loss)", "Abandon", AbandonConfirm, "Cancel", null, "PopupTwoButtons");
+		PopupManager.Instance.ShowPopupTwoButtons("Abandon game in progress?\n\n(Counts as a loss)", "Abandon", AbandonConfirm, "Cancel", null, "PopupTwoButtons");
 	}
 
 	void AbandonConfirm() {
@@ -331,8 +331,8 @@ public class MainMenu : Singleton<MainMenu> {
 		Game.gameMode = (GameMode)SaveManager.GetInt("gameMode", -1);
 		Game.currentRace = (RaceType)SaveManager.GetInt("currentQuickSaveRace", -1);
 		QuickSaveManager.DeleteSave();
-		Singleton<RankManager>.Instance.LoadGame();
-		Singleton<RankManager>.Instance.ProcessResult(false);
+		RankManager.Instance.LoadGame();
+		RankManager.Instance.ProcessResult(false);
 	}
 
 
@@ -439,7 +439,7 @@ public class MainMenu : Singleton<MainMenu> {
 	}
 
 	static void ShowCurrentQuestPopup(int prevQuestNumber) {
-		Singleton<PopupManager>.Instance.ShowPopupQuests(prevQuestNumber);
+		PopupManager.Instance.ShowPopupQuests(prevQuestNumber);
 	}
 
 	static string DateToString(DateTime input) {

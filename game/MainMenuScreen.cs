@@ -17,13 +17,13 @@ public class MainMenuScreen : MonoBehaviour
 
     protected virtual void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape) && !Singleton<PopupManager>.Instance.IsShowingPopup())
+        if (Input.GetKeyDown(KeyCode.Escape) && !PopupManager.Instance.IsShowingPopup())
             this.CallActionDelayed(BackButtonClicked);
     }
 
     void BackButtonClicked()
     {
-        Singleton<MainMenu>.Instance.HideAllScreens();
-        Singleton<MainMenu>.Instance.mainMenuObject.SetActive(true);
+        MainMenu.Instance.HideAllScreens();
+        MainMenu.Instance.mainMenuObject.SetActive(true);
     }
 }

@@ -23,7 +23,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
 
     public void Save()
     {
-        if (Singleton<Game>.Instance.IsGameOver() || Game.gameMode == GameMode.Tutorial)
+        if (Game.Instance.IsGameOver() || Game.gameMode == GameMode.Tutorial)
             return;
 
         SaveStats();
@@ -38,7 +38,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
 
     public void Load(bool deleteSave = false)
     {
-        if (!SaveManager.GetBool("saveExists", false) || Game.gameMode == GameMode.Tutorial || Singleton<Game>.Instance.IsGameOver())
+        if (!SaveManager.GetBool("saveExists", false) || Game.gameMode == GameMode.Tutorial || Game.Instance.IsGameOver())
             return;
 
         if (deleteSave)
@@ -60,7 +60,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         this.CallActionDelayed(() =>
         {
             loadingScreen.transform.DOLocalMoveY(600, 1f);
-            Singleton<Game>.Instance.GoToBaseState();
+            Game.Instance.GoToBaseState();
         }, 1f);
     }
 
@@ -68,9 +68,9 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
     {
         string saveString = string.Empty;
 
-        for (int i = 0; i < Singleton<Board>.Instance.AllCells().Count; i++)
+        for (int i = 0; i < Board.Instance.AllCells().Count; i++)
         {
-            RectCell cell = Singleton<Board>.Instance.AllCells()[i];
+            RectCell cell = Board.Instance.AllCells()[i];
             saveString += ((int)cell.GetCardType() + ":");
             saveString += (cell.NumColonists() + ":");
             saveString += (cell.bonusHabitats + ":");
@@ -92,9 +92,9 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
     {
         string saveString = string.Empty;
 
-        for (int i = 0; i < Singleton<Board>.Instance.AllCells().Count; i++)
+        for (int i = 0; i < Board.Instance.AllCells().Count; i++)
         {
-            RectCell cell = Singleton<Board>.Instance.AllCells()[i];
+            RectCell cell = Board.Instance.AllCells()[i];
             saveString += ((int)cell.faceDownCardType);
 
             saveString += ",";
@@ -105,7 +105,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
 
     private void LoadBoard()
     {
-        Singleton<Board>.Instance.ClearBoard();
+        Board.Instance.ClearBoard();
 
         string[] boardStrings = SaveManager.GetString("savedBoard", string.Empty).Split(',');
 
@@ -113,9 +113,9 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         {
             string cellString = boardStrings[i];
 
-            if (i < Singleton<Board>.Instance.AllCells().Count)
+            if (i < Board.Instance.AllCells().Count)
             {
-                RectCell cell = Singleton<Board>.Instance.AllCells()[i];
+                RectCell cell = Board.Instance.AllCells()[i];
 
                 string[] stats = cellString.Split(':');
 
@@ -170,7 +170,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
             }
         }
 
-        Singleton<Player>.Instance.UpdateResourceDisplay();
+        Player.Instance.UpdateResourceDisplay();
     }
 
     private void LoadFaceDownBoard()
@@ -179,9 +179,9 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
 
         for (int i = 0; i < faceDownStrings.Length - 1; i++)
         {
-            if (i < Singleton<Board>.Instance.AllCells().Count)
+            if (i < Board.Instance.AllCells().Count)
             {
-                RectCell cell = Singleton<Board>.Instance.AllCells()[i];
+                RectCell cell = Board.Instance.AllCells()[i];
 
                 int num = 0;
                 int.TryParse(faceDownStrings[i], out num);
@@ -190,10 +190,10 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
                 {
                     cell.faceDownCardType = (CardType)num;
 
-                    if (cell.militaryBlock >= 3 && Singleton<CardManager>.Instance.midExploreDeck.Contains(cell.faceDownCardType))
-                        Singleton<CardManager>.Instance.midExploreDeck.Remove(cell.faceDownCardType);
-                    else if (cell.militaryBlock < 3 && Singleton<CardManager>.Instance.exploreDeck.Contains(cell.faceDownCardType))
-                        Singleton<CardManager>.Instance.exploreDeck.Remove(cell.faceDownCardType);
+                    if (cell.militaryBlock >= 3 && CardManager.Instance.midExploreDeck.Contains(cell.faceDownCardType))
+                        CardManager.Instance.midExploreDeck.Remove(cell.faceDownCardType);
+                    else if (cell.militaryBlock < 3 && CardManager.Instance.exploreDeck.Contains(cell.faceDownCardType))
+                        CardManager.Instance.exploreDeck.Remove(cell.faceDownCardType);
                 }
             }
         }
@@ -201,33 +201,33 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
 
     private void SaveStats()
     {
-        SaveManager.SetInt("playerHydrogen", Singleton<Player>.Instance.NumResource(ResourceType.Hydrogen));
-        SaveManager.SetInt("playerOxygen", Singleton<Player>.Instance.NumResource(ResourceType.Oxygen));
-        SaveManager.SetInt("playerMetal", Singleton<Player>.Instance.NumResource(ResourceType.Metal));
+        SaveManager.SetInt("playerHydrogen", Player.Instance.NumResource(ResourceType.Hydrogen));
+        SaveManager.SetInt("playerOxygen", Player.Instance.NumResource(ResourceType.Oxygen));
+        SaveManager.SetInt("playerMetal", Player.Instance.NumResource(ResourceType.Metal));
 
         SaveManager.SetInt("gameMode", (int)Game.gameMode);
         SaveManager.SetInt("currentQuickSaveRace", (int)Game.currentRace);
         SaveManager.SetBool("randomClicked", Game.randomClicked);
 
-        SaveManager.SetInt("currentRound", Singleton<Game>.Instance.currentRound);
+        SaveManager.SetInt("currentRound", Game.Instance.currentRound);
 
         //Goal Stuff
-        SaveManager.SetBool("currentGoalActive", Singleton<Game>.Instance.currentGoal != null);
-        if (Singleton<Game>.Instance.currentGoal != null)
+        SaveManager.SetBool("currentGoalActive", Game.Instance.currentGoal != null);
+        if (Game.Instance.currentGoal != null)
         {
-            SaveManager.SetInt("currentGoalRewardType", (int)Singleton<Game>.Instance.currentGoal.rewardType);
-            SaveManager.SetInt("currentGoalConditionType", (int)Singleton<Game>.Instance.currentGoal.conditionType);
+            SaveManager.SetInt("currentGoalRewardType", (int)Game.Instance.currentGoal.rewardType);
+            SaveManager.SetInt("currentGoalConditionType", (int)Game.Instance.currentGoal.conditionType);
             SaveManager.SetInt("currentGoalProgressInt", Goal.goalProgress);
 
-            if (Singleton<Game>.Instance.currentGoal.rewardType == RewardType.Resources)
+            if (Game.Instance.currentGoal.rewardType == RewardType.Resources)
             {
-                SaveManager.SetInt("currentGoalRewardHydrogen", Singleton<Game>.Instance.currentGoal.rewardResources.Get(ResourceType.Hydrogen));
-                SaveManager.SetInt("currentGoalRewardOxygen", Singleton<Game>.Instance.currentGoal.rewardResources.Get(ResourceType.Oxygen));
-                SaveManager.SetInt("currentGoalRewardMetal", Singleton<Game>.Instance.currentGoal.rewardResources.Get(ResourceType.Metal));
+                SaveManager.SetInt("currentGoalRewardHydrogen", Game.Instance.currentGoal.rewardResources.Get(ResourceType.Hydrogen));
+                SaveManager.SetInt("currentGoalRewardOxygen", Game.Instance.currentGoal.rewardResources.Get(ResourceType.Oxygen));
+                SaveManager.SetInt("currentGoalRewardMetal", Game.Instance.currentGoal.rewardResources.Get(ResourceType.Metal));
             }
             else
             {
-                SaveManager.SetInt("currentGoalCardType", (int)Singleton<Game>.Instance.currentGoal.rewardCardType);
+                SaveManager.SetInt("currentGoalCardType", (int)Game.Instance.currentGoal.rewardCardType);
             }
 
         }
@@ -236,22 +236,22 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
 
     private void LoadStats()
     {
-        Singleton<Player>.Instance.ResetResources();
-        Singleton<Player>.Instance.GainResource(ResourceType.Hydrogen, SaveManager.GetInt("playerHydrogen", -1), true);
-        Singleton<Player>.Instance.GainResource(ResourceType.Oxygen, SaveManager.GetInt("playerOxygen", -1), true);
-        Singleton<Player>.Instance.GainResource(ResourceType.Metal, SaveManager.GetInt("playerMetal", -1), true);
+        Player.Instance.ResetResources();
+        Player.Instance.GainResource(ResourceType.Hydrogen, SaveManager.GetInt("playerHydrogen", -1), true);
+        Player.Instance.GainResource(ResourceType.Oxygen, SaveManager.GetInt("playerOxygen", -1), true);
+        Player.Instance.GainResource(ResourceType.Metal, SaveManager.GetInt("playerMetal", -1), true);
 
         Game.gameMode = (GameMode)SaveManager.GetInt("gameMode", -1);
         Game.currentRace = (RaceType)SaveManager.GetInt("currentQuickSaveRace", -1);
         Game.randomClicked = SaveManager.GetBool("randomClicked", false);
-        Singleton<Game>.Instance.currentRound = SaveManager.GetInt("currentRound", -1);
+        Game.Instance.currentRound = SaveManager.GetInt("currentRound", -1);
 
-        Singleton<Player>.Instance.UpdateResourceDisplay();
-        Singleton<Game>.Instance.UpdateRoundText();
+        Player.Instance.UpdateResourceDisplay();
+        Game.Instance.UpdateRoundText();
 
         //Goal Stuff
-        Singleton<Game>.Instance.currentGoal = null;
-        Singleton<Game>.Instance.UpdateGoalDisplay();
+        Game.Instance.currentGoal = null;
+        Game.Instance.UpdateGoalDisplay();
         if (SaveManager.GetBool("currentGoalActive", false))
         {
             Goal goal = new Goal((RewardType)SaveManager.GetInt("currentGoalRewardType", -1), CardType.None, ConditionType.None);
@@ -271,15 +271,15 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
                 goal.rewardCardType = (CardType)SaveManager.GetInt("currentGoalCardType", -1);
             }
 
-            Singleton<Game>.Instance.currentGoal = goal;
-            Singleton<Game>.Instance.UpdateGoalDisplay();
+            Game.Instance.currentGoal = goal;
+            Game.Instance.UpdateGoalDisplay();
         }
     }
 
     private void SaveCards()
     {
         string saveString = string.Empty;
-        foreach (CardType type in Singleton<CardManager>.Instance.hand)
+        foreach (CardType type in CardManager.Instance.hand)
         {
             saveString += ((int)type);
             saveString += ",";
@@ -287,7 +287,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         SaveManager.SetString("playerHand", saveString);
 
         saveString = string.Empty;
-        foreach (CardType type in Singleton<CardManager>.Instance.playerDeck)
+        foreach (CardType type in CardManager.Instance.playerDeck)
         {
             saveString += ((int)type);
             saveString += ",";
@@ -295,7 +295,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         SaveManager.SetString("playerDeck", saveString);
 
         saveString = string.Empty;
-        foreach (CardType type in Singleton<CardManager>.Instance.exploreDeck)
+        foreach (CardType type in CardManager.Instance.exploreDeck)
         {
             saveString += ((int)type);
             saveString += ",";
@@ -303,7 +303,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         SaveManager.SetString("exploreDeck", saveString);
 
         saveString = string.Empty;
-        foreach (CardType type in Singleton<CardManager>.Instance.midExploreDeck)
+        foreach (CardType type in CardManager.Instance.midExploreDeck)
         {
             saveString += ((int)type);
             saveString += ",";
@@ -311,7 +311,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         SaveManager.SetString("midExploreDeck", saveString);
 
         saveString = string.Empty;
-        foreach (CardType type in Singleton<CardManager>.Instance.discard)
+        foreach (CardType type in CardManager.Instance.discard)
         {
             saveString += ((int)type);
             saveString += ",";
@@ -329,10 +329,10 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
 
     private void LoadCards()
     {
-        Singleton<CardManager>.Instance.DiscardTo(0);
+        CardManager.Instance.DiscardTo(0);
 
-        Singleton<CardManager>.Instance.playerDeck.Clear();
-        Singleton<CardManager>.Instance.discard.Clear();
+        CardManager.Instance.playerDeck.Clear();
+        CardManager.Instance.discard.Clear();
 
         CardType type = CardType.None;
 
@@ -348,7 +348,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
             if (num != 0)
             {
                 type = (CardType)num;
-                Singleton<CardManager>.Instance.DrawCard(type, 7, false);
+                CardManager.Instance.DrawCard(type, 7, false);
 
                 if (Card.playerCards.Contains(type))
                     Card.playerCards.Remove(type);
@@ -364,7 +364,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
             if (num != 0)
             {
                 type = (CardType)num;
-                Singleton<CardManager>.Instance.playerDeck.Add(type);
+                CardManager.Instance.playerDeck.Add(type);
 
                 if (Card.playerCards.Contains(type))
                     Card.playerCards.Remove(type);
@@ -374,7 +374,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         }
 
         cardStrings = SaveManager.GetString("exploreDeck", string.Empty).Split(',');
-        Singleton<CardManager>.Instance.exploreDeck.Clear();
+        CardManager.Instance.exploreDeck.Clear();
         for (int i = 0; i < cardStrings.Length - 1; i++)
         {
             int num = 0;
@@ -383,7 +383,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
             if (num != 0)
             {
                 type = (CardType)num;
-                Singleton<CardManager>.Instance.exploreDeck.Add(type);
+                CardManager.Instance.exploreDeck.Add(type);
 
                 if (Card.exploreCards.Contains(type))
                     Card.exploreCards.Remove(type);
@@ -393,7 +393,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         cardStrings = SaveManager.GetString("midExploreDeck", string.Empty).Split(',');
         if (cardStrings.Length > 1)
         {
-            Singleton<CardManager>.Instance.midExploreDeck.Clear();
+            CardManager.Instance.midExploreDeck.Clear();
             for (int i = 0; i < cardStrings.Length - 1; i++)
             {
                 int num = 0;
@@ -402,7 +402,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
                 if (num != 0)
                 {
                     type = (CardType)num;
-                    Singleton<CardManager>.Instance.midExploreDeck.Add(type);
+                    CardManager.Instance.midExploreDeck.Add(type);
                 }
             }
         }
@@ -416,7 +416,7 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
             if (num != 0)
             {
                 type = (CardType)num;
-                Singleton<CardManager>.Instance.discard.Add(type);
+                CardManager.Instance.discard.Add(type);
 
                 if (Card.playerCards.Contains(type))
                     Card.playerCards.Remove(type);
@@ -436,6 +436,6 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         if (c.HasCost())
             Card.scavengesList.Insert(0, c);
 
-        Singleton<Game>.Instance.UpdateDeckDiscardText();
+        Game.Instance.UpdateDeckDiscardText();
     }
 }

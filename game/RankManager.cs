@@ -269,7 +269,7 @@ public class RankManager : Singleton<RankManager>
 
 	public void Exit()
 	{
-		if ((Singleton<Game>.HasPrivateInstance() && Singleton<Game>.Instance.IsGameOver()) || Singleton<Game>.Instance.IsTutorialMode())
+		if ((Game.HasPrivateInstance() && Game.Instance.IsGameOver()) || Game.Instance.IsTutorialMode())
 		{
 			return;
 		}
@@ -519,29 +519,29 @@ public class RankManager : Singleton<RankManager>
 	
 	public static void ShowRankTip(Action callback)
 	{
-		int rank = Singleton<RankManager>.Instance.mCurrentRank;
+		int rank = RankManager.Instance.mCurrentRank;
 
 		switch(rank)
 		{
 		case 1:
-			Singleton<PopupManager>.Instance.ShowPopupOneButton(string.Format("Remember Caretaker, your mission is to settle {0} colonists in {1} rounds.\n\nTIP: You can discard a card for the resource shown below by right clicking on it.",  Singleton<Game>.Instance.playerScoreGoal, Singleton<Game>.Instance.finalRound), callback);
+			PopupManager.Instance.ShowPopupOneButton(string.Format("Remember Caretaker, your mission is to settle {0} colonists in {1} rounds.\n\nTIP: You can discard a card for the resource shown below by right clicking on it.",  Game.Instance.playerScoreGoal, Game.Instance.finalRound), callback);
 			break;
 		
 		case 2:
-			Singleton<PopupManager>.Instance.ShowPopupOneButton("You now have an optional goal at the right side of the screen. Complete the requirement to gain a reward!", callback);
+			PopupManager.Instance.ShowPopupOneButton("You now have an optional goal at the right side of the screen. Complete the requirement to gain a reward!", callback);
 			break;
 			
 		case 3:
-			Singleton<PopupManager>.Instance.ShowPopupOneButton(string.Format("There are several advanced alien races to unlock and play! Check your progress on the Unlock screen on the main menu."), callback);
+			PopupManager.Instance.ShowPopupOneButton(string.Format("There are several advanced alien races to unlock and play! Check your progress on the Unlock screen on the main menu."), callback);
 			break;
 		
 		default:
 			if (!SaveManager.GetBool("hasShownPlacementMatchPrompt", false))
 			{
-				if (Game.currentRace == RaceType.Human && Singleton<RankManager>.Instance.currentRank <= 10 && RankManager.GetNumGames(GameMode.Ranked, RaceType.Human) >= 5
+				if (Game.currentRace == RaceType.Human && RankManager.Instance.currentRank <= 10 && RankManager.GetNumGames(GameMode.Ranked, RaceType.Human) >= 5
 					&& RankManager.GetWinRate(GameMode.Ranked, RaceType.Human) >= 0.75f)
 				{
-					Singleton<PopupManager>.Instance.ShowPopupOneButton(
+					PopupManager.Instance.ShowPopupOneButton(
 						string.Format("If you would like to increase the challenge level quicker, you can do a Placment Match from the Options screen on the main menu."), callback);
 						SaveManager.SetBool("hasShownPlacementMatchPrompt", true);
 					return;

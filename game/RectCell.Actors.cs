@@ -7,11 +7,11 @@ public partial class RectCell
     public void DestroyActor(Actor actor, bool killed = true, ActorType attackerType = ActorType.None)
     {
         RemoveActor(actor);
-        Singleton<Board>.Instance.actorsOnBoard.Remove(actor);
+        Board.Instance.actorsOnBoard.Remove(actor);
         actor.dying = true;
         if (killed)
             HandleKilledActor(actor.type, actor.hp, attackerType);
         actor.gameObject.DestroySelf();
-        Singleton<Player>.Instance.UpdateResourceDisplay();
+        Player.Instance.UpdateResourceDisplay();
     }
 }

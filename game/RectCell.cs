@@ -124,15 +124,15 @@ public partial class RectCell : SpriteCell
         {
             if (building)
             {
-                if (Singleton<Board>.Instance.HasCardPlayed(CardType.Formicary) && !QuickSaveManager.loading)
+                if (Board.Instance.HasCardPlayed(CardType.Formicary) && !QuickSaveManager.loading)
                 {
-                    if (Singleton<Board>.Instance.GetCenterCell().IsFull())
-                        Singleton<Game>.Instance.ShowReminderText("Formicary is full! Max 3 colonists!");
+                    if (Board.Instance.GetCenterCell().IsFull())
+                        Game.Instance.ShowReminderText("Formicary is full! Max 3 colonists!");
                     else
-                        Singleton<Board>.Instance.GetCenterCell().SpawnColonists(1);
+                        Board.Instance.GetCenterCell().SpawnColonists(1);
                 }
 
-                if (Singleton<Game>.Instance.GetCurrentConditionType() == ConditionType.Upgrade3Planets)
+                if (Game.Instance.GetCurrentConditionType() == ConditionType.Upgrade3Planets)
                     Goal.IncreaseGoalProgress(1);
             }
         }
@@ -148,7 +148,7 @@ public partial class RectCell : SpriteCell
         cardObject.UpdateDisplay(this);
         cardObject.MoveSortingLayersForward(false);
         cardObject.planetSprite.sortingOrder = 3 * 3;
-        Singleton<Player>.Instance.UpdateResourceDisplay();
+        Player.Instance.UpdateResourceDisplay();
 
         showMilitaryBlock = false;
         militaryText.text = string.Empty;
@@ -163,7 +163,7 @@ public partial class RectCell : SpriteCell
         if (count + NumColonists() > 3 && !spawnIfFull)
         {
             count = 3 - NumColonists();
-            Singleton<Game>.Instance.ShowReminderText(Card.AddIcons("Max 3 {P} per sector!"));
+            Game.Instance.ShowReminderText(Card.AddIcons("Max 3 {P} per sector!"));
         }
 
         List<Actor> spawnedActors = SpawnActors(ActorType.Colonist, count);
@@ -205,15 +205,15 @@ public partial class RectCell : SpriteCell
 
         newActor.transform.localPosition = Vector3.zero;
         newActor.transform.localScale = Vector3.one * Actor.GetScaleFactor(type);
-        Singleton<Board>.Instance.actorsOnBoard.Add(newActor);
+        Board.Instance.actorsOnBoard.Add(newActor);
         newActor.UpdateColor();
         newActor.actorId = Actor.nextActorId;
         Actor.nextActorId += 1;
         newActor.gameObject.name = newActor.type.ToString() + " " + newActor.actorId;
-        Singleton<Player>.Instance.UpdateResourceDisplay();
+        Player.Instance.UpdateResourceDisplay();
 
 
-        if (Singleton<Game>.Instance.GetCurrentConditionType() == ConditionType.Gain3Colonists && newActor.type == ActorType.Colonist)
+        if (Game.Instance.GetCurrentConditionType() == ConditionType.Gain3Colonists && newActor.type == ActorType.Colonist)
             Goal.IncreaseGoalProgress(1);
 
         return newActor;
@@ -298,7 +298,7 @@ public partial class RectCell : SpriteCell
     {
         SetColor(Color.green);
         TweenToDefaultColor(3.0f);
-        Singleton<Game>.Instance.ShowReminderText("+" + amount, 10.0f, transform.position.RandomShifted(50).TranslateFromMainWorldToTk2dWorld(), Color.white);
+        Game.Instance.ShowReminderText("+" + amount, 10.0f, transform.position.RandomShifted(50).TranslateFromMainWorldToTk2dWorld(), Color.white);
     }
 
     private void HandleKilledActor(ActorType type, int hp, ActorType attackerType)
@@ -352,7 +352,7 @@ public partial class RectCell : SpriteCell
 
     internal bool HasCellVisual()
     {
-        return Singleton<Board>.Instance.cellVisualCells.Contains(this);
+        return Board.Instance.cellVisualCells.Contains(this);
     }
 
     internal bool IsFull()
@@ -373,7 +373,7 @@ public partial class RectCell : SpriteCell
         if (GetCardType() != CardType.None)
         {
             if (CanActivateAbility() || CanSettle())
-                Singleton<Board>.Instance.CreateCellVisual(this, Color.white);
+                Board.Instance.CreateCellVisual(this, Color.white);
         }
     }
 
@@ -396,50 +396,50 @@ public partial class RectCell : SpriteCell
     internal void ActivateAbility()
     {
         Card.DoAbility(GetCardType(), actors.Count, this);
-        Singleton<Game>.Instance.ShowEndTurnButton();
+        Game.Instance.ShowEndTurnButton();
     }
 
     public void Settle()
     {
-        Singleton<SoundManager>.Instance.PlaySound("trumpet");
+        SoundManager.Instance.PlaySound("trumpet");
 
         numSettled += 1;
 
 
         DoSettleAbilities();
 
-        if (Singleton<Game>.Instance.GetCurrentConditionType() == ConditionType.Settle2Colonists)
+        if (Game.Instance.GetCurrentConditionType() == ConditionType.Settle2Colonists)
             Goal.IncreaseGoalProgress(1);
 
         cardObject.UpdateDisplay(this);
-        Singleton<Player>.Instance.UpdateResourceDisplay();
+        Player.Instance.UpdateResourceDisplay();
 
-        if (Game.gameMode == GameMode.PlacementMatch && Singleton<Game>.Instance.PlacementMatchRankResult() >= Constants.PLACEMENT_MATCH_MAX_RANK)
+        if (Game.gameMode == GameMode.PlacementMatch && Game.Instance.PlacementMatchRankResult() >= Constants.PLACEMENT_MATCH_MAX_RANK)
         {
-            Singleton<Game>.Instance.GameOver(true, "Game Over!");
+            Game.Instance.GameOver(true, "Game Over!");
             return;
         }
 
-        if (Singleton<Board>.Instance.NumSettled() >= Singleton<Game>.Instance.playerScoreGoal)
+        if (Board.Instance.NumSettled() >= Game.Instance.playerScoreGoal)
         {
-            Singleton<Game>.Instance.GameOver(true, "You have settled enough colonists such that the colony is sustainable. Your name echoes through history as the founder of a new civilization!");
+            Game.Instance.GameOver(true, "You have settled enough colonists such that the colony is sustainable. Your name echoes through history as the founder of a new civilization!");
         }
     }
 
     private void DoSettleAbilities()
     {
-        if (Singleton<Board>.Instance.HasCardPlayed(CardType.Kuldar))
-            Singleton<Player>.Instance.GainResource(ResourceType.Hydrogen, 2, instant: true);
+        if (Board.Instance.HasCardPlayed(CardType.Kuldar))
+            Player.Instance.GainResource(ResourceType.Hydrogen, 2, instant: true);
 
-        if (Singleton<Board>.Instance.HasCardPlayed(CardType.NomadicTribe))
-            Singleton<Player>.Instance.Gain(Card.GetCurrentScavenge(true));
+        if (Board.Instance.HasCardPlayed(CardType.NomadicTribe))
+            Player.Instance.Gain(Card.GetCurrentScavenge(true));
 
-        foreach (var sp in Singleton<Board>.Instance.GetAdjacent(this))
+        foreach (var sp in Board.Instance.GetAdjacent(this))
         {
             if (sp.GetCardType() == CardType.GalacticLibrary)
             {
                 Card.DrawCard();
-                Singleton<Player>.Instance.GainResource(ResourceType.Oxygen, 1, origin: sp.transform.position);
+                Player.Instance.GainResource(ResourceType.Oxygen, 1, origin: sp.transform.position);
             }
         }
 
@@ -469,25 +469,25 @@ public partial class RectCell : SpriteCell
 
     internal void DoProductionAbility()
     {
-        Singleton<TutorialManager>.Instance.tutorialArrows.ClearAndDestroyList();
+        TutorialManager.Instance.tutorialArrows.ClearAndDestroyList();
 
-        Singleton<TutorialManager>.Instance.SpawnTutorialArrow(cardObject.passiveText.transform, ArrowDirection.Right, false, 4.5f, 1.3f);
+        TutorialManager.Instance.SpawnTutorialArrow(cardObject.passiveText.transform, ArrowDirection.Right, false, 4.5f, 1.3f);
 
-        Singleton<Board>.Instance.RemoveSelection();
+        Board.Instance.RemoveSelection();
         Card.DoProductionAbility(cardObject.card.type, this);
-        Singleton<Board>.Instance.ShowSelection(point, Color.white);
-        Singleton<Game>.Instance.ShowReminderText(cardObject.titleText.text + " - " + cardObject.afterText.text);
+        Board.Instance.ShowSelection(point, Color.white);
+        Game.Instance.ShowReminderText(cardObject.titleText.text + " - " + cardObject.afterText.text);
     }
 
     internal void ShowExplorable()
     {
-        foreach (var cell in Singleton<Board>.Instance.GetAdjacent(this))
+        foreach (var cell in Board.Instance.GetAdjacent(this))
         {
-            if (SaveManager.GetInt("militaryWarningCount") < 3 || Singleton<Board>.Instance.TotalMilitary() >= cell.militaryBlock)
+            if (SaveManager.GetInt("militaryWarningCount") < 3 || Board.Instance.TotalMilitary() >= cell.militaryBlock)
             {
                 if (cell.GetCardType() == CardType.None)
                 {
-                    Singleton<Board>.Instance.CreateCellVisual(cell, default(Color));
+                    Board.Instance.CreateCellVisual(cell, default(Color));
                 }
             }
         }
@@ -500,9 +500,9 @@ public partial class RectCell : SpriteCell
             if (transform.localScale.x > 1.1f)
                 return;
 
-            Singleton<Board>.Instance.zoomedInCard = true;
+            Board.Instance.zoomedInCard = true;
 
-            Singleton<SoundManager>.Instance.PlaySound("WCShort6");
+            SoundManager.Instance.PlaySound("WCShort6");
             if (zoomTweener != null)
                 zoomTweener.Kill();
             transform.localScale = Vector3.one;
@@ -514,7 +514,7 @@ public partial class RectCell : SpriteCell
                 cardObject.MoveSortingLayersForward(true);
 
                 if (point.Y == 4)
-                    transform.DOLocalMoveY(Singleton<Board>.Instance.map[point].y - 120, 0.3f);
+                    transform.DOLocalMoveY(Board.Instance.map[point].y - 120, 0.3f);
             }
 
             background.gameObject.SetActive(true);
@@ -538,7 +538,7 @@ public partial class RectCell : SpriteCell
             if (transform.localScale.x < 1.1f)
                 return;
 
-            Singleton<SoundManager>.Instance.PlaySound("WCShort9");
+            SoundManager.Instance.PlaySound("WCShort9");
             if (zoomTweener != null)
                 zoomTweener.Kill();
             zoomTweener = transform.DOScale(Vector3.one, 0.3f).SetAutoKill(false);
@@ -548,7 +548,7 @@ public partial class RectCell : SpriteCell
             {
                 cardObject.MoveSortingLayersForward(false);
 
-                transform.DOLocalMoveY(Singleton<Board>.Instance.map[point].y, 0.3f);
+                transform.DOLocalMoveY(Board.Instance.map[point].y, 0.3f);
             }
 
             foreach (var actor in actors)
@@ -581,7 +581,7 @@ public partial class RectCell : SpriteCell
     {
         int result = 0;
 
-        foreach (var cell in Singleton<Board>.Instance.GetAdjacent(this))
+        foreach (var cell in Board.Instance.GetAdjacent(this))
         {
             if (cell.GetCardType() == CardType.OpenSpace || Card.GetFoundationCategory(cell.GetCardType()) == CardType.OpenSpace)
                 result++;

@@ -24,7 +24,7 @@ public class RoundText : MonoBehaviour
 
     void StepThree()
     {
-        Singleton<Game>.Instance.roundOverText = null;
+        Game.Instance.roundOverText = null;
         gameObject.DestroySelf();
     }
 
@@ -33,7 +33,7 @@ public class RoundText : MonoBehaviour
         if (!Helpers.IsGameScene() || Helpers.IsSceneLoading())
             return;
 
-        if (!Singleton<Game>.Instance.IsGameOver() && !Singleton<Game>.isShuttingDown)
-            Singleton<Game>.Instance.endTurnButtonUp.transform.parent.gameObject.SetActive(true);
+        if (!Game.Instance.IsGameOver() && !Game.isShuttingDown)
+            Game.Instance.endTurnButtonUp.transform.parent.gameObject.SetActive(true);
     }
 }

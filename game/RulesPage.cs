@@ -7,11 +7,11 @@ public class RulesPage : MonoBehaviour
 {
     void CloseRules()
     {
-        Singleton<Game>.Instance.CloseRules();
+        Game.Instance.CloseRules();
     }
 
     void NextRulePage()
     {
-        Singleton<Game>.Instance.NextRulesPage();
+        Game.Instance.NextRulesPage();
     }
 }

@@ -167,18 +167,18 @@ public static class SaveManager
                 if (WriteFile(0))
                 {
                     if (directoryExisted)
-                        Singleton<PopupManager>.Instance.ShowPopupOneButton("Normal file could not be read, restored from backup.");
+                        PopupManager.Instance.ShowPopupOneButton("Normal file could not be read, restored from backup.");
                 }
                 else
                 {
                     if (directoryExisted)
-                        Singleton<PopupManager>.Instance.ShowPopupOneButton("Normal save file could not be read, backup loaded but could not be retored." +
+                        PopupManager.Instance.ShowPopupOneButton("Normal save file could not be read, backup loaded but could not be retored." +
                             " Please make sure your save files are not open.\n\nIf you have done this, restart your system and try again, or contact support at support@studio.example.", Application.Quit);
                 }
             }
         }
         else
-            Singleton<PopupManager>.Instance.ShowPopupOneButton("Normal file and backup save files could not be read, please make sure your save files are not open." +
+            PopupManager.Instance.ShowPopupOneButton("Normal file and backup save files could not be read, please make sure your save files are not open." +
                 "\n\nIf you have done this, restart your system and try again, or contact support at support@studio.example.", Application.Quit);
 
         loadDelay = 1f;

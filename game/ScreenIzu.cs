@@ -31,6 +31,6 @@ public class ScreenIzu : MainMenuScreen
         Game.hardcoreMode = false;
         Game.randomClicked = false;
         Game.currentRace = RaceManager.GetWeeklyRace();
-        Singleton<MainMenu>.Instance.LoadGame();
+        MainMenu.Instance.LoadGame();
     }
 }

@@ -45,6 +45,6 @@ public class ScreenOptions : MainMenuScreen
         Game.gameMode = GameMode.PlacementMatch;
         Game.hardcoreMode = false;
         Game.randomClicked = false;
-        Singleton<MainMenu>.Instance.LoadGame();
+        MainMenu.Instance.LoadGame();
     }
 }

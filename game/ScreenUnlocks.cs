@@ -167,9 +167,9 @@ public class ScreenUnlocks : MainMenuScreen
         }
 
 
-        generalProgressText += string.Format("\nCard Collection: {0}/{1}", Singleton<MainMenu>.Instance.cardCollection.unlockedCardCount, Singleton<MainMenu>.Instance.cardCollection.totalCardCount);
+        generalProgressText += string.Format("\nCard Collection: {0}/{1}", MainMenu.Instance.cardCollection.unlockedCardCount, MainMenu.Instance.cardCollection.totalCardCount);
 
-        if (Singleton<MainMenu>.Instance.cardCollection.unlockedCardCount >= Singleton<MainMenu>.Instance.cardCollection.totalCardCount)
+        if (MainMenu.Instance.cardCollection.unlockedCardCount >= MainMenu.Instance.cardCollection.totalCardCount)
         {
             generalProgressText += Card.AddIcons(" {T}");
         }

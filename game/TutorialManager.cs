@@ -72,7 +72,7 @@ public class TutorialManager : Singleton<TutorialManager>
             string tutorialStepText = Card.AddIcons(GetTutorialStepText(currentTutorialStep));
             if (showTutorialStepNumber)
                 tutorialStepText += "\n\n                                    " + currentTutorialStep.ToString();
-            Singleton<PopupManager>.Instance.ShowTutorialPopup(tutorialStepText, GetTutorialStepContinueButton(currentTutorialStep),
+            PopupManager.Instance.ShowTutorialPopup(tutorialStepText, GetTutorialStepContinueButton(currentTutorialStep),
                 GetTutorialStepPos(currentTutorialStep), "PopupTutorial");
             TutorialMoveDone();
             tutorialStepDone = false;
@@ -96,15 +96,15 @@ public class TutorialManager : Singleton<TutorialManager>
         // Tutorial for this step doesn't have a 'continue' button, so move the tutorial along
         if (!GetTutorialStepContinueButton(currentTutorialStep))
         {
-            if (FrameworkExtensions.IsNotNull(Singleton<PopupManager>.Instance.mCurrentPopup))
+            if (FrameworkExtensions.IsNotNull(PopupManager.Instance.mCurrentPopup))
             {
                 CheckHalfStep();
                 if (IsTutorialStepDone())
                 {
-                    if (Singleton<PopupManager>.Instance.IsShowingPopup() && Singleton<PopupManager>.Instance.mCurrentPopup is PopupTutorial)
+                    if (PopupManager.Instance.IsShowingPopup() && PopupManager.Instance.mCurrentPopup is PopupTutorial)
                     {
                         tutorialStepDone = true; // Stop checks while we go to next popup
-                        Singleton<PopupManager>.Instance.DismissPopup();
+                        PopupManager.Instance.DismissPopup();
                         ShowNextTutorialPopup();
                     }
                 }
@@ -116,9 +116,9 @@ public class TutorialManager : Singleton<TutorialManager>
 
     public void TutorialMoveDone()
     {
-        if (FrameworkExtensions.IsNotNull(Singleton<PopupManager>.Instance.mCurrentPopup))
+        if (FrameworkExtensions.IsNotNull(PopupManager.Instance.mCurrentPopup))
         {
-            PopupTutorial popup = Singleton<PopupManager>.Instance.mCurrentPopup.GetComponent<PopupTutorial>();
+            PopupTutorial popup = PopupManager.Instance.mCurrentPopup.GetComponent<PopupTutorial>();
             if (popup.IsNotNull())
             {
                 if (GetTutorialStepUndo(currentTutorialStep))
@@ -168,41 +168,41 @@ public class TutorialManager : Singleton<TutorialManager>
         switch (currentTutorialStep)
         {
             case 13:
-                if (Singleton<Game>.Instance.inputState == InputState.Playing && Singleton<Board>.Instance.GetCell(3, 2).HasReadyUnit())
+                if (Game.Instance.inputState == InputState.Playing && Board.Instance.GetCell(3, 2).HasReadyUnit())
                 {
                     Helpers.ClearAndDestroyList(tutorialArrows);
-                    SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
+                    SpawnTutorialArrow(Board.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
                     halfStepDone = true;
                 }
                 break;
             case 14:
-                if (Singleton<Game>.Instance.inputState == InputState.Playing && Singleton<Board>.Instance.GetCell(3, 2).HasReadyUnit())
+                if (Game.Instance.inputState == InputState.Playing && Board.Instance.GetCell(3, 2).HasReadyUnit())
                 {
                     Helpers.ClearAndDestroyList(tutorialArrows);
-                    SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
+                    SpawnTutorialArrow(Board.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
                     halfStepDone = true;
                 }
                 break;
             case 9:
-                if (Singleton<Board>.Instance.GetCell(2, 2).hasPlayerUnit)
+                if (Board.Instance.GetCell(2, 2).hasPlayerUnit)
                 {
                     Helpers.ClearAndDestroyList(tutorialArrows);
-                    SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(1, 2).transform, ArrowDirection.Down, false, 8);
+                    SpawnTutorialArrow(Board.Instance.GetCell(1, 2).transform, ArrowDirection.Down, false, 8);
                     halfStepDone = true;
                 }
                 break;
             case 33:
-                if (Singleton<Game>.Instance.inputState == InputState.Suffocating)
+                if (Game.Instance.inputState == InputState.Suffocating)
                 {
                     Helpers.ClearAndDestroyList(tutorialArrows);
-                    foreach (RectCell cell in Singleton<Board>.Instance.AllCells())
+                    foreach (RectCell cell in Board.Instance.AllCells())
                     {
                         if (cell.hasPlayerUnit)
                         {
                             SpawnTutorialArrow(cell.transform, ArrowDirection.Down, false, 8);
                         }
                     }
-                    Singleton<Game>.Instance.ShowReminderText("Choose a colonist to suffocate.");
+                    Game.Instance.ShowReminderText("Choose a colonist to suffocate.");
                     halfStepDone = true;
                 }
                 break;
@@ -228,124 +228,124 @@ public class TutorialManager : Singleton<TutorialManager>
         switch (currentTutorialStep)
         {
             case 4:
-                SpawnTutorialArrow(Singleton<Game>.Instance.playerScoreText.transform, ArrowDirection.Right, true, 10);
+                SpawnTutorialArrow(Game.Instance.playerScoreText.transform, ArrowDirection.Right, true, 10);
                 break;
             case 5:
-                SpawnTutorialArrow(Singleton<Player>.Instance.resourceTypeDisplays[0].transform, ArrowDirection.Right, true, 6);
+                SpawnTutorialArrow(Player.Instance.resourceTypeDisplays[0].transform, ArrowDirection.Right, true, 6);
                 break;
             case 6:
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCenterCell().transform, ArrowDirection.Down, false, 8);
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
+                SpawnTutorialArrow(Board.Instance.GetCenterCell().transform, ArrowDirection.Down, false, 8);
+                SpawnTutorialArrow(Board.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
                 break;
             case 7:
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(2, 2).transform, ArrowDirection.Down, false, 0);
+                SpawnTutorialArrow(Board.Instance.GetCell(2, 2).transform, ArrowDirection.Down, false, 0);
                 break;
             case 8:
-                SpawnTutorialArrow(Singleton<Player>.Instance.resourceTypeDisplays[0].transform, ArrowDirection.Up, true, 2.5f);
-                SpawnTutorialArrow(Singleton<Player>.Instance.resourceTypeDisplays[2].transform, ArrowDirection.Up, true, 2.5f);
+                SpawnTutorialArrow(Player.Instance.resourceTypeDisplays[0].transform, ArrowDirection.Up, true, 2.5f);
+                SpawnTutorialArrow(Player.Instance.resourceTypeDisplays[2].transform, ArrowDirection.Up, true, 2.5f);
                 break;
             case 9:
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(2, 2).transform, ArrowDirection.Down, false, 8);
+                SpawnTutorialArrow(Board.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
+                SpawnTutorialArrow(Board.Instance.GetCell(2, 2).transform, ArrowDirection.Down, false, 8);
                 break;
             case 10:
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(2, 2).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 1.0f);
+                SpawnTutorialArrow(Board.Instance.GetCell(2, 2).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 1.0f);
                 break;
             case 11:
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(2, 2).transform, ArrowDirection.Down, false, 8);
+                SpawnTutorialArrow(Board.Instance.GetCell(2, 2).transform, ArrowDirection.Down, false, 8);
                 break;
             case 12:
-                Singleton<Board>.Instance.GetCenterCell().SpawnColonists(2, true);
-                Singleton<Game>.Instance.GoToState(InputState.Playing);
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCenterCell().transform, ArrowDirection.Down, false, 0);
-                SpawnTutorialArrow(Singleton<Player>.Instance.resourceTypeDisplays[2].transform, ArrowDirection.Right, true, 6);
+                Board.Instance.GetCenterCell().SpawnColonists(2, true);
+                Game.Instance.GoToState(InputState.Playing);
+                SpawnTutorialArrow(Board.Instance.GetCenterCell().transform, ArrowDirection.Down, false, 0);
+                SpawnTutorialArrow(Player.Instance.resourceTypeDisplays[2].transform, ArrowDirection.Right, true, 6);
                 break;
             case 13:
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCenterCell().transform, ArrowDirection.Down, false, 8);
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(3, 2).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 2.5f);
+                SpawnTutorialArrow(Board.Instance.GetCenterCell().transform, ArrowDirection.Down, false, 8);
+                SpawnTutorialArrow(Board.Instance.GetCell(3, 2).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 2.5f);
                 break;
             case 14:
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCenterCell().transform, ArrowDirection.Down, false, 8);
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
+                SpawnTutorialArrow(Board.Instance.GetCenterCell().transform, ArrowDirection.Down, false, 8);
+                SpawnTutorialArrow(Board.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
                 break;
             case 15:
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 0, 1.2f);
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(2, 2).transform, ArrowDirection.Down, false, 0, 1.2f);
+                SpawnTutorialArrow(Board.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 0, 1.2f);
+                SpawnTutorialArrow(Board.Instance.GetCell(2, 2).transform, ArrowDirection.Down, false, 0, 1.2f);
                 break;
             case 16:
-                SpawnTutorialArrow(Singleton<Player>.Instance.resourceTypeDisplays[1].transform, ArrowDirection.Up, true, 4);
+                SpawnTutorialArrow(Player.Instance.resourceTypeDisplays[1].transform, ArrowDirection.Up, true, 4);
                 break;
             case 17:
-                SpawnTutorialArrow(Singleton<Player>.Instance.resourceTypeDisplays[1].transform, ArrowDirection.Up, true, 4);
+                SpawnTutorialArrow(Player.Instance.resourceTypeDisplays[1].transform, ArrowDirection.Up, true, 4);
                 break;
             case 18:
-                Singleton<CardManager>.Instance.playerDeck.Insert(0, CardType.MilitarySettlement);
-                SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(3, 2).cardObject.passiveText.transform, ArrowDirection.Right, false, 4.5f, 1.3f);
+                CardManager.Instance.playerDeck.Insert(0, CardType.MilitarySettlement);
+                SpawnTutorialArrow(Board.Instance.GetCell(3, 2).cardObject.passiveText.transform, ArrowDirection.Right, false, 4.5f, 1.3f);
                 break;
             case 19:
             case 33:
-                SpawnTutorialArrow(Singleton<Game>.Instance.endTurnButtonUp.transform.parent, ArrowDirection.Down, true, 5.5f, -4);
+                SpawnTutorialArrow(Game.Instance.endTurnButtonUp.transform.parent, ArrowDirection.Down, true, 5.5f, -4);
                 break;
             case 20:
-                SpawnTutorialArrow(Singleton<Game>.Instance.roundText.transform, ArrowDirection.Up, true, 3);
+                SpawnTutorialArrow(Game.Instance.roundText.transform, ArrowDirection.Up, true, 3);
                 break;
             case 21:
-                SpawnTutorialArrow(Singleton<Game>.Instance.roundText.transform, ArrowDirection.Up, true, 3);
+                SpawnTutorialArrow(Game.Instance.roundText.transform, ArrowDirection.Up, true, 3);
                 break;
             case 23:
-                SpawnTutorialArrow(Singleton<CardManager>.Instance.handCardObjects[0].placementText.transform, ArrowDirection.Right, true, 5, -0.5f);
+                SpawnTutorialArrow(CardManager.Instance.handCardObjects[0].placementText.transform, ArrowDirection.Right, true, 5, -0.5f);
                 break;
             case 24:
-                foreach (RectCell cell in Singleton<Board>.Instance.AllCells())
+                foreach (RectCell cell in Board.Instance.AllCells())
                 {
                     if (Card.GetBuildableCardTypes(CardType.MilitarySettlement).Contains(cell.GetCardType()))
                     {
                         SpawnTutorialArrow(cell.transform, ArrowDirection.Down, false, 8);
                     }
                 }
-                SpawnTutorialArrow(Singleton<CardManager>.Instance.handCardObjects[0].costText.transform, ArrowDirection.Right, true, 5, -0.5f);
+                SpawnTutorialArrow(CardManager.Instance.handCardObjects[0].costText.transform, ArrowDirection.Right, true, 5, -0.5f);
                 break;
             case 25:
                 {
-                    SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
-                    SpawnTutorialArrow(Singleton<Board>.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).transform, ArrowDirection.Down, false, 8);
+                    SpawnTutorialArrow(Board.Instance.GetCell(3, 2).transform, ArrowDirection.Down, false, 8);
+                    SpawnTutorialArrow(Board.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).transform, ArrowDirection.Down, false, 8);
                     break;
                 }
             case 26:
                 {
-                    SpawnTutorialArrow(Singleton<Board>.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 1.0f);
-                    SpawnTutorialArrow(Singleton<Board>.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 4f);
+                    SpawnTutorialArrow(Board.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 1.0f);
+                    SpawnTutorialArrow(Board.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 4f);
                     break;
                 }
             case 27:
                 {
-                    SpawnTutorialArrow(Singleton<Board>.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 1.0f);
-                    SpawnTutorialArrow(Singleton<Board>.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 4f);
+                    SpawnTutorialArrow(Board.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 1.0f);
+                    SpawnTutorialArrow(Board.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).cardObject.placementText.transform, ArrowDirection.Right, false, 6, 4f);
                     break;
                 }
             case 29:
                 {
-                    SpawnTutorialArrow(Singleton<Board>.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).transform, ArrowDirection.Down, false, 8);
+                    SpawnTutorialArrow(Board.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).transform, ArrowDirection.Down, false, 8);
                     break;
                 }
             case 30:
                 {
-                    SpawnTutorialArrow(Singleton<Board>.Instance.GetCell(2, 2).transform, ArrowDirection.Down, false, 0, 1.2f);
+                    SpawnTutorialArrow(Board.Instance.GetCell(2, 2).transform, ArrowDirection.Down, false, 0, 1.2f);
                     break;
                 }
             case 31:
-                SpawnTutorialArrow(Singleton<CardManager>.Instance.handCardObjects[0].transform, ArrowDirection.Down, true, 8);
+                SpawnTutorialArrow(CardManager.Instance.handCardObjects[0].transform, ArrowDirection.Down, true, 8);
                 break;
             case 32:
-                Singleton<CardManager>.Instance.playerDeck.Insert(0, CardType.Metropolis);
-                SpawnTutorialArrow(Singleton<Player>.Instance.resourceTypeDisplays[1].transform, ArrowDirection.Up, true, 4);
+                CardManager.Instance.playerDeck.Insert(0, CardType.Metropolis);
+                SpawnTutorialArrow(Player.Instance.resourceTypeDisplays[1].transform, ArrowDirection.Up, true, 4);
                 break;
             case 34:
-                SpawnTutorialArrow(Singleton<CardManager>.Instance.handCardObjects[0].discardResourceSprite.transform, ArrowDirection.Right, true, 2.5f);
+                SpawnTutorialArrow(CardManager.Instance.handCardObjects[0].discardResourceSprite.transform, ArrowDirection.Right, true, 2.5f);
                 break;
             case 36:
-                Singleton<Board>.Instance.UnzoomAll();
-                foreach (RectCell cell in Singleton<Board>.Instance.AllCells())
+                Board.Instance.UnzoomAll();
+                foreach (RectCell cell in Board.Instance.AllCells())
                 {
                     if (cell.militaryBlock > 1)
                     {
@@ -357,9 +357,9 @@ public class TutorialManager : Singleton<TutorialManager>
                 break;
             case 37:
                 SpawnTutorialArrow(
-                    Singleton<Board>.Instance.AllCells()
+                    Board.Instance.AllCells()
                         .First(x => x.GetCardType() == CardType.MilitarySettlement).transform, ArrowDirection.Down, false, -1);
-                SpawnTutorialArrow(Singleton<Game>.Instance.militaryTotalSprite.transform, ArrowDirection.Right, true, 3);
+                SpawnTutorialArrow(Game.Instance.militaryTotalSprite.transform, ArrowDirection.Right, true, 3);
                 break;
         }
     }
@@ -369,37 +369,37 @@ public class TutorialManager : Singleton<TutorialManager>
         switch (currentTutorialStep)
         {
             case 6:
-                return Singleton<Board>.Instance.GetCell(3, 2).hasPlayerUnit;
+                return Board.Instance.GetCell(3, 2).hasPlayerUnit;
             case 7:
-                return Singleton<Board>.Instance.GetCell(2, 2).GetCardType() != CardType.None;
+                return Board.Instance.GetCell(2, 2).GetCardType() != CardType.None;
             case 9:
-                return Singleton<Board>.Instance.GetCell(2, 2).hasPlayerUnit && Singleton<Game>.Instance.inputState == InputState.Playing;
+                return Board.Instance.GetCell(2, 2).hasPlayerUnit && Game.Instance.inputState == InputState.Playing;
             case 11:
-                return !Singleton<Board>.Instance.GetCell(2, 2).HasReadyUnit();
+                return !Board.Instance.GetCell(2, 2).HasReadyUnit();
             case 13:
-                return Singleton<Board>.Instance.GetCell(3, 2).GetCardType() == CardType.Novalis2;
+                return Board.Instance.GetCell(3, 2).GetCardType() == CardType.Novalis2;
             case 14:
-                return Singleton<Board>.Instance.GetCell(3, 2).numSettled >= 1;
+                return Board.Instance.GetCell(3, 2).numSettled >= 1;
             case 19:
-                return Singleton<Game>.Instance.currentRound == 2 && Singleton<CardManager>.Instance.handCardObjects.Count >= 1 &&
-                       Singleton<Game>.Instance.roundOverText == null && Singleton<Game>.Instance.inputState == InputState.Playing;
+                return Game.Instance.currentRound == 2 && CardManager.Instance.handCardObjects.Count >= 1 &&
+                       Game.Instance.roundOverText == null && Game.Instance.inputState == InputState.Playing;
             case 25:
-                return Singleton<Board>.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).NumReadyUnits() >= 2 &&
-                       (Singleton<Game>.Instance.inputState == InputState.Playing ||
-                        Singleton<Game>.Instance.inputState == InputState.UnitSelected);
+                return Board.Instance.AllCells().First(x => x.GetCardType() == CardType.WaterWorld).NumReadyUnits() >= 2 &&
+                       (Game.Instance.inputState == InputState.Playing ||
+                        Game.Instance.inputState == InputState.UnitSelected);
             case 29:
-                return Singleton<Player>.Instance.NumResource(ResourceType.Oxygen) >= 2;
+                return Player.Instance.NumResource(ResourceType.Oxygen) >= 2;
             case 30:
-                return Singleton<Player>.Instance.NumResource(ResourceType.Metal) >= 1;
+                return Player.Instance.NumResource(ResourceType.Metal) >= 1;
             case 31:
-                return Singleton<Board>.Instance.AllCells().Any(x => x.GetCardType() == CardType.MilitarySettlement);
+                return Board.Instance.AllCells().Any(x => x.GetCardType() == CardType.MilitarySettlement);
             case 33:
-                return Singleton<Game>.Instance.currentRound == 3 && Singleton<CardManager>.Instance.handCardObjects.Count >= 1 &&
+                return Game.Instance.currentRound == 3 && CardManager.Instance.handCardObjects.Count >= 1 &&
                         UnityEngine.Object.FindObjectOfType<ReminderText>().IsNull();
             case 34:
-                return Singleton<CardManager>.Instance.hand.Count < 1 && Singleton<CardManager>.Instance.castingCardType == CardType.None;
+                return CardManager.Instance.hand.Count < 1 && CardManager.Instance.castingCardType == CardType.None;
             case 35:
-                return Singleton<Board>.Instance.zoomedInCard;
+                return Board.Instance.zoomedInCard;
         }
         return false;
     }
@@ -417,7 +417,7 @@ public class TutorialManager : Singleton<TutorialManager>
                     "In case the mild amnestic effects of cryo hibernation have not fully worn off, allow me to remind you that our mission is to demonstrate the long term viability of this system to sustain human life.";
             case 4:
                 return
-                    string.Format(Card.AddIcons("We're going to do that by providing \nhabitats {D}  for {0} colonists. We refer to this process colloquially as 'settling'."), Singleton<Game>.Instance.playerScoreGoal);
+                    string.Format(Card.AddIcons("We're going to do that by providing \nhabitats {D}  for {0} colonists. We refer to this process colloquially as 'settling'."), Game.Instance.playerScoreGoal);
             case 5:
                 return "We have a few resources on the ship to help get started. For example, we have some hydrogen {H} , which is burned to move our colonists around in short range transports.";
             case 6:
@@ -451,7 +451,7 @@ public class TutorialManager : Singleton<TutorialManager>
             case 20:
                 return "Welcome to Round 2! Unfortunately Central Command has limited resources to provide to colony ships it has sent out, and we are but one of many.";
             case 21:
-                return string.Format("Therefore, we have only {0} rounds to prove that this system is particularly promising as a settlement location. If we cannot, we will truly be alone.", Singleton<Game>.Instance.finalRound);
+                return string.Format("Therefore, we have only {0} rounds to prove that this system is particularly promising as a settlement location. If we cannot, we will truly be alone.", Game.Instance.finalRound);
             case 22:
                 return
                     "*Loading Motivation Module*\n\nLet's choose to see these admittedly strict mission parameters as inspiration! With clever planning and a little luck, I'm sure we can avoid succumbing to the harsh void of endless space.";

@@ -263,7 +263,7 @@ public class UnlockManager : MonoBehaviour
 		{
 			return Unlock(GetUnlockTypeForRace(race));
 		}
-		else if (RankManager.GetRank(Game.gameMode, Game.currentRace) >= gamesNeededToUnlock && Singleton<RankManager>.Instance.lastResultPlayerWon)
+		else if (RankManager.GetRank(Game.gameMode, Game.currentRace) >= gamesNeededToUnlock && RankManager.Instance.lastResultPlayerWon)
 		{
 			if (allowInstantUnlock)
 			{

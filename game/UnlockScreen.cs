@@ -244,7 +244,7 @@ public class UnlockScreen : MonoBehaviour
 
         AddXPBonus(100, "Game Finished");
 
-        if(Singleton<RankManager>.Instance.lastResultPlayerWon)
+        if(RankManager.Instance.lastResultPlayerWon)
         {
             AddXPBonus(20, "Win Bonus");
         }
@@ -262,7 +262,7 @@ public class UnlockScreen : MonoBehaviour
 
         if (Game.gameMode == GameMode.Ranked)
         {
-            AddXPBonus(Singleton<RankManager>.Instance.currentRank*2, "Rank Bonus");
+            AddXPBonus(RankManager.Instance.currentRank*2, "Rank Bonus");
         }
 
         AddXPBonus(Helpers.RandomIntFromRangeInclusive(10, 50), "Fate Bonus");

@@ -20,11 +20,11 @@ public class GameTests : Harness
 		Engine.Frames(60);
 	}
 
-	static Game Game => Singleton<Game>.Instance;
-	static Board Board => Singleton<Board>.Instance;
-	static Player Player => Singleton<Player>.Instance;
-	static CardManager Hand => Singleton<CardManager>.Instance;
-	static PopupOneButton Popup => Singleton<PopupManager>.Instance.mCurrentPopup as PopupOneButton;
+	static Game Game => Game.Instance;
+	static Board Board => Board.Instance;
+	static Player Player => Player.Instance;
+	static CardManager Hand => CardManager.Instance;
+	static PopupOneButton Popup => PopupManager.Instance.mCurrentPopup as PopupOneButton;
 	static RectCell Cell(int x, int y) => Board.GetCell(x, y);
 	static RectCell Center => Board.GetCenterCell();
 	static RectCell Adjacent(CardType type) => Board.GetAdjacent(Center).First(c => c.GetCardType() == type);
@@ -64,7 +64,7 @@ public class GameTests : Harness
 		Assert.Equal((5, 2, 4), (Res(ResourceType.Hydrogen), Res(ResourceType.Oxygen), Hand.handCardObjects.Count));
 		Assert.Contains("settle 8 colonists in 12 rounds", Popup.mainText.text);
 		Assert.Contains("Round 1/12", Screen);
-		Assert.NotNull(Singleton<SpaceSceneManager>.Instance.currentScene);
+		Assert.NotNull(SpaceSceneManager.Instance.currentScene);
 		Assert.Equal((33, 5), (Board.AllCells().Count, Board.AllCells().Count(c => c.GetCardType() != CardType.None)));
 	}
 
@@ -402,7 +402,7 @@ public class GameTests : Harness
 		Assert.Contains("Play again?", Popup.mainText.text);
 		Assert.Equal((3, 0), (RankManager.GetRank(GameMode.Ranked), RankManager.GetNumWins(GameMode.Ranked)));
 		Click("buttonOne");
-		Assert.Equal((true, 1), (Game.currentRace != RaceType.Human, Singleton<RankManager>.Instance.currentRank));
+		Assert.Equal((true, 1), (Game.currentRace != RaceType.Human, RankManager.Instance.currentRank));
 	}
 
 	[Fact]
@@ -431,7 +431,7 @@ public class GameTests : Harness
 		}
 		AssertResumed();
 		Hand.DiscardTo(0);
-		Singleton<QuickSaveManager>.Instance.Save();
+		QuickSaveManager.Instance.Save();
 		AssertResumed();
 	}
 

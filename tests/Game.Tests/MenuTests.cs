@@ -102,7 +102,7 @@ public class MenuTests : Harness
 		Assert.True(Shown("NewHereText"));
 		Assert.False(Shown("QuestsButton"));
 		Assert.False(Shown("PrevRaceButton"));
-		Assert.True(Singleton<MusicManager>.Instance.GetComponent<AudioSource>().isPlaying);
+		Assert.True(MusicManager.Instance.GetComponent<AudioSource>().isPlaying);
 	}
 
 	[Fact]
@@ -201,7 +201,7 @@ public class MenuTests : Harness
 		Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), SaveManager.GetString("lastLoginDate"));
 		Assert.Equal(3, SaveManager.GetInt("numAbandonXPGames"));
 		Click("buttonOne");
-		Assert.False(Singleton<PopupManager>.Instance.IsShowingPopup());
+		Assert.False(PopupManager.Instance.IsShowingPopup());
 		Click("QuestsButton");
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectOfType<PopupQuests>().GetComponentsInChildren<QuestObject>(), q => q.flameObject.activeSelf);
 	}
@@ -216,7 +216,7 @@ public class MenuTests : Harness
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectOfType<PopupQuests>().GetComponentsInChildren<QuestObject>(), q => q.titleText.text == "Tomorrow");
 		Engine.Reset();
 		Start();
-		Assert.False(Singleton<PopupManager>.Instance.IsShowingPopup());
+		Assert.False(PopupManager.Instance.IsShowingPopup());
 	}
 
 	[Fact]
@@ -297,7 +297,7 @@ public class MenuTests : Harness
 		});
 		Assert.Equal(75, SaveManager.GetInt("soundVolume"));
 		Assert.Equal(75, SaveManager.GetInt("musicVolume"));
-		Assert.Equal(0.7f, Singleton<MusicManager>.Instance.GetComponent<AudioSource>().volume, 3);
+		Assert.Equal(0.7f, MusicManager.Instance.GetComponent<AudioSource>().volume, 3);
 		Assert.Contains("Sound: doo dee", output);
 		Click("PracticeButton");
 		Click("AccessibilityButton");
@@ -324,11 +324,11 @@ public class MenuTests : Harness
 		AssertLoadsGame("PlayIzuButton");
 		Assert.Equal(GameMode.IzuMode, Game.gameMode);
 		Assert.Equal(RaceManager.GetWeeklyRace(), Game.currentRace);
-		while (Singleton<PopupManager>.Instance.IsShowingPopup())
+		while (PopupManager.Instance.IsShowingPopup())
 			Click("buttonOne");
-		var game = Singleton<Game>.Instance;
+		var game = Game.Instance;
 		game.currentRound = game.finalRound;
-		Singleton<Board>.Instance.GetCenterCell().numSettled = 4;
+		Board.Instance.GetCenterCell().numSettled = 4;
 		Click("EndTurnButton");
 		Click("buttonOne");
 		Assert.Contains("You settled 4 happy colonists!", UnityEngine.Object.FindObjectOfType<PopupOneButton>().mainText.text);

@@ -27,7 +27,7 @@ public class RuleTests : Harness, IDisposable
 		SaveManager.SetInt(prefix + "currentRankValue", 0);
 		SaveManager.SetInt(prefix + "streakNum", 0);
 		SaveManager.SetInt(prefix + "lastResultPlayerWon", lastWon ? 1 : 0);
-		var manager = Singleton<RankManager>.Instance;
+		var manager = RankManager.Instance;
 		Assert.Equal(ranks, string.Join(",", results.Select(r => { manager.ProcessResult(r == 'W'); return manager.currentRank; })));
 		Assert.Equal(manager.currentRank, RankManager.GetRank(GameMode.Ranked, race));
 		Assert.Equal(results.Count(r => r == 'W'), RankManager.GetNumWins(GameMode.Ranked, race));
@@ -43,7 +43,7 @@ public class RuleTests : Harness, IDisposable
 		holder.SetActive(true);
 		Assert.Equal(ConditionType.None, new Goal().conditionType);  // goals are off for Humans at rank 1
 		Game.currentRace = RaceType.Formids;
-		Singleton<CardManager>.Instance.hand.Add(CardType.HiveTower);
+		CardManager.Instance.hand.Add(CardType.HiveTower);
 		var pool = Enumerable.Range(1, 8).Select(i => (ConditionType)i).Where(c => c != ConditionType.Explore5Sectors).ToList();  // Explore5Sectors asks the board
 		foreach (int round in new[] { 1, 2 })
 		{
@@ -95,7 +95,7 @@ public class RuleTests : Harness, IDisposable
 		SaveManager.SetInt("lastResultPlayerWon", 0);
 		Assert.Equal(UnlockType.None, UnlockManager.CheckForRaceUnlock(true));
 		SaveManager.SetInt("lastResultPlayerWon", 1);
-		Singleton<RankManager>.Instance.LoadGame();
+		RankManager.Instance.LoadGame();
 		Assert.Equal(UnlockType.None, UnlockManager.CheckForRaceUnlock(false));
 		Assert.Equal(UnlockType.Race2, UnlockManager.CheckForRaceUnlock(true));
 	}

@@ -260,7 +260,7 @@ public class ScriptTests : Harness
 		sorter.gameObject.SetActive(true);
 		Assert.All(sorter.GetComponentsInChildren<Renderer>(), r => Assert.Equal((7, "Top"), (r.sortingOrder, r.sortingLayerName)));
 		Assert.Equal((false, true), (atRank.transform.GetChild(0).gameObject.activeSelf, atRank.questionMarkObject.activeSelf));
-		Singleton<RankManager>.Instance.SetRank(3);
+		RankManager.Instance.SetRank(3);
 		atRank.gameObject.SetActive(false);
 		atRank.gameObject.SetActive(true);
 		Assert.Equal((true, false), (atRank.transform.GetChild(0).gameObject.activeSelf, atRank.questionMarkObject.activeSelf));
@@ -398,7 +398,7 @@ public class ScriptTests : Harness
 		Engine.LoadScene("loader");
 		Assert.True(kept != null && fps != null);
 		Assert.True(plain == null);
-		Assert.Same(kept, Singleton<DontDestroyOnLoad>.Instance);
+		Assert.Same(kept, DontDestroyOnLoad.Instance);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<Loader>());
 	}
 }
