@@ -233,9 +233,9 @@ public class Actor : MonoBehaviour
             cells.Add(Board.Instance.GetCenterCell());
         if (cell == Board.Instance.GetCenterCell())
         {
-            foreach (RectCell centercell in Board.Instance.AllCells())
-                if (centercell.GetCardType() == CardType.Wormhole && !cells.Contains(centercell))
-                    cells.Add(centercell);
+            foreach (RectCell wormholeCell in Board.Instance.AllCells())
+                if (wormholeCell.GetCardType() == CardType.Wormhole && !cells.Contains(wormholeCell))
+                    cells.Add(wormholeCell);
         }
 
         foreach (RectCell c in cells)
@@ -279,10 +279,10 @@ public class Actor : MonoBehaviour
         {
             case ActorType.SpaceShip:
             case ActorType.PlagueMinotaur:
-                RectCell enemycell = GetDestSpace();
-                if (enemycell.hasPlayerUnit)
-                    enemycell.DestroyActor(enemycell.actors[0], true, this.type);
-                if (!enemycell.isOccupied)
+                RectCell destCell = GetDestSpace();
+                if (destCell.hasPlayerUnit)
+                    destCell.DestroyActor(destCell.actors[0], true, this.type);
+                if (!destCell.isOccupied)
                     Move(GetDestSpace().point);
                 break;
         }

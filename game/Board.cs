@@ -304,9 +304,9 @@ public class Board : Singleton<Board>
     internal void ShowMovingActors()
     {
         RemoveCellVisuals ();
-        foreach (Actor o in actorsOnBoard) {
-            if (o.IsPlayerUnit () && attackMove) {
-                CreateCellVisual (o.cell, default(Color));
+        foreach (Actor actor in actorsOnBoard) {
+            if (actor.IsPlayerUnit () && attackMove) {
+                CreateCellVisual (actor.cell, default(Color));
             }
         }
     }

@@ -290,8 +290,8 @@ public class Card
     public static bool BuiltOnWorld(CardType type)
     {
         var types = GetBuildableCardTypes(type);
-        foreach (CardType i in types) {
-            if (i.ToString().Contains("World")) {
+        foreach (CardType buildableType in types) {
+            if (buildableType.ToString().Contains("World")) {
                 return true;
             }
         }
@@ -889,7 +889,7 @@ public class Card
                 return 18;
             case CardType.ResourceCard: return 30;
             case CardType.OpenSpace:
-                return MAX_HOMEWORLD;
+                return 28;
             case CardType.StimTrialDepot:
                 return 18;
             default: return 20;

@@ -5,7 +5,7 @@ using System.IO;
 
 public class CardGrabber : MonoBehaviour
 {
-    CardObject obj;
+    CardObject cardObject;
     public List<CardType> cardTypes;
     float timer;
 
@@ -65,17 +65,17 @@ public class CardGrabber : MonoBehaviour
 
     void ShowNextCard()
     {
-        if(obj != null)
+        if(cardObject != null)
         {
-            obj.gameObject.DestroySelf();
+            cardObject.gameObject.DestroySelf();
         }
 
         CardType type = cardTypes[index];
 
-        obj = Helpers.CreateInstance<CardObject>("Card", transform);
-        obj.SetCard(new Card(type));
-        obj.transform.SetLocalPositionX(135);
-        obj.transform.SetLocalPositionY(200);
+        cardObject = Helpers.CreateInstance<CardObject>("Card", transform);
+        cardObject.SetCard(new Card(type));
+        cardObject.transform.SetLocalPositionX(135);
+        cardObject.transform.SetLocalPositionY(200);
         index++;
     }
 

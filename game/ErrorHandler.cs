@@ -63,8 +63,8 @@ public class ErrorHandler : MonoBehaviour	{
 
 		// Entries match on logCondition, which includes the type prefix. The same message logged
 		// as a Warning and as an Error therefore makes two entries.
-		var existingEntries = logEntries.Find(x => x.logCondition == newLogEntry.logCondition);
-		if(existingEntries == null)
+		var existingEntry = logEntries.Find(x => x.logCondition == newLogEntry.logCondition);
+		if(existingEntry == null)
 		{
 			logEntries.Add(newLogEntry);
 		}
@@ -72,9 +72,9 @@ public class ErrorHandler : MonoBehaviour	{
 		{
 			// A repeat keeps its first stack trace but takes the new timestamp. It then moves to
 			// the end, so the list stays ordered from least to most recently seen.
-			existingEntries.timeStamp = newLogEntry.timeStamp;
-			logEntries.Remove(existingEntries);
-			logEntries.Add(existingEntries);
+			existingEntry.timeStamp = newLogEntry.timeStamp;
+			logEntries.Remove(existingEntry);
+			logEntries.Add(existingEntry);
 		}
 
 		// Drops the entries at the front, which were seen longest ago; the 101st distinct message

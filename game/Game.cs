@@ -958,12 +958,12 @@ public class Game : Singleton<Game>
     int i = 0;
     foreach (RectCell cell in productionCells)
     {
-      void LambdaCallback()
+      void DoNextProductionAbility()
       {
         productionCells[i].DoProductionAbility();
         i++;
       }
-      doProductionAbilitySequence.AppendCallback(LambdaCallback);
+      doProductionAbilitySequence.AppendCallback(DoNextProductionAbility);
       doProductionAbilitySequence.AppendInterval(GAIN_POINTS_DELAY);
     }
 
@@ -1153,10 +1153,10 @@ public class Game : Singleton<Game>
     {
       Goal.goalProgress = 0;
 
-      Goal temp = currentGoal;
+      Goal completedGoal = currentGoal;
       currentGoal = null;
 
-      Goal.ProcessReward(temp);
+      Goal.ProcessReward(completedGoal);
       ShowReminderText("Goal Achieved!");
       UpdateGoalDisplay();
     }

@@ -81,14 +81,14 @@ public class Goal
 			rewardCardType = GetNextRewardCard();
 
 			//make it something our hand doesn't have
-			int x = 10;
+			int attemptsLeft = 10;
 			doReward = false;
 
 			// The loop makes up to 10 draws and stops at the first card that is neither in hand
 			// nor equal to dontChooseCardType. If all 10 miss, one more card is drawn unchecked.
 			// Every draw removes a card from the shared bag.
-			while (!doReward && x > 0) {
-				x -= 1;
+			while (!doReward && attemptsLeft > 0) {
+				attemptsLeft -= 1;
 				doReward = true;
 				rewardCardType = GetNextRewardCard();
 				if (CardManager.Instance.hand.Contains (rewardCardType)) {

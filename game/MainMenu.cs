@@ -184,8 +184,8 @@ public class MainMenu : Singleton<MainMenu> {
 	}
 
 	void UpdateCurrentRank() {
-		int num = SaveManager.GetInt("currentRank", -1);
-		num = Helpers.AtLeast(num, 1);
+		int currentRank = SaveManager.GetInt("currentRank", -1);
+		currentRank = Helpers.AtLeast(currentRank, 1);
 	}
 
 
@@ -289,12 +289,12 @@ public class MainMenu : Singleton<MainMenu> {
 		}
 		raceTypes.RemoveAll(x => !UnlockManager.IsUnlocked(UnlockManager.GetUnlockTypeForRace(x)));
 		raceTypes.Remove(RaceType.None);
-		RaceType race2 = (RaceType)SaveManager.GetInt("currentRace", 1);
+		RaceType savedRace = (RaceType)SaveManager.GetInt("currentRace", 1);
 		if (raceTypes.Count < 2) {
 			raceSelectTransform.gameObject.SetActive(false);
-			race2 = RaceType.Human;
+			savedRace = RaceType.Human;
 		}
-		SetCurrentRace(race2);
+		SetCurrentRace(savedRace);
 	}
 
 	bool ShowTutorialPrompt() {
@@ -377,21 +377,21 @@ public class MainMenu : Singleton<MainMenu> {
 	}
 
 	void PrevRace() {
-		int currentRace = raceTypes.IndexOf(Game.currentRace);
-		currentRace--;
-		if (currentRace < 0) {
-			currentRace = raceTypes.Count - 1;
+		int raceIndex = raceTypes.IndexOf(Game.currentRace);
+		raceIndex--;
+		if (raceIndex < 0) {
+			raceIndex = raceTypes.Count - 1;
 		}
-		SetCurrentRace(raceTypes[currentRace]);
+		SetCurrentRace(raceTypes[raceIndex]);
 	}
 
 	void NextRace() {
-		int currentRace = raceTypes.IndexOf(Game.currentRace);
-		currentRace++;
-		if (currentRace > raceTypes.Count - 1) {
-			currentRace = 0;
+		int raceIndex = raceTypes.IndexOf(Game.currentRace);
+		raceIndex++;
+		if (raceIndex > raceTypes.Count - 1) {
+			raceIndex = 0;
 		}
-		SetCurrentRace(raceTypes[currentRace]);
+		SetCurrentRace(raceTypes[raceIndex]);
 	}
 
 	void SetCurrentRace(RaceType rType) {

@@ -174,11 +174,11 @@ public class Player : Singleton<Player> {
 	}
 
 	public int NumResource(ResourceType type) {
-		int row = 0;
+		int pendingCount = 0;
 		foreach (var count in gainedResouceCounts[(int)type - 1]) {
-			row += count;
+			pendingCount += count;
 		}
-		return resourceTypeValues[(int)type - 1] + row;
+		return resourceTypeValues[(int)type - 1] + pendingCount;
 	}
 
 	int resouceIndex = 0;

@@ -8,7 +8,7 @@ public class PopupThreeButtons : PopupTwoButtons {
 	public TextMeshPro buttonThreeText;
 	public Action buttonThreeCallback;
 	
-	public delegate void PopupThreeButtonsSetup(PopupThreeButtons poup);
+	public delegate void PopupThreeButtonsSetup(PopupThreeButtons popup);
 
 	public void Init(string mainString, string buttonOneText, Action buttonOneCallback, string buttonTwoText, Action buttonTwoCallback, string buttonThreeText, Action buttonThreeCallback, PopupThreeButtonsSetup setupCallback) {
 		this.buttonOneText.text = buttonOneText;

@@ -319,9 +319,9 @@ public class QuickSaveManager : Singleton<QuickSaveManager>
         SaveManager.SetString("playerDiscard", saveString);
 
         saveString = string.Empty;
-        foreach (int current in Card.GetCurrentScavenge(false).values)
+        foreach (int amount in Card.GetCurrentScavenge(false).values)
         {
-            saveString += (current);
+            saveString += (amount);
             saveString += ",";
         }
         SaveManager.SetString("currentScavenge", saveString);

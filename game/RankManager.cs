@@ -341,21 +341,21 @@ public class RankManager : Singleton<RankManager>
 		}).SetUpdate(true);
 			
 		//Streak Calculation
-		int tempVal = mCurrentRankValue + AmountToChange(true, 1);
+		int valueAfterNextWin = mCurrentRankValue + AmountToChange(true, 1);
 		if (!mLastResultPlayerWon)
 		{
-			tempVal = mCurrentRankValue + INCREMENT_AMOUNT;
+			valueAfterNextWin = mCurrentRankValue + INCREMENT_AMOUNT;
 		}
 		if (currentRank == 1)
 		{
-			tempVal = WIN_ON_RANK_1_AMOUNT;
+			valueAfterNextWin = WIN_ON_RANK_1_AMOUNT;
 		}
 		if (mCurrentRank >= 20)
 		{
-			tempVal = 51;
+			valueAfterNextWin = 51;
 		}
-		oneMoreWin = (tempVal > 50);
-		nextWinRankValue = GetRankBarValue(tempVal);
+		oneMoreWin = (valueAfterNextWin > 50);
+		nextWinRankValue = GetRankBarValue(valueAfterNextWin);
 		
 		if (nextRankBarTween != null)
 		{
@@ -450,21 +450,21 @@ public class RankManager : Singleton<RankManager>
 		{
 			return ReshuffleTips();
 		}
-		int toClearInt = tipListInts.First();
-		while (mScrollsFound[toClearInt] != 'n' && tipListInts.Count > 0)
+		int tipIndex = tipListInts.First();
+		while (mScrollsFound[tipIndex] != 'n' && tipListInts.Count > 0)
 		{
 			tipListInts.RemoveAt(0);
 			if (tipListInts.Count < 1)
 			{
 				return ReshuffleTips();
 			}
-			toClearInt = tipListInts.First();
+			tipIndex = tipListInts.First();
 		}
 		
 		if (tipListInts.Count > 0)
 		{
-			mScrollsFound = mScrollsFound.Remove(toClearInt, 1).Insert(toClearInt, "y");
-			return tipList[toClearInt];
+			mScrollsFound = mScrollsFound.Remove(tipIndex, 1).Insert(tipIndex, "y");
+			return tipList[tipIndex];
 		}
 
 		return ReshuffleTips(); 

@@ -167,10 +167,10 @@ public partial class RectCell : SpriteCell
         }
 
         List<Actor> spawnedActors = SpawnActors(ActorType.Colonist, count);
-        foreach (Actor sa in spawnedActors)
+        foreach (Actor actor in spawnedActors)
         {
             if (!ready)
-                sa.SetReady(false);
+                actor.SetReady(false);
         }
     }
 
@@ -434,12 +434,12 @@ public partial class RectCell : SpriteCell
         if (Board.Instance.HasCardPlayed(CardType.NomadicTribe))
             Player.Instance.Gain(Card.GetCurrentScavenge(true));
 
-        foreach (var sp in Board.Instance.GetAdjacent(this))
+        foreach (var adjacentCell in Board.Instance.GetAdjacent(this))
         {
-            if (sp.GetCardType() == CardType.GalacticLibrary)
+            if (adjacentCell.GetCardType() == CardType.GalacticLibrary)
             {
                 Card.DrawCard();
-                Player.Instance.GainResource(ResourceType.Oxygen, 1, origin: sp.transform.position);
+                Player.Instance.GainResource(ResourceType.Oxygen, 1, origin: adjacentCell.transform.position);
             }
         }
 

@@ -104,14 +104,14 @@ public class UnlockScreen : MonoBehaviour
         raceUnlockProgressText.text = string.Empty;
         if (RaceManager.GetNextUnlockableRace() != RaceType.None)
         {
-            var currentRace = Game.currentRace + 1;
-            if (RaceManager.GetNextUnlockableRace() == currentRace || Game.randomClicked)
+            var nextRace = Game.currentRace + 1;
+            if (RaceManager.GetNextUnlockableRace() == nextRace || Game.randomClicked)
             {
                 var raceUnlocksGamesTotal = SaveManager.GetInt("raceUnlocksGamesTotal", 0);
                 raceUnlocksGamesTotal += 1;
                 SaveManager.SetInt("raceUnlocksGamesTotal", raceUnlocksGamesTotal);
 
-                unlocked = UnlockManager.CheckForRaceUnlock(RaceManager.GetNextUnlockableRace() == currentRace);
+                unlocked = UnlockManager.CheckForRaceUnlock(RaceManager.GetNextUnlockableRace() == nextRace);
             }
 
             raceUnlockProgressText.text += $"Race Unlock Progress\n{RaceManager.GetRaceName(RaceManager.GetNextUnlockableRace())}: {SaveManager.GetInt("raceUnlocksGamesTotal", 0)}/{UnlockManager.GetUnlockGamesRequiredForRace(RaceManager.GetNextUnlockableRace())} Games\n(Unlock with {RaceManager.GetRaceName((RaceType)((int)RaceManager.GetNextUnlockableRace() - 1))} or Random)";
