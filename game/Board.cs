@@ -45,11 +45,6 @@ public class Board : Singleton<Board>
 
     List<RectCell> allCellsInternalCache = new List<RectCell>();
 
-    public Board()
-    {
-
-    }
-
     public override void Awake()
     {
         base.Awake();

@@ -28,7 +28,6 @@ public class Card
 
     public Card(CardType type)
     {
-        descText = "default title";
         descText = GetHoverText(type);
         this.type = type;
     }

@@ -116,7 +116,7 @@ public class CardObject : MonoBehaviour
 
 	bool CanPlayCard()
 	{
-		return Game.Instance.inputState == InputState.Playing && Player.Instance.CanAfford(Card.GetCost(card.type), (RectCell)null);
+		return Game.Instance.inputState == InputState.Playing && Player.Instance.CanAfford(Card.GetCost(card.type));
 	}
 
 	void HandleCardClicked()
@@ -157,7 +157,7 @@ public class CardObject : MonoBehaviour
 					CardManager.discardResourceTypes.Add((ResourceType)i);
 				}
 			}
-			CardManager.discardResourceTypes.Shuffle<ResourceType>();
+			CardManager.discardResourceTypes.Shuffle();
 		}
 		discardResourceType = CardManager.discardResourceTypes[0];
 		CardManager.discardResourceTypes.RemoveAt(0);

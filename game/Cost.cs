@@ -4,7 +4,6 @@ using System.Collections.Generic;
 public class Cost
 {
 	public List<int> values = new List<int>();
-	private ResourceType addType;
 
 	public Cost(int hydrogen = 0, int oxygen = 0, int metal = 0, int cards = 0, int colonists = 0)
 	{
@@ -30,7 +29,7 @@ public class Cost
 	{
 		for (int i = 0; i < 5; i++)
 		{
-			addType = (ResourceType)(i + 1);
+			ResourceType addType = (ResourceType)(i + 1);
 			Set(addType, Get(addType) + cost.Get(addType));
 		}
 	}

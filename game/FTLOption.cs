@@ -70,15 +70,15 @@ public class FTLOption
 				break;
 			case FTLOptionType.ChooseCardOne:
 				FTLEvent.currentCardTypes.Add(Card.GetNextPlayerCard(true, true));
-				actionString = string.Empty + Card.GetTitleText(FTLEvent.currentCardTypes[0]);
+				actionString = Card.GetTitleText(FTLEvent.currentCardTypes[0]);
 				break;
 			case FTLOptionType.ChooseCardTwo:
 				FTLEvent.currentCardTypes.Add(Card.GetNextPlayerCard(true, true));
-				actionString = string.Empty + Card.GetTitleText(FTLEvent.currentCardTypes[1]);
+				actionString = Card.GetTitleText(FTLEvent.currentCardTypes[1]);
 				break;
 			case FTLOptionType.ChooseCardThree:
 				FTLEvent.currentCardTypes.Add(Card.GetNextPlayerCard(true, true));
-				actionString = string.Empty + Card.GetTitleText(FTLEvent.currentCardTypes[2]);
+				actionString = Card.GetTitleText(FTLEvent.currentCardTypes[2]);
 				break;
 			case FTLOptionType.ConvertToMatter:
 				actionString = "Convert to Matter";
@@ -149,7 +149,6 @@ public class FTLOption
 		str += actionString + "\n";
 		if (hasSacrifice)
 		{
-			str += string.Empty;
 			str += sacrificeResources.ResourceString();
 			str += "  {>}  ";
 		}

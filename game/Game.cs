@@ -519,7 +519,7 @@ public class Game : Singleton<Game>
         SaveManager.SetBool("tutorialComplete", true);
         if (practiceMode)
         {
-          gameOverText = $"Practice Mode Victory! (Rank not adjusted)";
+          gameOverText = "Practice Mode Victory! (Rank not adjusted)";
         }
         SoundManager.Instance.PlaySound("fanfare_full");
         PopupManager.Instance.ShowPopupOneButton(gameOverText, HandleGameOverPopupClicked);
@@ -528,7 +528,7 @@ public class Game : Singleton<Game>
       {
         if (practiceMode)
         {
-          gameOverText = $"Practice Mode Defeat! (Rank not adjusted)";
+          gameOverText = "Practice Mode Defeat! (Rank not adjusted)";
         }
         PopupManager.Instance.ShowPopupOneButton(gameOverText, HandleGameOverPopupClicked);
       }

@@ -106,7 +106,7 @@ public class Goal
 				
 			//if Izu Round 1, give the last weekly goal card
 			if (Game.gameMode == GameMode.IzuMode && Game.Instance.currentRound == 1) {
-				rewardCardType = RaceManager.GetWeeklyGoalCards ().Last (); ;
+				rewardCardType = RaceManager.GetWeeklyGoalCards ().Last ();
 			}
 
 		} else if (rewardType == RewardType.Resources) {

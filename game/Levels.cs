@@ -450,7 +450,7 @@ public static class Levels {
 
 	public static void LevelCompleted(int level) {
 		int pos = level-1;
-		levelsCompleted = levelsCompleted.Remove(pos, 1).Insert(pos, "y");;
+		levelsCompleted = levelsCompleted.Remove(pos, 1).Insert(pos, "y");
 		PlayerPrefs.SetString("levelsCompleted",levelsCompleted);
 	}
 

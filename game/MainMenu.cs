@@ -289,7 +289,7 @@ public class MainMenu : Singleton<MainMenu> {
 		}
 		raceTypes.RemoveAll(x => !UnlockManager.IsUnlocked(UnlockManager.GetUnlockTypeForRace(x)));
 		raceTypes.Remove(RaceType.None);
-		RaceType savedRace = (RaceType)SaveManager.GetInt("currentRace", 1);
+		RaceType savedRace = (RaceType)SaveManager.GetInt("currentRace", (int)RaceType.Human);
 		if (raceTypes.Count < 2) {
 			raceSelectTransform.gameObject.SetActive(false);
 			savedRace = RaceType.Human;
@@ -401,7 +401,7 @@ public class MainMenu : Singleton<MainMenu> {
 		UpdateRank();
 		SaveManager.SetInt("currentRace", (int)Game.currentRace);
 		if (QuickSaveManager.SaveExists()) {
-			if (SaveManager.GetInt("gameMode", -1) == 4) {
+			if (SaveManager.GetInt("gameMode", -1) == (int)GameMode.IzuMode) {
 				raceTextMesh.text = "Weekly Challenge";
 			}
 		}
@@ -410,7 +410,7 @@ public class MainMenu : Singleton<MainMenu> {
 
 	void ProcessLoginDate() {
 		DateTime lastLoginDate = StringToDate(SaveManager.GetString("lastLoginDate", "2017-06-26"));
-		int daysSince = (int) (DateTime.Today - lastLoginDate).Days;
+		int daysSince = (DateTime.Today - lastLoginDate).Days;
 		bool questsUpdated = false;
 		if (SaveManager.GetString("lastLoginDate", "").Length < 1) {
 			daysSince = 1;

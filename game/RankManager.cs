@@ -532,7 +532,7 @@ public class RankManager : Singleton<RankManager>
 			break;
 			
 		case 3:
-			PopupManager.Instance.ShowPopupOneButton(string.Format("There are several advanced alien races to unlock and play! Check your progress on the Unlock screen on the main menu."), callback);
+			PopupManager.Instance.ShowPopupOneButton("There are several advanced alien races to unlock and play! Check your progress on the Unlock screen on the main menu.", callback);
 			break;
 		
 		default:
@@ -542,7 +542,7 @@ public class RankManager : Singleton<RankManager>
 					&& RankManager.GetWinRate(GameMode.Ranked, RaceType.Human) >= 0.75f)
 				{
 					PopupManager.Instance.ShowPopupOneButton(
-						string.Format("If you would like to increase the challenge level quicker, you can do a Placment Match from the Options screen on the main menu."), callback);
+						"If you would like to increase the challenge level quicker, you can do a Placment Match from the Options screen on the main menu.", callback);
 						SaveManager.SetBool("hasShownPlacementMatchPrompt", true);
 					return;
 				}

@@ -305,7 +305,7 @@ public static class SaveManager
         LoadGame();
 
         if (intValues.ContainsKey(key))
-            return (intValues[key] == 1 ? true : false);
+            return intValues[key] == 1;
 
         return defaultValue;
     }

@@ -282,8 +282,7 @@ public class UnlockManager : MonoBehaviour
 	{
 		if (GetCardTypeForUnlock(uType) != CardType.None)
 		{
-			var result = string.Empty;
-			result = Card.GetTitleText(GetCardTypeForUnlock(uType));
+			var result = Card.GetTitleText(GetCardTypeForUnlock(uType));
 			if (uType.ToString().Contains("DeepSpace"))
 			{
 				result += " - Deep Space";
@@ -636,7 +635,7 @@ public class UnlockManager : MonoBehaviour
 		SaveManager.SetBool("IsUnlocked_" + (int)unlockType, true);
 		SaveManager.SetInt("LastUnlocked", (int)unlockType);
 		SaveManager.SetInt("LastUnlockedCard", (int)GetCardTypeForUnlock(unlockType));
-		SaveManager.SetInt("ShowcaseCard", ((int)GetCardTypeForUnlock(unlockType)));
+		SaveManager.SetInt("ShowcaseCard", (int)GetCardTypeForUnlock(unlockType));
 		if (IsRaceUnlock(unlockType))
 		{
 			// Restarts the race games counter, so the next race needs its full count of games.

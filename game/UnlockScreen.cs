@@ -39,7 +39,7 @@ public class UnlockScreen : MonoBehaviour
         unlockSprite.gameObject.SetActive(false);
         nextLevelRequirement = UnlockManager.NextLevelRequirment();
         previousExperience = UnlockManager.CurrentExperience();
-        progressBar.Value = (float)UnlockManager.CurrentExperience() / (float)nextLevelRequirement;
+        progressBar.Value = (float)UnlockManager.CurrentExperience() / nextLevelRequirement;
         levelText.text = $"Level {UnlockManager.CurrentLevel()}";
         tweenText.text = $"{UnlockManager.CurrentExperience()}/{nextLevelRequirement}";
         progressBar.slicedSpriteBar.color = Helpers.HexToColor("D88215");
@@ -114,7 +114,7 @@ public class UnlockScreen : MonoBehaviour
                 unlocked = UnlockManager.CheckForRaceUnlock(RaceManager.GetNextUnlockableRace() == nextRace);
             }
 
-            raceUnlockProgressText.text += $"Race Unlock Progress\n{RaceManager.GetRaceName(RaceManager.GetNextUnlockableRace())}: {SaveManager.GetInt("raceUnlocksGamesTotal", 0)}/{UnlockManager.GetUnlockGamesRequiredForRace(RaceManager.GetNextUnlockableRace())} Games\n(Unlock with {RaceManager.GetRaceName((RaceType)((int)RaceManager.GetNextUnlockableRace() - 1))} or Random)";
+            raceUnlockProgressText.text += $"Race Unlock Progress\n{RaceManager.GetRaceName(RaceManager.GetNextUnlockableRace())}: {SaveManager.GetInt("raceUnlocksGamesTotal", 0)}/{UnlockManager.GetUnlockGamesRequiredForRace(RaceManager.GetNextUnlockableRace())} Games\n(Unlock with {RaceManager.GetRaceName(RaceManager.GetNextUnlockableRace() - 1)} or Random)";
 
         }
 
@@ -142,7 +142,7 @@ public class UnlockScreen : MonoBehaviour
         
         SaveManager.SetInt("UnlockExperience", targetExperience);
         
-        var targetFillAmount = (float) UnlockManager.CurrentExperience() / (float) nextLevelRequirement; 
+        var targetFillAmount = (float) UnlockManager.CurrentExperience() / nextLevelRequirement; 
         
 
         var endColor = Helpers.HexToColor("D88215");
@@ -189,7 +189,7 @@ public class UnlockScreen : MonoBehaviour
         var tweenValue = (float)UnlockManager.CurrentExperience();
         if (gainedLevel)
         {
-            tweenValue = (float)nextLevelRequirement;
+            tweenValue = nextLevelRequirement;
         }
 
         xpTextTween = DOVirtual.Float(previousExperience, tweenValue, 1f, value => { tweenText.text = $"{(int) value}/{nextLevelRequirement}"; })
