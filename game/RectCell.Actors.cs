@@ -1,5 +1,5 @@
 /*
- * The rest of RectCell: taking an actor off the cell and the board (a killed actor - suffocated,
+ * RectCell: taking an actor off the cell and the board (a killed actor - suffocated,
  * attacked, sacrificed - goes through HandleKilledActor; one that settles is just removed).
  */
 public partial class RectCell

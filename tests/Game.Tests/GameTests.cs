@@ -1,4 +1,4 @@
-// The game scene's jobs (G1-G18) played as the player plays them: buttons by name, board cells and
+// The game scene played as the player plays it: buttons by name, board cells and
 // hand cards through the mouse at their screen positions, keys and frames.
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The main menu (JOBS.md M1-M14) driven as the player drives it: the loader scene, buttons by name, keys, the mouse.
+// The main menu driven as the player drives it: the loader scene, buttons by name, keys, the mouse.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

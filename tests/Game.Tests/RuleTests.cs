@@ -1,5 +1,5 @@
-// Issue 3: the rules that the game's own classes let run (rank changes, goals, generation values,
-// costs, race unlocks, the weekly pool), through the first commit's own code.
+// The rules that the game's own classes let run (rank changes, goals, generation values,
+// costs, race unlocks, the weekly pool), through the game's own code.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 6 (JOBS.md S1-S19): each script that a scene places, on an engine object, ticked through frames.
+// Each script that a scene places, on an engine object, ticked through frames.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
