@@ -234,36 +234,36 @@ public class Game : Singleton<Game>
 
   void DebugInput()
   {
-    if ((Input.GetKeyUp(KeyCode.Alpha1)))
+    if (Input.GetKeyUp(KeyCode.Alpha1))
     {
       Player.Instance.GainResource(ResourceType.Hydrogen, 2);
     }
-    if ((Input.GetKeyUp(KeyCode.Alpha2)))
+    if (Input.GetKeyUp(KeyCode.Alpha2))
     {
       Player.Instance.GainResource(ResourceType.Oxygen, 1);
     }
-    if ((Input.GetKeyUp(KeyCode.Alpha3)))
+    if (Input.GetKeyUp(KeyCode.Alpha3))
     {
       Player.Instance.GainResource(ResourceType.Metal, 1);
     }
-    if ((Input.GetKeyUp(KeyCode.Alpha4)))
+    if (Input.GetKeyUp(KeyCode.Alpha4))
     {
       Card.DrawCard();
     }
-    if ((Input.GetKeyUp(KeyCode.G)))
+    if (Input.GetKeyUp(KeyCode.G))
     {
       ShowNewGoalChoice();
     }
-    if ((Input.GetKeyUp(KeyCode.E)))
+    if (Input.GetKeyUp(KeyCode.E))
     {
       UnlockManager.ProcessGameFinished();
     }
-    if ((Input.GetKeyUp(KeyCode.F)))
+    if (Input.GetKeyUp(KeyCode.F))
     {
       Board.Instance.exploreCell = Board.Instance.GetCenterCell();
       Player.Instance.ShowFTLEvent(Board.Instance.GetCenterCell());
     }
-    if ((Input.GetKeyUp(KeyCode.N)))
+    if (Input.GetKeyUp(KeyCode.N))
     {
       QuickSaveManager.DeleteSave();
       NewLevel();
@@ -273,41 +273,41 @@ public class Game : Singleton<Game>
         QuickSaveManager.DeleteSave();
       }, 1f);
     }
-    if ((Input.GetKeyUp(KeyCode.M)))
+    if (Input.GetKeyUp(KeyCode.M))
     {
       Board.Instance.GetCenterCell().bonusMilitary += 10;
       Player.Instance.UpdateResourceDisplay();
     }
-    if ((Input.GetKeyUp(KeyCode.P)))
+    if (Input.GetKeyUp(KeyCode.P))
     {
       UnlockManager.PrintStatus();
     }
-    if ((Input.GetKeyUp(KeyCode.R)))
+    if (Input.GetKeyUp(KeyCode.R))
     {
       UnlockManager.ResetUnlocks(true);
     }
-    if ((Input.GetKeyUp(KeyCode.Y)))
+    if (Input.GetKeyUp(KeyCode.Y))
     {
       UnlockManager.ResetUnlocks(false);
     }
-    if ((Input.GetKeyUp(KeyCode.U)))
+    if (Input.GetKeyUp(KeyCode.U))
     {
       UnlockManager.UnlockAll();
     }
-    if ((Input.GetKeyUp(KeyCode.W)))
+    if (Input.GetKeyUp(KeyCode.W))
     {
       GameOver(true, "Game Over!");
     }
-    if ((Input.GetKeyUp(KeyCode.L)))
+    if (Input.GetKeyUp(KeyCode.L))
     {
       GameOver(false, "Game Over!");
     }
 
-    if ((Input.GetKeyUp(KeyCode.T)))
+    if (Input.GetKeyUp(KeyCode.T))
     {
       turnTimer = 21f;
     }
-    if ((Input.GetKeyUp(KeyCode.G)))
+    if (Input.GetKeyUp(KeyCode.G))
     {
       RaceManager.GenerateWeeklyCards(false);
     }
